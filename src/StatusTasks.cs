@@ -1,0 +1,25 @@
+using UnityEngine;
+
+public class StatusTasks : MonoBehaviour {
+
+    public GameObject canGetReward;
+    private int i;
+
+	// Use this for initialization
+	void OnEnable () {
+        // Each enable refreshes the task state and the reward badge, provided a TaskController
+        // exists.
+        i++;
+            if (TaskController.instance!=null && i > 0)
+            {
+                TaskController.instance.UpdateState();
+                canGetReward.SetActive(TaskController.instance.canGetReward);
+            }
+        
+	}
+	
+	// Update is called once per frame
+	void Update () {
+		
+	}
+}

@@ -1,0 +1,66 @@
+using UnityEngine;
+using UnityEngine.UI;
+using SmartLocalization;
+
+public class UI_Quest : MonoBehaviour {
+
+    public Image img;
+
+    public Text txt_desc;
+    public Text txt_exp;
+    public Text txt_money;
+
+    public GameObject go_Finished;
+    public GameObject go_Failed;
+
+    bool isStart = true;
+
+    void Start () {
+
+    }
+
+    void Update () {
+
+    }
+
+    public void Setup(LocationData location, bool isFinished, bool isStart)
+    {
+
+        // A localized text with exactly one '%' gets quest_ValMax put in its place. For example
+        // "Do % flips" with a value of 5 becomes "Do 5 flips".
+        char[] split = new char[] { '%' };
+
+        string[] arr = Localisation.instance.GetText(location.quest_Desc).Split(split);
+
+        if (arr.Length == 2)
+        {
+            // This writes over location.quest_Desc, so from then on the key holds substituted
+            // text, which is then looked up again on the next line.
+            location.quest_Desc = arr[0] + location.quest_ValMax.ToString() + arr[1];
+        }
+
+        img.sprite = location.quest_Img;
+
+        txt_desc.text = "" + Localisation.instance.GetText(location.quest_Desc);
+        txt_exp.text = "" + location.quest_Exp;
+        txt_money.text = "" + location.quest_Money;
+
+        // The finished and failed markers only show on the result panel, never on the start panel.
+        go_Finished.SetActive(!isStart && isFinished);
+        go_Failed.SetActive(!isStart && !isFinished);
+
+        Debug.LogError("Setup: " + (!isStart) + ", " + (!isFinished));
+    }
+
+    public void Click_Continue()
+    {
+        // The first Continue, from the start panel, starts the level timer. Later clicks do not
+        // start it.
+        if (isStart)
+        {
+            LevelController.instance.isTime = true;
+        }
+
+        isStart = false;
+    }
+}
