@@ -99,7 +99,7 @@ public class CheckPoint : MonoBehaviour {
                     if (CameraController.instance.finishParticles)
                         CameraController.instance.finishParticles.SetActive(true);
 
-                    if (LocationsController.instance.locationCurr.locationData.quest_Type != LocationData.QuestMode.None)
+                    if (LocationsController.instance.locationCurr.locationData.quest_Type != QuestType.None)
                     {
                         UI_Controller.instance.OpenQuestWindow(LocationsController.instance.locationCurr.locationData, LevelController.instance.isFinishQuest, false);
                         if (LevelController.instance.isFinishQuest)

@@ -99,3 +99,14 @@ public static class GPGSIds
     public const string achievement_the_car_owner = "YOUR_ACHIEVEMENT_ID_THE_CAR_OWNER";
     public const string achievement_mechanic = "YOUR_ACHIEVEMENT_ID_MECHANIC";
 }
+
+/// <summary>
+/// Crate sizes; the crate screen lists the first crate of each.
+/// </summary>
+[System.Serializable]
+public enum Size
+{
+    Small,
+    Medium,
+    Big
+}

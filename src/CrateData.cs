@@ -56,14 +56,14 @@
             }
 
             // Flags and colours go to every listed car, or to one random available car when none
-            // are listed.
+            // are listed: the one drawn and shown with the entry, if any.
             if (data as FlagData || data as ColorData) {
                 if (cars != null && cars.Count > 0) {
                     for (int i = 0; i < cars.Count; i++) {
                         SaveRewardToCar(data, PlayerInfo.GetCarProgress(cars[i].displayName, true));
                     }
                 } else {
-                    SaveRewardToCar(data, PlayerInfo.GetRandomAvailableCarInfo());
+                    SaveRewardToCar(data, carRandom != null ? PlayerInfo.GetCarProgress(carRandom.carName, true) : PlayerInfo.GetRandomAvailableCarInfo());
                 }
             }
 

@@ -3,15 +3,6 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using CodeStage.AntiCheat.ObscuredTypes;
 
-/// <summary>
-/// How a run ended; the mode scripts read it in Finish to pick the reported progress.
-/// </summary>
-public enum FinishType
-{
-    Deactivate,
-    Bang,
-}
-
 public class DailyModeController : MonoBehaviour
 {
     public static DailyModeController instance;
@@ -456,7 +447,7 @@ public class DailyModeController : MonoBehaviour
     }
 
     /// <summary>
-    /// The first call wins; later calls, for example a Bang after Deactivate, are ignored until the
+    /// The first call wins; later calls, for example a Bang after Finish, are ignored until the
     /// next mode scene clears isFinish.
     /// </summary>
     public void Finish(FinishType finishType_)

@@ -43,7 +43,7 @@ public class DailyMode_Circus : MonoBehaviour
     /// </summary>
     public void Finish()
     {
-        if (DailyModeController.instance.finishType == FinishType.Deactivate)
+        if (DailyModeController.instance.finishType == FinishType.Finish)
         {
             Debug.Log("Finish...OK!");
             DailyMode_LevelController.instance.ViewWindowResult(count);

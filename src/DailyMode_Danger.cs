@@ -85,11 +85,11 @@ public class DailyMode_Danger : MonoBehaviour
     }
 
     /// <summary>
-    /// A Deactivate finish reports progress 1, any other finish such as Bang reports 0.
+    /// FinishType.Finish reports progress 1, any other finish such as Bang reports 0.
     /// </summary>
     public void Finish()
     {
-        if (DailyModeController.instance.finishType == FinishType.Deactivate)
+        if (DailyModeController.instance.finishType == FinishType.Finish)
         {
             Debug.Log("Finish...OK!");
             DailyMode_LevelController.instance.ViewWindowResult(1);

@@ -33,11 +33,11 @@ public class DailyMode_Football : MonoBehaviour
     }
 
     /// <summary>
-    /// Deactivate counts as a success worth 1 progress point; every other finish type reports 0.
+    /// Finish counts as a success worth 1 progress point; every other finish type reports 0.
     /// </summary>
     public void Finish()
     {
-        if (DailyModeController.instance.finishType == FinishType.Deactivate)
+        if (DailyModeController.instance.finishType == FinishType.Finish)
         {
             Debug.Log("Finish...OK!");
             DailyMode_LevelController.instance.ViewWindowResult(1);

@@ -57,7 +57,7 @@ public class DailyMode_Gravity : MonoBehaviour
         // Restored before showing the result, on every finish type.
         Physics.gravity = gravityDefault;
 
-        if (DailyModeController.instance.finishType == FinishType.Deactivate)
+        if (DailyModeController.instance.finishType == FinishType.Finish)
         {
             Debug.Log("Finish...OK!");
             // Score is whole seconds in the air, rounded, e.g. 2.6 s gives 3.

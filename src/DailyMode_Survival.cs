@@ -40,11 +40,11 @@ public class DailyMode_Survival : MonoBehaviour
     }
 
     /// <summary>
-    /// Deactivate gives 1 progress point, every other finish type gives 0.
+    /// Finish gives 1 progress point, every other finish type gives 0.
     /// </summary>
     public void Finish()
     {
-        if (DailyModeController.instance.finishType == FinishType.Deactivate)
+        if (DailyModeController.instance.finishType == FinishType.Finish)
         {
             Debug.Log("Finish...OK!");
             DailyMode_LevelController.instance.ViewWindowResult(1);

@@ -37,11 +37,11 @@ public class DailyMode_Weather : MonoBehaviour
     }
 
     /// <summary>
-    /// Deactivate is worth 1 progress point; Bang and other finish types are worth 0.
+    /// Finish is worth 1 progress point; Bang and other finish types are worth 0.
     /// </summary>
     public void Finish()
     {
-        if (DailyModeController.instance.finishType == FinishType.Deactivate)
+        if (DailyModeController.instance.finishType == FinishType.Finish)
         {
             Debug.Log("Finish...OK!");
             DailyMode_LevelController.instance.ViewWindowResult(1);

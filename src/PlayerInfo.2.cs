@@ -865,9 +865,9 @@ public static class PlayerInfo
         for (int i = 0; i < drivers.Count; i++)
         {
             if (drivers[i].driverName == driverInfo.driverName)
-                drivers[i].SelectDriver(selectFunctions: false);
+                drivers[i].SelectDriver(isNeedSave: false);
             else
-                drivers[i].DeleteDriver(deleteFunctions: false, disableButtons: false);
+                drivers[i].DeleteDriver(isNeedSelectFirst: false, isNeedSave: false);
 
         }
         SaveDrivers();
@@ -982,9 +982,9 @@ public static class PlayerInfo
         for (int i = 0; i < animations.Count; i++)
         {
             if (animations[i].animationName == animationInfo.animationName)
-                animations[i].SelectAnimation(selectFunctions: false);
+                animations[i].SelectAnimation(isNeedSave: false);
             else
-                animations[i].DeleteAnimation(deleteFunctions: false, disableButtons: false);
+                animations[i].DeleteAnimation(isNeedSelectFirst: false, isNeedSave: false);
 
         }
         SaveAnimations();
@@ -1096,9 +1096,9 @@ public static class PlayerInfo
         for (int i = 0; i < avatars.Count; i++)
         {
             if (avatars[i].avatarName == avatarInfo.avatarName)
-                avatars[i].SelectAvatar(selectFunctions: false);
+                avatars[i].SelectAvatar(isNeedSave: false);
             else
-                avatars[i].DeleteAvatar(deleteFunctions: false, disableButtons: false);
+                avatars[i].DeleteAvatar(isNeedSelectFirst: false, isNeedSave: false);
 
         }
         SaveAvatars();
@@ -1210,9 +1210,9 @@ public static class PlayerInfo
         for (int i = 0; i < emojis.Count; i++)
         {
             if (emojis[i].emojiName == emojiInfo.emojiName)
-                emojis[i].SelectEmoji(selectFunctions: false);
+                emojis[i].SelectEmoji(isNeedSave: false);
             else
-                emojis[i].DeleteEmoji(deleteFunctions: false, disableButtons: false);
+                emojis[i].DeleteEmoji(isNeedSelectFirst: false, isNeedSave: false);
 
         }
         SaveEmojis();

@@ -122,7 +122,7 @@ public class CrateInfo
 	{
 		// A free claim on a Small crate spends one free crate. With none left, the count stays 0
 		// and no crate is added.
-		if (isFree && crateData.size == CrateSize.Small) {
+		if (isFree && crateData.size == Size.Small) {
 			num_Free--;
 			if (num_Free < 0) {
 				num_Free = 0;
@@ -170,7 +170,7 @@ public class CrateInfo
 
 	public bool CheckFreeCrates()
 	{
-		if (crateData.size == CrateSize.Small && IsAvailable_Free ()) {
+		if (crateData.size == Size.Small && IsAvailable_Free ()) {
 			// The refill time comes from the first crate in AllData, whatever this crate is.
 			timeStamp_Free = AllData.Instance.Crates [0].ResetTimerFreeDay ();
 			num_Free = crateData.numFree_Max;

@@ -35,6 +35,7 @@ public class WindowDiskTireController : MonoBehaviour
             var diskTires = WheelsTiresCarController.instance.wheel.GetComponent<DiskTire>();
 
             if (diskTires.disks.Length == 0) {                
+                listDisk.gameObject.SetActive(false);
             }
             else {
                 listDisk.gameObject.SetActive(true);
