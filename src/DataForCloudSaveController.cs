@@ -253,9 +253,7 @@ public static class DataForCloudSaveController
 			data[3] = "10";
 			data[4] = "0";
 			data[5] = "False";
-			// This reads "currentCar" while the rest of the file uses "currenCar", so it may
-			// return the default 0.
-			data[6] = "" + ObscuredPrefs.GetInt("currentCar", 0);
+			data[6] = "" + ObscuredPrefs.GetInt("currenCar", 0);
 		}
 
 		// и разделяем текущие деньги относительно максимальных, которые пришли
