@@ -141,6 +141,7 @@ namespace Host
             collision.p2 = Child(root, "Point2", new Vector3(0f, 0.5f, -1.5f)).transform;
 
             root.AddComponent<FixedUpdateInterpolation>();
+            root.AddComponent<BreakMenu>();
             return root;
         }
 

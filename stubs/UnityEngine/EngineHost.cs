@@ -100,7 +100,9 @@ namespace UnityEngine
 			Each(all, "LateUpdate");
 			RunCoroutines(true);
 			RunDestroys();
-			if (pendingScene != null) LoadScene();
+			if (pendingScene == null) return;
+			LoadScene();
+			RunDestroys(); // what the new scene's Awakes destroyed is gone before its first Start, as in Unity
 		}
 
 		/// <summary>A physics contact: calls the message (OnTriggerEnter, OnCollisionEnter...) with its argument on every
