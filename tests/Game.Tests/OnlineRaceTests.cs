@@ -1,0 +1,101 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Text.Json;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+/// <summary>The online race played through the host: from the online menu, against the bot, to the result.</summary>
+public class OnlineRaceTests : GameTest {
+	static string Cmd(string line) { return Host.Game.Command(line); }
+
+	static MP_Controller Mp { get { return MP_Controller.instance; } }
+
+	/// <summary>Connects from the online menu; nobody joins, so after the 30 s wait the bot comes and the 10 s
+	/// countdown runs.</summary>
+	void StartRace() {
+		Host.Game.Start(dataPath);
+		Cmd("call Garage UI_Garage_controller.Click_MP_MainMenu");
+		Cmd("call go_GameModes UIMP_ModesGame.Click_Connect");
+		Host.Game.Wait(2f);
+		Assert.Equal(Host.MenuScene.OnlineMap, SceneManager.GetActiveScene().name);
+		Assert.Equal(MP_State.WaitPlayer, Mp.state);
+		Host.Game.Wait(30f);
+		Assert.True(Mp.car_enemy_mp.isBot);
+		Assert.Equal(MP_State.StartTimer, Mp.state);
+		Host.Game.Wait(10.5f);
+		Assert.Equal(MP_State.Game, Mp.state);
+	}
+
+	/// <summary>Passes the car through the checkpoints by its host name ("name" or "name#n").</summary>
+	static void Drive(GameObject car, params string[] checkpoints) {
+		GameObject[] same = EngineHost.AllGameObjects.Where(g => g.name == car.name).ToArray();
+		string name = car.name + "#" + (Array.IndexOf(same, car) + 1);
+		foreach (string checkpoint in checkpoints)
+			Assert.StartsWith("trigger " + checkpoint, Cmd("trigger " + checkpoint + " " + name));
+	}
+
+	static void AssertResult(string place, int money, int gold) {
+		Assert.Contains("txt_result_placeMy: \"" + place + "\"", Cmd("show go_result"));
+		string prefs = Cmd("prefs MP_");
+		Assert.Contains("MP_money = \"" + money + "\"", prefs);
+		Assert.Contains("MP_gold = \"" + gold + "\"", prefs);
+	}
+
+	[Fact]
+	public void WinningCreditsTheWinSavesItToPlayFabAndMenuLeavesTheRoom() {
+		StartRace();
+
+		Drive(Mp.car_my, "Checkpoint_1", "Checkpoint_2", "Finish");
+
+		Assert.Equal(MP_State.GameOver, Mp.state);
+		AssertResult("1", 1000, 50);
+		Host.Game.Wait(0.5f);
+		string accounts = File.ReadAllText(Path.Combine(dataPath, "PlayFab", "accounts.json"));
+		string[] mp = JsonDocument.Parse(accounts).RootElement[0].GetProperty("Data").GetProperty("mp").GetString().Split('/');
+		Assert.Equal(new[] { "9", "1000", "50" }, mp.Skip(1).Take(3));
+
+		Cmd("call MP_UI MP_UI.Click_Menu");
+		Host.Game.Wait(1f);
+		Assert.Equal("menu", SceneManager.GetActiveScene().name);
+		Assert.False(PhotonNetwork.inRoom);
+	}
+
+	[Fact]
+	public void BotFinishingFirstEndsTheRaceAsALossAfterTheFinishTimer() {
+		StartRace();
+
+		Drive(Mp.car_enemy, "Checkpoint_1", "Checkpoint_2", "Finish");
+		Host.Game.Wait(19.5f);
+		Assert.Equal(MP_State.Game, Mp.state);
+		Host.Game.Wait(0.6f);
+
+		Assert.Equal(MP_State.GameOver, Mp.state);
+		AssertResult("2", 500, 10);
+	}
+
+	[Fact]
+	public void FinishingAfterTheBotEndsTheRaceAtOnceAsALoss() {
+		StartRace();
+
+		Drive(Mp.car_enemy, "Checkpoint_1", "Checkpoint_2", "Finish");
+		Drive(Mp.car_my, "Checkpoint_1", "Checkpoint_2", "Finish");
+
+		Assert.Equal(MP_State.GameOver, Mp.state);
+		AssertResult("2", 500, 10);
+	}
+
+	[Fact]
+	public void WithoutOnlineFuelConnectStaysInTheMenu() {
+		Host.Game.Start(dataPath);
+		Cmd("set FuelTicketController FuelTicketController.fuel_MP 0");
+
+		Cmd("call go_GameModes UIMP_ModesGame.Click_Connect");
+		Host.Game.Wait(2f);
+
+		Assert.Equal("menu", SceneManager.GetActiveScene().name);
+		Assert.False(PhotonNetwork.connected);
+		Assert.Contains("alertFuel: active", Cmd("show alertFuel"));
+	}
+}
