@@ -53,18 +53,6 @@ namespace GooglePlayGames
 			get { return user; }
 		}
 
-		/// <summary>Achievement progress reported so far, by achievement id.</summary>
-		public IReadOnlyDictionary<string, double> ReportedProgress
-		{
-			get { return progress; }
-		}
-
-		/// <summary>Best score reported so far, by leaderboard id.</summary>
-		public IReadOnlyDictionary<string, long> ReportedScores
-		{
-			get { return scores; }
-		}
-
 		public ISavedGameClient SavedGame
 		{
 			get

@@ -1,45 +1,106 @@
 using System;
-using System.Linq;
 using CodeStage.AntiCheat.ObscuredTypes;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
-using Xunit.Abstractions;
 
+/// <summary>Daily modes played through the host as a player would: menu panel, mode scene, result, reward.</summary>
 public class DailyModeTests : GameTest {
-	readonly ITestOutputHelper output;
-	public DailyModeTests(ITestOutputHelper output) { this.output = output; }
+	/// <summary>Saved daily-mode state before the start: the given mode is current and stays so for an hour.</summary>
+	void Seed(string modeId, int tickets = 5, string progress = null) {
+		long now = (long)DateTime.Now.Subtract(new DateTime(1970, 1, 1)).TotalSeconds;
+		ObscuredPrefs.SetString("dailyModeCurr", modeId);
+		ObscuredPrefs.SetLong("dailyModeTimeStamp", now + 3600);
+		ObscuredPrefs.SetInt("dailyMode_tickets", tickets);
+		if (progress != null)
+			ObscuredPrefs.SetString("dailyMode_progress", progress);
+		ObscuredPrefs.Save();
+	}
 
-	string Cmd(string line) { string s = Host.Game.Command(line); output.WriteLine("> " + line + "\n" + s); return s; }
+	static string Run(string line) {
+		string output = Host.Game.Command(line);
+		Assert.DoesNotContain("error", output);
+		return output;
+	}
+
+	/// <summary>Menu → Play (a ticket) → mode scene with its welcome → Play spawns the car and sets the mode up.</summary>
+	static void PlayMode() {
+		Run("call winDailyMode UI_DailyMode.Click_Play");
+		Host.Game.Wait(1f);
+		Assert.True(UI_DailyMode_Game.instance.go_Welcome.activeSelf);
+		Run("call HUD UI_DailyMode_Game.Click_Play");
+		Host.Game.Wait(2.5f);
+	}
+
+	/// <summary>The mode's saved entry "Id,progress,received".</summary>
+	static string Progress(string modeId = "dm_cargo") {
+		foreach (string entry in ObscuredPrefs.GetString("dailyMode_progress").Split(' '))
+			if (entry.StartsWith(modeId + ","))
+				return entry;
+		return null;
+	}
 
 	[Fact]
-	public void Scratch() {
-		EngineHost.SceneBuilder = name => {
-			if (name == "menu") {
-				new GameObject("DailyRewards").AddComponent<NiobiumStudios.DailyRewards>();
-				new GameObject("Localisation").AddComponent<SmartLocalization.Localisation>();
-				DailyModeController dm = new GameObject("DailyModeController").AddComponent<DailyModeController>();
-				Host.Catalogue.WireDailyModes(dm);
-			} else Host.Scenes.Build(name);
-		};
-		EngineHost.ResourceLoader = Host.Resources.Load;
-		SceneManager.LoadScene("menu");
+	public void Finish_AddsDeliveredCargoOnce_AndBackToMenu() {
+		Host.Game.Start(dataPath);
+		PlayMode();
+		Assert.Equal("daily_cargo", SceneManager.GetActiveScene().name);
+		Assert.Equal(4, ObscuredPrefs.GetInt("dailyMode_tickets", 0));
+
+		Run("trigger CargoLimit Cargo_1");
+		Run("trigger Finish Truck_Cargo(Clone)");
+		Run("trigger Finish Truck_Cargo(Clone)");
+		Assert.Equal("dm_cargo,2,False", Progress());
+		Assert.Equal("2/6", UI_DailyModeResult.instance.txt_Progress.text);
+		Assert.Equal("Finish!", UI_DailyModeResult.instance.txt_Reason.text);
+
+		Run("call Result UI_DailyModeResult.Click_LoadMenu");
 		Host.Game.Wait(1f);
-		Cmd("prefs daily");
-		Cmd("call DailyModeController DailyModeController.StartDailyMode");
-		Cmd("wait 1");
-		Cmd("scene");
-		Cmd("show HUD");
-		Cmd("call HUD UI_DailyMode_Game.Click_Play");
-		Cmd("wait 3");
-		Cmd("scene");
-		Cmd("trigger CargoLimit Cargo_1");
-		Cmd("trigger Finish Truck_Cargo(Clone)");
-		Cmd("show Result");
-		Cmd("trigger Finish Truck_Cargo(Clone)");
-		Cmd("prefs daily");
-		Cmd("call Result UI_DailyModeResult.Click_LoadMenu");
-		Cmd("wait 1");
-		Cmd("scene");
+		Assert.Equal("menu", SceneManager.GetActiveScene().name);
+	}
+
+	[Fact]
+	public void LosingEveryCargo_EndsTheRunWithNothing() {
+		Host.Game.Start(dataPath);
+		PlayMode();
+		for (int i = 1; i <= 3; i++)
+			Run("trigger CargoLimit Cargo_" + i);
+		Host.Game.Wait(0.1f);
+		Assert.True(UI_DailyModeResult.instance.gameObject.activeSelf);
+		Assert.Equal("Cargo lost", UI_DailyModeResult.instance.txt_Reason.text);
+		Assert.Equal("dm_cargo,0,False", Progress());
+	}
+
+	[Fact]
+	public void Crash_EndsTheRunWithNoProgress() {
+		Seed("dm_survival");
+		Host.Game.Start(dataPath);
+		PlayMode();
+		Assert.Equal("daily_survival", SceneManager.GetActiveScene().name);
+
+		Run("collide CrashObj_1 Tractor(Clone)");
+		Assert.Equal("You crashed", UI_DailyModeResult.instance.txt_Reason.text);
+		Assert.Equal("0/3", UI_DailyModeResult.instance.txt_Progress.text);
+		Assert.Equal(0f, RCC_CarControllerV3.instance.fuel);
+		Assert.Equal("dm_survival,0,False", Progress("dm_survival"));
+	}
+
+	[Fact]
+	public void FullProgress_ClaimsTheReward() {
+		Seed("dm_cargo", 5, "dm_cargo,6,False");
+		Host.Game.Start(dataPath);
+		Run("call winDailyMode UI_DailyMode.Click_GetReward");
+		Assert.Equal("dm_cargo,6,True", Progress());
+		Assert.Equal(2, PlayerInfo.GetCarProgress("Pickup", false).crafts);
+	}
+
+	[Fact]
+	public void NoTicket_StaysInTheMenu() {
+		Seed("dm_cargo", 0);
+		Host.Game.Start(dataPath);
+		Run("call winDailyMode UI_DailyMode.Click_Play");
+		Host.Game.Wait(1f);
+		Assert.Equal("menu", SceneManager.GetActiveScene().name);
+		Assert.Equal(0, ObscuredPrefs.GetInt("dailyMode_tickets", -1));
 	}
 }
