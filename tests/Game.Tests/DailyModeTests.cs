@@ -1,6 +1,5 @@
 using System;
 using CodeStage.AntiCheat.ObscuredTypes;
-using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 
