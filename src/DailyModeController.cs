@@ -115,6 +115,7 @@ public class DailyModeController : MonoBehaviour
             // Progress and tickets are reset on the outgoing mode before switching; the new mode
             // keeps its stored progress.
             dailyModeCurr.progress = 0;
+            dailyModeCurr.isReceived = false;
 
             tickets = dailyModeCurr.dailyModeData.ticketsAdd;
 

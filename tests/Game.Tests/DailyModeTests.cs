@@ -94,6 +94,17 @@ public class DailyModeTests : GameTest {
 	}
 
 	[Fact]
+	public void NewDay_RotatesTheMode_AndClearsTheOutgoingReward() {
+		Seed("dm_cargo", 0, "dm_cargo,6,True");
+		ObscuredPrefs.SetLong("dailyModeTimeStamp", 1);
+		ObscuredPrefs.Save();
+		Host.Game.Start(dataPath);
+		Host.Game.Wait(1f);
+		Assert.Equal("dm_cargo,0,False", Progress());
+		Assert.NotEqual("dm_cargo", ObscuredPrefs.GetString("dailyModeCurr"));
+	}
+
+	[Fact]
 	public void NoTicket_StaysInTheMenu() {
 		Seed("dm_cargo", 0);
 		Host.Game.Start(dataPath);
