@@ -175,6 +175,7 @@ namespace Host
             Host.Build.Wire(dailyRewards, "go_WinReward");
             ui.winDailyRewards = dailyRewards.gameObject;
             UI_NewVersion newVersion = Host.Build.Add<UI_NewVersion>("winNewVersion", ui);
+            newVersion.url_Android = "market://details?id=com.example.app";
             Host.Build.Wire(newVersion);
             ui.winNewVersion = newVersion.gameObject;
             UI_NewCar newCar = Host.Build.Add<UI_NewCar>("win_NewCar", ui);
@@ -200,6 +201,7 @@ namespace Host
             BeginOfferController offer = Host.Build.Add<BeginOfferController>("BeginOffer", canvas);
             offer.animationOffer = Host.Build.Add<EMOpenCloseMotion>("animationOffer", offer);
             offer.timers = Host.Build.Many<Text>("timer", offer, 2);
+            offer.btnOpenOffer = ui.btnBeginOffer;
             Host.Build.Wire(offer, "winOffer");
             offer.animationOffer.transform.SetParent(offer.winOffer.transform, false);
 
@@ -456,7 +458,7 @@ namespace Host
         }
 
         /// <summary>A list item: its script with the texts, images and marks it sets.</summary>
-        static GameObject Item<T>() where T : Component
+        internal static GameObject Item<T>() where T : Component
         {
             GameObject root = Host.Build.Prefab(typeof(T).Name);
             root.AddComponent<RectTransform>();

@@ -15,6 +15,7 @@ namespace Host
             MenuScene.Register();
             DailyScenes.Register();
             OnlineScene.Register();
+            RaceScene.Register();
         }
 
         public static void Register(string sceneName, Action build)

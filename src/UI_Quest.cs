@@ -30,18 +30,17 @@ public class UI_Quest : MonoBehaviour {
         // "Do % flips" with a value of 5 becomes "Do 5 flips".
         char[] split = new char[] { '%' };
 
+        string desc = Localisation.instance.GetText(location.quest_Desc);
         string[] arr = Localisation.instance.GetText(location.quest_Desc).Split(split);
 
         if (arr.Length == 2)
         {
-            // This writes over location.quest_Desc, so from then on the key holds substituted
-            // text, which is then looked up again on the next line.
-            location.quest_Desc = arr[0] + location.quest_ValMax.ToString() + arr[1];
+            desc = arr[0] + location.quest_ValMax.ToString() + arr[1];
         }
 
         img.sprite = location.quest_Img;
 
-        txt_desc.text = "" + Localisation.instance.GetText(location.quest_Desc);
+        txt_desc.text = "" + desc;
         txt_exp.text = "" + location.quest_Exp;
         txt_money.text = "" + location.quest_Money;
 
