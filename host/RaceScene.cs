@@ -73,6 +73,7 @@ namespace Host
             finish.EndArea = true;
             finish.isFinish = true;
             Build.Add<CheckpointController>("CheckpointController").resp = level.resp;
+            Build.Add<ReplayController>("Replay").carGhostPrefab = Build.Prefab("Ghost");
 
             FuelController fuel = Trigger<FuelController>("Fuel_1", null, 150f);
             fuel.fullFuel = Prefabs.Get(FuelEffect);
