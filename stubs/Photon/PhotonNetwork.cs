@@ -1,7 +1,7 @@
 // Stand-in for Photon PUN classic's PhotonNetwork (v1 API, global namespace) as a plain in-process game server
 // for one client: connect, lobby, join random room (fails: nobody else ever makes one), create room (this client
 // is its master), leave, disconnect, RaiseEvent back to this client per receiver group, Instantiate by Resources
-// name. Replies come on the next frame through PhotonRunner; callbacks are called by name on every MonoBehaviour.
+// name. Replies come on the next frame through ReplyRunner; callbacks are called by name on every MonoBehaviour.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -46,7 +46,7 @@ public static class PhotonNetwork
             instantiated.Clear();
             OnEventCall = null;
             autoJoinLobby = true;
-            PhotonRunner.Clear();
+            ReplyRunner.Clear();
         };
     }
 
@@ -95,7 +95,7 @@ public static class PhotonNetwork
             return false;
         }
         state = State.Connecting;
-        PhotonRunner.Post(() =>
+        ReplyRunner.Post(() =>
         {
             if (state != State.Connecting) return;
             state = autoJoinLobby ? State.JoinedLobby : State.ConnectedToMaster;
@@ -113,7 +113,7 @@ public static class PhotonNetwork
             return false;
         }
         state = State.Joining;
-        PhotonRunner.Post(() =>
+        ReplyRunner.Post(() =>
         {
             if (state != State.Joining) return;
             state = State.JoinedLobby;
@@ -130,7 +130,7 @@ public static class PhotonNetwork
     {
         State before = state;
         if (!OnMaster("JoinRandomRoom")) return false;
-        PhotonRunner.Post(() =>
+        ReplyRunner.Post(() =>
         {
             if (state != State.Joining) return;
             state = before;
@@ -143,7 +143,7 @@ public static class PhotonNetwork
     public static bool CreateRoom(string roomName, RoomOptions roomOptions, TypedLobby typedLobby)
     {
         if (!OnMaster("CreateRoom")) return false;
-        PhotonRunner.Post(() =>
+        ReplyRunner.Post(() =>
         {
             if (state != State.Joining) return;
             currentRoom = new Room(roomName ?? Guid.NewGuid().ToString(), roomOptions ?? new RoomOptions());
@@ -167,7 +167,7 @@ public static class PhotonNetwork
             return false;
         }
         state = State.Leaving;
-        PhotonRunner.Post(() =>
+        ReplyRunner.Post(() =>
         {
             if (state != State.Leaving) return;
             CloseRoom();
@@ -184,7 +184,7 @@ public static class PhotonNetwork
         if (state == State.Disconnected) return;
         CloseRoom();
         state = State.Disconnected;
-        PhotonRunner.Post(() => SendCallback("OnDisconnectedFromPhoton"));
+        ReplyRunner.Post(() => SendCallback("OnDisconnectedFromPhoton"));
     }
 
     /// <summary>
@@ -209,7 +209,7 @@ public static class PhotonNetwork
             object content = array != null ? array.Clone() : eventContent;
             Room sentIn = currentRoom;
             int sender = localPlayer.ID;
-            PhotonRunner.Post(() =>
+            ReplyRunner.Post(() =>
             {
                 if (inRoom && currentRoom == sentIn && OnEventCall != null) OnEventCall(eventCode, content, sender);
             });

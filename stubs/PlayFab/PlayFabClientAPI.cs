@@ -26,7 +26,7 @@ namespace PlayFab
             EngineHost.Resetting += () =>
             {
                 sessionPlayFabId = null;
-                PlayFabRunner.Clear();
+                ReplyRunner.Clear();
             };
         }
 
@@ -169,7 +169,7 @@ namespace PlayFab
             {
                 error = new PlayFabError { Error = e.Code, ErrorMessage = e.Message, ApiEndpoint = "/Client/" + api };
             }
-            PlayFabRunner.Post(() =>
+            ReplyRunner.Post(() =>
             {
                 if (error != null)
                 {

@@ -1,25 +1,25 @@
-// Part of the Photon PUN classic stand-in: the hidden object that plays the server's replies (callbacks and
-// events) on a later frame, as PUN does when it services its connection.
+// Shared by the server stand-ins (PlayFab, Photon PUN): the hidden object that hands their replies to callbacks
+// on a later frame, as the real SDKs do when a reply arrives from the network.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// A reply posted in (or after) frame N is played in the Update of frame N + 1, so no callback or event runs
-/// inside the call that caused it.
+/// A reply posted in (or after) frame N is delivered in the Update of frame N + 1, so a callback never runs
+/// inside the call that asked for it.
 /// </summary>
-internal class PhotonRunner : MonoBehaviour
+internal class ReplyRunner : MonoBehaviour
 {
-    static PhotonRunner runner;
+    static ReplyRunner runner;
     static readonly List<KeyValuePair<int, Action>> posted = new List<KeyValuePair<int, Action>>();
 
     public static void Post(Action reply)
     {
         if (runner == null)
         {
-            GameObject go = new GameObject("PhotonRunner");
+            GameObject go = new GameObject("ServerReplies");
             DontDestroyOnLoad(go);
-            runner = go.AddComponent<PhotonRunner>();
+            runner = go.AddComponent<ReplyRunner>();
         }
         posted.Add(new KeyValuePair<int, Action>(Time.frameCount, reply));
     }
