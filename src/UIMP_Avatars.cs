@@ -49,10 +49,11 @@ public class UIMP_Avatars : MonoBehaviour {
     }
 
     /// <summary>
-    /// Checks gold first, then rejects a blank, single-space or under three-character name.
+    /// Checks gold first (unless the rename is free), then rejects a blank, single-space or under
+    /// three-character name.
     /// </summary>
     public void Click_ChangeUsername() {
-        if(PlayerInfo.gold >= priceChangeUsername) {
+        if(PlayerInfo.isCanChangeUsernameFree || PlayerInfo.gold >= priceChangeUsername) {
             // Other whitespace-only names pass this check.
             if( input_Username.text == null || input_Username.text == string.Empty || input_Username.text == " " ) {
                 Debug.LogError("Напишите имя!");
@@ -64,8 +65,9 @@ public class UIMP_Avatars : MonoBehaviour {
                 return;
             }
 
-            // The free or paid flag and any charge are decided inside PlayerInfo; this code checks
-            // gold only.
+            // A paid rename is charged here; PlayerInfo uses up the free one.
+            if(!PlayerInfo.isCanChangeUsernameFree)
+                PlayerInfo.SetCurrency(Currency.Gold, false, priceChangeUsername);
             PlayerInfo.ChangeUsername(input_Username.text);
             go_WindowChange.SetActive(false);
         } else {

@@ -76,15 +76,17 @@ public class UIMP_Crates : MonoBehaviour {
     void Start() {
     }
     /// <summary>
-    /// Runs only while the timer is visible. When the countdown reaches zero a free crate is added.
-    /// Once free crates are available, the timer is swapped for the free counter, which stops these
-    /// checks from running again.
+    /// Runs only while the timer is visible. When the countdown reaches zero a free crate is added
+    /// and the view is rebuilt, which hides the timer, so the crate is added once. Once free crates
+    /// are available, the timer is swapped for the free counter.
     /// </summary>
     void Update() {
         if (go_Timer.activeSelf && crateInfo != null) {
             txt_ViewCrate_Timer.text = crateInfo.GetTimerAsString();
             if (crateInfo.allSec <= 0) {
                 crateInfo.AddCrate(true);
+                ResetWindow();
+                Click_Crate(list_crateItems[crateItemID_temp], true);
             }
             if (crateInfo.CheckFreeCrates() && crateInfo.num_Free > 0) {
                 go_Timer.SetActive(false);

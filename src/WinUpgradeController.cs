@@ -180,10 +180,10 @@ public class WinUpgradeController : MonoBehaviour
                 PlusUpgradeTask();
                 break;
 		}
-		// Saves the new level, redraws this panel, then lets GarageController refresh.
+		// Saves the new level, lets GarageController refresh its levels, then redraws this panel from them.
 		CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.Save ();
-		GetCurProgress ();
 		GarageController.instance.GetUpgrade ();
+		GetCurProgress ();
 	}
 
 	public void BuyUpgrade()
@@ -260,8 +260,8 @@ public class WinUpgradeController : MonoBehaviour
 		}
 		// Runs whether or not the purchase went through.
 		CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.Save ();
-		GetCurProgress ();
 		GarageController.instance.GetUpgrade ();
+		GetCurProgress ();
 	}
 
     /// <summary>

@@ -15,6 +15,9 @@ public class OnlineRaceTests : GameTest {
 	/// <summary>Connects from the online menu; nobody joins, so after the 30 s wait the bot comes and the 10 s
 	/// countdown runs.</summary>
 	void StartRace() {
+		// The next online refill is an hour away, so the race's fuel count holds still.
+		CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.SetLong("fuelTimestamp", (long)DateTime.Now.Subtract(new DateTime(1970, 1, 1)).TotalSeconds + 3600);
+		PlayerPrefs.Save();
 		Host.Game.Start(dataPath);
 		Cmd("call Garage UI_Garage_controller.Click_MP_MainMenu");
 		Cmd("call go_GameModes UIMP_ModesGame.Click_Connect");
