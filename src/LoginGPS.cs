@@ -100,11 +100,12 @@ public class LoginGPS : MonoBehaviour
                 {
 
                     // loginPass marks that LoginPass created random local credentials. Those are
-                    // read back instead of signing in with Google Play again.
+                    // read back and signed in with instead of Google Play.
                     if ( ObscuredPrefs.GetBool( "loginPass", false ))
                     {
                         pass = ObscuredPrefs.GetString("mobilePass");
                         login = ObscuredPrefs.GetString("mobileLogin");
+                        accountManager.login(login, pass);
                     }
                     else
                     {

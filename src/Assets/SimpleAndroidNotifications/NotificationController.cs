@@ -14,7 +14,7 @@ namespace Assets.SimpleAndroidNotifications
         {
             // A second controller removes only this component and leaves the existing instance
             // scheduled.
-            if (instance != null)
+            if (instance != null && instance != this)
             {
                 Destroy(this);
                 return;
