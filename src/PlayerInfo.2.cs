@@ -1231,7 +1231,8 @@ public static class PlayerInfo
     //Фuel
     public static void LoadFuel()
     {
-        return;
+        // The online refill time saved by FuelTicketController; now when there is none.
+        FuelTicketController.instance.timeStamp_MP = ObscuredPrefs.GetLong("fuelTimestamp", FuelTicketController.instance.GetTimestampDefault());
     }
 
     public static bool isCloudLoaded = false;

@@ -115,8 +115,9 @@ public class TaskController : MonoBehaviour {
             taskItem[i].imgReward[taskList[ObscuredPrefs.GetInt("task" + i, 0)].typeReward].gameObject.SetActive(true);
 
         }
-        // The avatar animates only while some finished task is unclaimed.
+        // The avatar and the badge show only while some finished task is unclaimed.
         avatarTask.enabled = b;
+        canGetReward = b;
     }
 
     void SetTask()
@@ -139,6 +140,7 @@ public class TaskController : MonoBehaviour {
             int index = UnityEngine.Random.Range(0, nums.Count);
 
             ObscuredPrefs.SetInt("task" + i, nums[index]);
+            ObscuredPrefs.SetBool("getedRewardTask" + i, false);
 
             Debug.Log(i + " " + nums[index]);
 
