@@ -24,8 +24,10 @@ public class StartTests : GameTest
 	{
 		Assert.True(PlayfabController.instance.isLoaded);
 		Assert.Equal("2000", Ui.moneyText.text);
-		Assert.Equal("25", Ui.mp_gold.text);
 		Assert.Equal("Jeep", CarSettings.instance.name);
+		// The online header is filled when the online garage opens.
+		Assert.StartsWith("call", Game.Command("call Garage UI_Garage_controller.Click_MP_MainMenu"));
+		Assert.Equal("25", Ui.mp_gold.text);
 	}
 
 	[Fact]
