@@ -33,7 +33,6 @@ namespace Host
         public static void Start(string dataPath)
         {
             Directory.CreateDirectory(dataPath);
-            FreshStatics();
             EngineHost.Reset(dataPath);
             EngineHost.SceneBuilder = Scenes.Build;
             EngineHost.ResourceLoader = Resources.Load;
@@ -46,25 +45,6 @@ namespace Host
                     break;
             }
             Wait(1f);
-        }
-
-        /// <summary>The game's static state as a new process has it (a second start in one run, as in the tests):
-        /// every static field back to its default, then the class's initialisers run again.</summary>
-        static void FreshStatics()
-        {
-            foreach (Type type in typeof(PlayerInfo).Assembly.GetTypes())
-            {
-                if (type.ContainsGenericParameters)
-                    continue;
-                FieldInfo[] fields = type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
-                    .Where(f => !f.IsLiteral).ToArray();
-                if (fields.Length == 0 || fields.Any(f => f.IsInitOnly))
-                    continue;
-                foreach (FieldInfo field in fields)
-                    field.SetValue(null, field.FieldType.IsValueType ? Activator.CreateInstance(field.FieldType) : null);
-                if (type.TypeInitializer != null)
-                    type.TypeInitializer.Invoke(null, null);
-            }
         }
 
         /// <summary>Runs frames of <see cref="Step"/> for the given game time.</summary>

@@ -18,6 +18,8 @@ public class StartTests : GameTest
 		PlayfabController.instance.SaveDataToPlayfab();
 		Game.Wait(1f);
 		Application.Quit();
+		// A new process starts with no profile in memory.
+		PlayerInfo.gold = 0;
 	}
 
 	static void AssertEarnedProfileShown()
