@@ -8,8 +8,6 @@ namespace Facebook.Unity
 {
 	public delegate void InitDelegate();
 
-	public delegate void HideUnityDelegate(bool isUnityShown);
-
 	public static class AppEventName
 	{
 		public const string CompletedTutorial = "fb_mobile_tutorial_completion";
@@ -30,7 +28,7 @@ namespace Facebook.Unity
 			EngineHost.Resetting += () => IsInitialized = false;
 		}
 
-		public static void Init(InitDelegate onInitComplete = null, HideUnityDelegate onHideUnity = null, string authResponse = null)
+		public static void Init(InitDelegate onInitComplete = null)
 		{
 			IsInitialized = true;
 			Debug.Log("[Facebook] init");

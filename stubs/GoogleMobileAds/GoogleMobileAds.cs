@@ -26,15 +26,8 @@ namespace GoogleMobileAds.Api
 		}
 	}
 
-	public class AdFailedToLoadEventArgs : EventArgs
-	{
-		public string Message { get; set; }
-	}
-
 	public class Reward : EventArgs
 	{
-		public string Type { get; set; }
-		public double Amount { get; set; }
 	}
 
 	public class InterstitialAd
@@ -43,10 +36,8 @@ namespace GoogleMobileAds.Api
 		bool loaded;
 
 		public event EventHandler<EventArgs> OnAdLoaded;
-		public event EventHandler<AdFailedToLoadEventArgs> OnAdFailedToLoad;
 		public event EventHandler<EventArgs> OnAdOpening;
 		public event EventHandler<EventArgs> OnAdClosed;
-		public event EventHandler<EventArgs> OnAdLeavingApplication;
 
 		public InterstitialAd(string adUnitId)
 		{
@@ -90,12 +81,9 @@ namespace GoogleMobileAds.Api
 		bool loaded;
 
 		public event EventHandler<EventArgs> OnAdLoaded;
-		public event EventHandler<AdFailedToLoadEventArgs> OnAdFailedToLoad;
 		public event EventHandler<EventArgs> OnAdOpening;
-		public event EventHandler<EventArgs> OnAdStarted;
 		public event EventHandler<Reward> OnAdRewarded;
 		public event EventHandler<EventArgs> OnAdClosed;
-		public event EventHandler<EventArgs> OnAdLeavingApplication;
 
 		static RewardBasedVideoAd()
 		{
@@ -134,10 +122,8 @@ namespace GoogleMobileAds.Api
 			Debug.Log("[AdMob] rewarded video " + adUnitId + " shown to the end");
 			if (OnAdOpening != null)
 				OnAdOpening(this, EventArgs.Empty);
-			if (OnAdStarted != null)
-				OnAdStarted(this, EventArgs.Empty);
 			if (OnAdRewarded != null)
-				OnAdRewarded(this, new Reward { Type = "reward", Amount = 1 });
+				OnAdRewarded(this, new Reward());
 			if (OnAdClosed != null)
 				OnAdClosed(this, EventArgs.Empty);
 		}

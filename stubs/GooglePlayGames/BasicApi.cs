@@ -4,7 +4,7 @@ using System.Collections.Generic;
 
 namespace GooglePlayGames.BasicApi
 {
-	public enum DataSource { ReadCacheOrNetwork, ReadNetworkOnly }
+	public enum DataSource { ReadCacheOrNetwork }
 
 	public struct PlayGamesClientConfiguration
 	{

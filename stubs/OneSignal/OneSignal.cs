@@ -8,7 +8,7 @@ public class OSNotificationOpenedResult
 
 public class OneSignal
 {
-	public enum OSInFocusDisplayOption { None, InAppAlert, Notification }
+	public enum OSInFocusDisplayOption { InAppAlert, Notification }
 
 	public delegate void NotificationOpened(OSNotificationOpenedResult result);
 

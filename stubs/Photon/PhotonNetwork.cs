@@ -12,7 +12,7 @@ using UnityEngine;
 /// The connection of this client and the game server it talks to. Each request changes the state at once
 /// (Connecting, Joining, Leaving) and completes on the next frame with PUN's callbacks:
 /// ConnectUsingSettings: OnConnectedToPhoton, then OnJoinedLobby (autoJoinLobby) or OnConnectedToMaster.
-/// JoinLobby: OnJoinedLobby. JoinRandomRoom: OnPhotonRandomJoinFailed(object[] {(short)32760, "No match found"}).
+/// JoinRandomRoom: OnPhotonRandomJoinFailed(object[] {(short)32760, "No match found"}).
 /// CreateRoom: OnCreatedRoom, then OnJoinedRoom. LeaveRoom: OnLeftRoom, then OnJoinedLobby or OnConnectedToMaster.
 /// Disconnect: leaves at once, then OnDisconnectedFromPhoton.
 /// </summary>
@@ -61,11 +61,6 @@ public static class PhotonNetwork
         get { return state == State.ConnectedToMaster || state == State.JoinedLobby || state == State.Joined; }
     }
 
-    public static bool insideLobby
-    {
-        get { return state == State.JoinedLobby; }
-    }
-
     public static bool inRoom
     {
         get { return state == State.Joined; }
@@ -105,23 +100,6 @@ public static class PhotonNetwork
         return true;
     }
 
-    public static bool JoinLobby()
-    {
-        if (state != State.ConnectedToMaster)
-        {
-            Debug.LogWarning("JoinLobby() failed: the client is not on the master server");
-            return false;
-        }
-        state = State.Joining;
-        ReplyRunner.Post(() =>
-        {
-            if (state != State.Joining) return;
-            state = State.JoinedLobby;
-            SendCallback("OnJoinedLobby");
-        });
-        return true;
-    }
-
     /// <summary>
     /// Asks for an open room with a free seat. Rooms exist only while a player is in one and this client is
     /// the server's only player, so none is ever found when it asks.
@@ -139,14 +117,14 @@ public static class PhotonNetwork
         return true;
     }
 
-    /// <summary>Creates a room (named by the server when roomName is null) with this client as actor 1 and master.</summary>
+    /// <summary>Creates a room with this client as actor 1 and master.</summary>
     public static bool CreateRoom(string roomName, RoomOptions roomOptions, TypedLobby typedLobby)
     {
         if (!OnMaster("CreateRoom")) return false;
         ReplyRunner.Post(() =>
         {
             if (state != State.Joining) return;
-            currentRoom = new Room(roomName ?? Guid.NewGuid().ToString(), roomOptions ?? new RoomOptions());
+            currentRoom = new Room(roomOptions ?? new RoomOptions());
             localPlayer.ID = 1;
             currentRoom.MasterClientId = localPlayer.ID;
             currentRoom.PlayerCount = 1;
@@ -189,7 +167,7 @@ public static class PhotonNetwork
 
     /// <summary>
     /// Sends an event to the room's players chosen by the options; the only player is this client, which gets
-    /// it for All, MasterClient or a TargetActors list naming it. Room caching has no one to serve.
+    /// it for All or a TargetActors list naming it. Room caching has no one to serve.
     /// </summary>
     public static bool RaiseEvent(byte eventCode, object eventContent, bool sendReliable, RaiseEventOptions options)
     {

@@ -15,23 +15,19 @@ public class PhotonPlayer
 /// <summary>The room the local player is in. Only its master client (this client) may open or hide it.</summary>
 public class Room
 {
-    public string Name { get; private set; }
     public int PlayerCount { get; internal set; }
-    public int MaxPlayers { get; private set; }
     public bool IsOpen { get; set; }
     public bool IsVisible { get; set; }
     internal int MasterClientId;
 
-    internal Room(string name, RoomOptions options)
+    internal Room(RoomOptions options)
     {
-        Name = name;
-        MaxPlayers = options.MaxPlayers;
         IsOpen = options.IsOpen;
         IsVisible = options.IsVisible;
     }
 }
 
-/// <summary>Settings of a room to create; MaxPlayers 0 means no limit.</summary>
+/// <summary>Settings of a room to create.</summary>
 public class RoomOptions
 {
     public byte MaxPlayers;
@@ -42,7 +38,6 @@ public class RoomOptions
 /// <summary>The lobby a room is listed in; the server has only the default one.</summary>
 public class TypedLobby
 {
-    public static readonly TypedLobby Default = new TypedLobby();
 }
 
 public enum EventCaching
@@ -54,8 +49,7 @@ public enum EventCaching
 public enum ReceiverGroup
 {
     Others,
-    All,
-    MasterClient
+    All
 }
 
 /// <summary>Who receives a raised event. Receivers defaults to Others; TargetActors, when set, wins.</summary>

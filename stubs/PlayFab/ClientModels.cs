@@ -43,7 +43,6 @@ namespace PlayFab.ClientModels
     public class LoginResult
     {
         public string PlayFabId;
-        public bool NewlyCreated;
         public GetPlayerCombinedInfoResultPayload InfoResultPayload;
     }
 
@@ -75,7 +74,6 @@ namespace PlayFab.ClientModels
     {
         public string TitleId;
         public string Username;
-        public string Email;
         public string Password;
         public string DisplayName;
         public bool? RequireBothUsernameAndEmail;

@@ -64,26 +64,26 @@ namespace PlayFab
             }, resultCallback, errorCallback);
         }
 
-        /// <summary>Creates a username/password account (email optional unless both are required) and logs it in.</summary>
+        /// <summary>Creates a username/password account and logs it in; with no email field, asking for both username
+        /// and email fails.</summary>
         public static void RegisterPlayFabUser(RegisterPlayFabUserRequest request, Action<RegisterPlayFabUserResult> resultCallback, Action<PlayFabError> errorCallback)
         {
             Serve("RegisterPlayFabUser", () =>
             {
                 bool hasName = !string.IsNullOrEmpty(request.Username);
-                bool hasEmail = !string.IsNullOrEmpty(request.Email);
-                Require(request.RequireBothUsernameAndEmail == false ? hasName || hasEmail : hasName && hasEmail);
-                Require(!hasName || request.Username.Length >= 3 && request.Username.Length <= 20);
+                Require(request.RequireBothUsernameAndEmail == false && hasName);
+                Require(request.Username.Length >= 3 && request.Username.Length <= 20);
                 Require(request.Password != null && request.Password.Length >= 6 && request.Password.Length <= 100);
                 Require(request.DisplayName == null || ValidDisplayName(request.DisplayName));
 
                 List<Account> accounts = LoadAccounts();
-                if (hasName && accounts.Exists(a => a.Username == request.Username))
+                if (accounts.Exists(a => a.Username == request.Username))
                 {
                     throw new ServerError(PlayFabErrorCode.UsernameNotAvailable, "Username not available");
                 }
                 CheckDisplayNameFree(accounts, request.DisplayName, null);
 
-                Account account = new Account { PlayFabId = NewPlayFabId(), Username = request.Username, Email = request.Email, PasswordHash = Hash(request.Password), DisplayName = request.DisplayName };
+                Account account = new Account { PlayFabId = NewPlayFabId(), Username = request.Username, PasswordHash = Hash(request.Password), DisplayName = request.DisplayName };
                 accounts.Add(account);
                 SaveAccounts(accounts);
                 sessionPlayFabId = account.PlayFabId;
@@ -145,7 +145,6 @@ namespace PlayFab
         {
             public string PlayFabId;
             public string Username;
-            public string Email;
             public string PasswordHash;
             public string GoogleServerAuthCode;
             public string GameCenterPlayerId;
@@ -193,7 +192,6 @@ namespace PlayFab
         {
             List<Account> accounts = LoadAccounts();
             Account account = accounts.Find(match);
-            bool created = false;
             if (account == null)
             {
                 if (!createAccount) throw new ServerError(PlayFabErrorCode.AccountNotFound, "User not found");
@@ -201,10 +199,9 @@ namespace PlayFab
                 fillNew(account);
                 accounts.Add(account);
                 SaveAccounts(accounts);
-                created = true;
             }
             sessionPlayFabId = account.PlayFabId;
-            return new LoginResult { PlayFabId = account.PlayFabId, NewlyCreated = created, InfoResultPayload = Payload(account, info) };
+            return new LoginResult { PlayFabId = account.PlayFabId, InfoResultPayload = Payload(account, info) };
         }
 
         static GetPlayerCombinedInfoResultPayload Payload(Account account, GetPlayerCombinedInfoRequestParams info)

@@ -14,21 +14,18 @@ namespace UnityEngine
 		/// <summary>The data folder: PlayerPrefs and the game's saves live here (set by EngineHost.Reset).</summary>
 		public static string persistentDataPath { get; private set; } = Path.Combine(AppContext.BaseDirectory, "PersistentData");
 		public static string dataPath { get { return Path.Combine(AppContext.BaseDirectory, "Assets"); } }
-		public static event Action quitting;
 
 		internal static void Restart(string dataFolder)
 		{
 			persistentDataPath = dataFolder;
-			quitting = null;
 		}
 
-		/// <summary>Sends OnApplicationQuit, saves PlayerPrefs and raises quitting; the host ends its loop.</summary>
+		/// <summary>Sends OnApplicationQuit and saves PlayerPrefs; the host ends its loop.</summary>
 		public static void Quit()
 		{
 			EngineHost.Broadcast("OnApplicationQuit");
 			PlayerPrefs.Save();
 			Console.Out.WriteLine("Application.Quit");
-			if (quitting != null) quitting();
 		}
 
 		public static void OpenURL(string url) { Console.Out.WriteLine("OpenURL " + url); }
@@ -37,26 +34,22 @@ namespace UnityEngine
 	public static class Time
 	{
 		public static float deltaTime { get; private set; }
-		public static float unscaledDeltaTime { get; private set; }
 		/// <summary>One FixedUpdate a frame, so it equals deltaTime.</summary>
 		public static float fixedDeltaTime { get; private set; }
 		public static float time { get; private set; }
-		public static float realtimeSinceStartup { get; private set; }
 		public static int frameCount { get; private set; }
 		public static float timeScale { get; set; } = 1f;
 
 		internal static void Advance(float dt)
 		{
-			unscaledDeltaTime = dt;
 			deltaTime = fixedDeltaTime = dt * timeScale;
 			time += deltaTime;
-			realtimeSinceStartup += dt;
 			frameCount++;
 		}
 
 		internal static void Restart()
 		{
-			deltaTime = unscaledDeltaTime = fixedDeltaTime = time = realtimeSinceStartup = 0f;
+			deltaTime = fixedDeltaTime = time = 0f;
 			frameCount = 0;
 			timeScale = 1f;
 		}
@@ -90,8 +83,6 @@ namespace UnityEngine
 		public static void SetInt(string key, int value) { values[key] = value; }
 		public static void SetFloat(string key, float value) { values[key] = value; }
 		public static void SetString(string key, string value) { values[key] = value ?? ""; }
-		public static bool HasKey(string key) { return values.ContainsKey(key); }
-		public static void DeleteKey(string key) { values.Remove(key); }
 		public static void DeleteAll() { values.Clear(); }
 		internal static IEnumerable<KeyValuePair<string, object>> All() { return new Dictionary<string, object>(values); }
 
@@ -193,25 +184,20 @@ namespace UnityEngine
 	public static class Resources
 	{
 		public static Object Load(string path) { return EngineHost.LoadResource(path, typeof(Object)); }
-		public static T Load<T>(string path) where T : Object { return EngineHost.LoadResource(path, typeof(T)) as T; }
 	}
 
 	/// <summary>No network I/O: done on the frame after it was made, with no error and empty data.</summary>
-	public class WWW : CustomYieldInstruction, IDisposable
+	public class WWW : CustomYieldInstruction
 	{
 		readonly int frame;
-		public WWW(string url) { this.url = url; frame = Time.frameCount; }
+		public WWW(string url) { frame = Time.frameCount; }
 
-		public string url { get; }
 		public bool isDone { get { return Time.frameCount > frame; } }
 		public override bool keepWaiting { get { return !isDone; } }
 		public string error { get { return null; } }
-		public string text { get { return ""; } }
-		public byte[] bytes { get { return new byte[0]; } }
 		public Texture2D texture { get { return new Texture2D(8, 8); } }
 		public void LoadImageIntoTexture(Texture2D texture) { }
 		public static string EscapeURL(string s) { return WebUtility.UrlEncode(s); }
-		public void Dispose() { }
 	}
 
 	[AttributeUsage(AttributeTargets.Field)]
@@ -225,8 +211,7 @@ namespace UnityEngine
 	[AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
 	public class HeaderAttribute : PropertyAttribute
 	{
-		public readonly string header;
-		public HeaderAttribute(string header) { this.header = header; }
+		public HeaderAttribute(string header) { }
 	}
 
 	[AttributeUsage(AttributeTargets.Class)]

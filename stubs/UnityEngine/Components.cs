@@ -4,15 +4,15 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public enum ForceMode { Force = 0, Impulse = 1, VelocityChange = 2, Acceleration = 5 }
-	public enum RigidbodyInterpolation { None, Interpolate, Extrapolate }
+	public enum ForceMode { Impulse = 1, Acceleration = 5 }
+	public enum RigidbodyInterpolation { None, Interpolate }
 
 	[System.Flags]
 	public enum RigidbodyConstraints
 	{
-		None = 0, FreezePositionX = 2, FreezePositionY = 4, FreezePositionZ = 8,
-		FreezeRotationX = 16, FreezeRotationY = 32, FreezeRotationZ = 64,
-		FreezePosition = 14, FreezeRotation = 112, FreezeAll = 126
+		FreezePositionX = 2, FreezePositionZ = 8,
+		FreezeRotationY = 32, FreezeRotationZ = 64,
+		FreezeRotation = 112
 	}
 
 	public class Rigidbody : Component
@@ -90,8 +90,6 @@ namespace UnityEngine
 		public Collision(GameObject other, Vector3 relativeVelocity, params Vector3[] points)
 		{
 			gameObject = other;
-			collider = other.GetComponent<Collider>();
-			rigidbody = other.GetComponent<Rigidbody>();
 			this.relativeVelocity = relativeVelocity;
 			if (points.Length == 0) points = new[] { other.transform.position };
 			contacts = System.Array.ConvertAll(points, p => new ContactPoint(p));
@@ -99,8 +97,6 @@ namespace UnityEngine
 
 		public GameObject gameObject { get; }
 		public Transform transform { get { return gameObject.transform; } }
-		public Collider collider { get; }
-		public Rigidbody rigidbody { get; }
 		public Vector3 relativeVelocity { get; }
 		public ContactPoint[] contacts { get; }
 	}
@@ -121,7 +117,7 @@ namespace UnityEngine
 		}
 	}
 
-	public enum LightShadows { None, Hard, Soft }
+	public enum LightShadows { None, Hard }
 
 	public sealed class Light : Behaviour
 	{
@@ -166,17 +162,13 @@ namespace UnityEngine
 
 	public class LineRenderer : Renderer
 	{
-		readonly Dictionary<int, Vector3> positions = new Dictionary<int, Vector3>();
-		public void SetPosition(int index, Vector3 position) { positions[index] = position; }
-		public Vector3 GetPosition(int index) { return positions.TryGetValue(index, out Vector3 p) ? p : Vector3.zero; }
+		public void SetPosition(int index, Vector3 position) { }
 	}
 
 	public sealed class ParticleSystem : Component
 	{
 		bool emissionEnabled = true;
-		public bool isPlaying { get; private set; }
-		public void Play() { isPlaying = true; }
-		public void Stop() { isPlaying = false; }
+		public void Play() { }
 		public EmissionModule emission { get { return new EmissionModule(this); } }
 
 		/// <summary>Reads and writes through to its particle system, as in Unity.</summary>
@@ -190,9 +182,7 @@ namespace UnityEngine
 
 	public sealed class Animator : Behaviour
 	{
-		readonly Dictionary<string, int> integers = new Dictionary<string, int>();
-		public void SetInteger(string name, int value) { integers[name] = value; }
-		public int GetInteger(string name) { return integers.TryGetValue(name, out int v) ? v : 0; }
+		public void SetInteger(string name, int value) { }
 	}
 
 	public sealed class AudioClip : Object { }
@@ -207,12 +197,11 @@ namespace UnityEngine
 		public AudioClip clip { get; set; }
 		public float volume { get; set; } = 1f;
 		public float pitch { get; set; } = 1f;
-		public bool isPlaying { get; private set; }
-		public void Play() { isPlaying = clip != null; }
+		public void Play() { }
 		public void PlayOneShot(AudioClip clip) { }
 	}
 
-	public enum TextureFormat { RGB24 = 3, RGBA32 = 4 }
+	public enum TextureFormat { RGB24 = 3 }
 
 	public class Texture : Object
 	{

@@ -324,11 +324,6 @@ namespace UnityEngine
 			invokes.RemoveAll(i => ReferenceEquals(i.target, mb) && (method == null || i.method == method));
 		}
 
-		internal static bool IsInvoking(MonoBehaviour mb, string method)
-		{
-			return invokes.Exists(i => ReferenceEquals(i.target, mb) && i.method == method);
-		}
-
 		/// <summary>Calls the due invokes in time order, each at most once a frame; they run on disabled and
 		/// inactive scripts too, as in Unity.</summary>
 		static void RunInvokes()

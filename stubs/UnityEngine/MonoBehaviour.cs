@@ -12,15 +12,10 @@ namespace UnityEngine
 		internal bool awoken, onEnabled, started;
 
 		public void Invoke(string methodName, float time) { EngineHost.AddInvoke(this, methodName, time, -1f); }
-		public void InvokeRepeating(string methodName, float time, float repeatRate) { EngineHost.AddInvoke(this, methodName, time, repeatRate); }
-		public void CancelInvoke() { EngineHost.CancelInvoke(this, null); }
 		public void CancelInvoke(string methodName) { EngineHost.CancelInvoke(this, methodName); }
-		public bool IsInvoking(string methodName) { return EngineHost.IsInvoking(this, methodName); }
 
 		/// <summary>Runs the routine to its first yield now; an inactive object can't start one.</summary>
 		public Coroutine StartCoroutine(IEnumerator routine) { return EngineHost.StartCoroutine(this, routine); }
-		public void StopCoroutine(Coroutine routine) { EngineHost.StopCoroutines(this, routine); }
-		public void StopAllCoroutines() { EngineHost.StopCoroutines(this, null); }
 	}
 
 	public class YieldInstruction { }

@@ -9,13 +9,10 @@ namespace UnityEngine
 {
 	public class Object
 	{
-		static int lastId;
-		readonly int id = ++lastId;
 		string objectName = "";
 		internal bool destroyed;
 
 		public virtual string name { get { return objectName; } set { objectName = value; } }
-		public int GetInstanceID() { return id; }
 		public override string ToString() { return destroyed ? "null" : name + " (" + GetType().FullName + ")"; }
 
 		static bool IsNull(Object o) { return (object)o == null || o.destroyed; }
