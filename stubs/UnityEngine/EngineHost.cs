@@ -36,7 +36,7 @@ namespace UnityEngine
 		{
 			public MonoBehaviour target;
 			public string method;
-			public float due, repeat;
+			public float due;
 		}
 
 		/// <summary>Every live scene object, active or not, in creation order (prefabs are not in the scene).</summary>
@@ -311,12 +311,12 @@ namespace UnityEngine
 
 		// ---- invokes --------------------------------------------------------------------------------------------
 
-		internal static void AddInvoke(MonoBehaviour mb, string method, float time, float repeat)
+		internal static void AddInvoke(MonoBehaviour mb, string method, float time)
 		{
 			if (FindMethod(mb.GetType(), method, 0) == null)
 				Debug.LogError("Invoke: " + mb.GetType().Name + "." + method + " has no such method");
 			else
-				invokes.Add(new InvokeItem { target = mb, method = method, due = Time.time + time, repeat = repeat });
+				invokes.Add(new InvokeItem { target = mb, method = method, due = Time.time + time });
 		}
 
 		internal static void CancelInvoke(MonoBehaviour mb, string method)
@@ -324,15 +324,14 @@ namespace UnityEngine
 			invokes.RemoveAll(i => ReferenceEquals(i.target, mb) && (method == null || i.method == method));
 		}
 
-		/// <summary>Calls the due invokes in time order, each at most once a frame; they run on disabled and
+		/// <summary>Calls the due invokes in time order; they run on disabled and
 		/// inactive scripts too, as in Unity.</summary>
 		static void RunInvokes()
 		{
 			foreach (InvokeItem item in invokes.OrderBy(i => i.due).ToList())
 			{
 				if (item.due > Time.time || !invokes.Contains(item)) continue;
-				if (item.repeat < 0f) invokes.Remove(item);
-				else item.due += Math.Max(item.repeat, 0.001f);
+				invokes.Remove(item);
 				Send(item.target, item.method);
 			}
 		}

@@ -11,7 +11,7 @@ namespace UnityEngine
 	{
 		internal bool awoken, onEnabled, started;
 
-		public void Invoke(string methodName, float time) { EngineHost.AddInvoke(this, methodName, time, -1f); }
+		public void Invoke(string methodName, float time) { EngineHost.AddInvoke(this, methodName, time); }
 		public void CancelInvoke(string methodName) { EngineHost.CancelInvoke(this, methodName); }
 
 		/// <summary>Runs the routine to its first yield now; an inactive object can't start one.</summary>
