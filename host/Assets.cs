@@ -115,11 +115,6 @@ namespace Host
             return blank;
         }
 
-        public static T Blank<T>(string name) where T : Object
-        {
-            return (T)Blank(typeof(T), name);
-        }
-
         static JsonElement? File(string typeName)
         {
             JsonElement? file;
@@ -173,22 +168,6 @@ namespace Host
             return plain;
         }
 
-        /// <summary>Fields Unity serialises: public or [SerializeField], not static, readonly or [NonSerialized].</summary>
-        static IEnumerable<FieldInfo> SerializedFields(Type type)
-        {
-            for (Type t = type; t != null && t != typeof(object) && t != typeof(Object) && t != typeof(ScriptableObject)
-                && t != typeof(Component) && t != typeof(Behaviour) && t != typeof(MonoBehaviour); t = t.BaseType)
-            {
-                foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                {
-                    if (f.IsInitOnly || f.IsNotSerialized)
-                        continue;
-                    if (f.IsPublic || f.GetCustomAttribute<SerializeField>() != null)
-                        yield return f;
-                }
-            }
-        }
-
         /// <summary>
         /// With defaults (a loaded asset), the fields left out get what Unity's loader gives them: empty arrays and
         /// lists, new nested [Serializable] objects, blank art; asset and prefab references stay null.
@@ -196,7 +175,7 @@ namespace Host
         static void FillFields(object target, JsonElement json, bool defaults, Component owner, int depth)
         {
             string context = target is Object o ? o.name : target.GetType().Name;
-            foreach (FieldInfo f in SerializedFields(target.GetType()))
+            foreach (FieldInfo f in Build.Fields(target.GetType()))
             {
                 JsonElement value;
                 if (json.TryGetProperty(f.Name, out value))
@@ -316,7 +295,7 @@ namespace Host
             if (text.StartsWith("prefab:"))
             {
                 string name = text.Substring("prefab:".Length);
-                go = CarPrefabs.Find(name) ?? Prefabs.Get(name);
+                go = Prefabs.Get(name);
                 if (go == null)
                     throw new KeyNotFoundException("No prefab named \"" + name + "\"");
             }

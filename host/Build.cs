@@ -160,13 +160,5 @@ namespace Host
                 return Activator.CreateInstance(type, true);
             return null;
         }
-
-        /// <summary>The component fields of the game's own types still unset (a builder's check while writing).</summary>
-        public static IEnumerable<string> Unwired(Component c)
-        {
-            foreach (FieldInfo f in Fields(c.GetType()))
-                if (typeof(Object).IsAssignableFrom(f.FieldType) && f.GetValue(c) as Object == null)
-                    yield return c.GetType().Name + "." + f.Name;
-        }
     }
 }

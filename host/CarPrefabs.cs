@@ -65,22 +65,9 @@ namespace Host
             return prefab;
         }
 
-        public static GameObject Get(string name)
-        {
-            GameObject prefab = Find(name);
-            if (prefab == null)
-                throw new KeyNotFoundException("No car prefab named \"" + name + "\"");
-            return prefab;
-        }
-
         static string Base(string name, string suffix)
         {
             return name.Substring(0, name.Length - suffix.Length);
-        }
-
-        static GameObject Root(string name)
-        {
-            return EngineHost.Prefab(new GameObject(name));
         }
 
         /// <summary>Parented before any component is added, so it is a prefab part from the start.</summary>
@@ -96,7 +83,7 @@ namespace Host
         /// the chosen ones) and their icons.</summary>
         static GameObject BuildWheels(string name)
         {
-            GameObject root = Root(name);
+            GameObject root = Build.Prefab(name);
             DiskTire diskTire = root.AddComponent<DiskTire>();
             Assets.Fill(diskTire, name);
             foreach (GameObject part in diskTire.disks)
@@ -114,7 +101,7 @@ namespace Host
         /// </summary>
         static GameObject BuildCar(string prefabName, string carName)
         {
-            GameObject root = Root(prefabName);
+            GameObject root = Build.Prefab(prefabName);
             root.tag = "Player";
             RCC_CarControllerV3 car = BuildBody(root, carName);
 
@@ -165,7 +152,7 @@ namespace Host
         /// </summary>
         static GameObject BuildGarageModel(string prefabName, CarData carData)
         {
-            GameObject root = Root(prefabName);
+            GameObject root = Build.Prefab(prefabName);
             RCC_CarControllerV3 car = BuildBody(root, carData.displayName);
             car.engineTorque = carData.engineBase;
             car.maxspeed = carData.speedBase;

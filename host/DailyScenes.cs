@@ -18,12 +18,7 @@ namespace Host
 
         public static void Register()
         {
-            Prefabs.Register(BangPrefab, () =>
-            {
-                GameObject bang = Build.Prefab(BangPrefab);
-                bang.AddComponent<ParticleSystem>();
-                return bang;
-            });
+            Prefabs.Register(BangPrefab, () => RaceScene.Effect(BangPrefab));
             foreach (DailyModeData data in Assets.All<DailyModeData>())
             {
                 DailyModeType mode = data.mode;

@@ -22,12 +22,7 @@ namespace Host
         public static void Register()
         {
             Scenes.Register(MenuScene.OnlineMap, BuildMap);
-            Prefabs.Register(BangMine, () =>
-            {
-                GameObject bang = Build.Prefab(BangMine);
-                bang.AddComponent<ParticleSystem>();
-                return bang;
-            });
+            Prefabs.Register(BangMine, () => RaceScene.Effect(BangMine));
             foreach (CarData data in Assets.All<CarData>())
             {
                 string name = data.displayName;

@@ -36,7 +36,7 @@ namespace Host
             prefab = CarPrefabs.Find(name);
             Func<GameObject> build;
             if (prefab == null && builders.TryGetValue(name, out build))
-                prefab = EngineHost.Prefab(build());
+                prefab = build();
             if (prefab != null)
                 built[name] = prefab;
             return prefab;

@@ -43,7 +43,8 @@ namespace Host
             }
         }
 
-        static GameObject Effect(string name)
+        /// <summary>A particle effect prefab (explosions, pickups).</summary>
+        internal static GameObject Effect(string name)
         {
             GameObject effect = Build.Prefab(name);
             effect.AddComponent<ParticleSystem>();

@@ -23,8 +23,6 @@ namespace Host
             builders[sceneName] = build;
         }
 
-        public static IEnumerable<string> Names { get { return builders.Keys; } }
-
         /// <summary>Builds the named scene's objects; an unknown name prints an error line and builds nothing.</summary>
         public static void Build(string sceneName)
         {

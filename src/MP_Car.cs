@@ -40,19 +40,6 @@ public class MP_Car : Photon.MonoBehaviour, IRCC_MPSetup
     {
         rigidBody = GetComponent<Rigidbody>();
 
-        if (mp_Nitro == null)
-        {
-            mp_Nitro = GetComponent<MP_Nitro>();
-        }
-        if (mp_Smiles == null)
-        {
-            mp_Smiles = GetComponent<MP_Smiles>();
-        }
-        if (car_Controller == null)
-        {
-            car_Controller = GetComponent<RCC_CarControllerV3>();
-        }
-
         if (bodyRenderers != null && bodyRenderers.Length > 0)
         {
             defColor = bodyRenderers[0].material.GetColor("_BaseColor");

@@ -21,17 +21,13 @@ public class MP_Checkpoint : MonoBehaviour
         {
             ID = gameObject.name;
         }
-
-        if (!MP_Scene.instance.Checkpoints.Contains(this))
-        {
-            MP_Scene.instance.Checkpoints.Add(this);
-        }
     }
 
     void OnTriggerEnter(Collider other)
     {
         Transform root = other.transform.root;
-        if (root.tag != "Player" || !root.gameObject.GetComponent<PhotonView>() || !root.gameObject.GetComponent<PhotonView>().isMine)
+        PhotonView view = root.gameObject.GetComponent<PhotonView>();
+        if (root.tag != "Player" || !view.isMine)
         {
             return;
         }
@@ -52,7 +48,7 @@ public class MP_Checkpoint : MonoBehaviour
             mp_Car.checkPoint = transform;
         }
 
-        MP_Controller.instance.mp_Events.Send_Checkpoint(root.gameObject.GetComponent<PhotonView>().viewID.ToString(), ID);
+        MP_Controller.instance.mp_Events.Send_Checkpoint(view.viewID.ToString(), ID);
     }
 
     /// <summary>

@@ -45,14 +45,6 @@ public class MP_Connect : MonoBehaviour
         }
     }
 
-    void OnConnectedToMaster()
-    {
-        if (isConnecting)
-        {
-            PhotonNetwork.JoinRandomRoom();
-        }
-    }
-
     void OnPhotonRandomJoinFailed(object[] codeAndMsg)
     {
         if (isConnecting)

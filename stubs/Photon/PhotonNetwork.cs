@@ -11,9 +11,9 @@ using UnityEngine;
 /// <summary>
 /// The connection of this client and the game server it talks to. Each request changes the state at once
 /// (Connecting, Joining, Leaving) and completes on the next frame with PUN's callbacks:
-/// ConnectUsingSettings: OnConnectedToPhoton, then OnJoinedLobby (autoJoinLobby) or OnConnectedToMaster.
+/// ConnectUsingSettings: OnConnectedToPhoton, then OnJoinedLobby.
 /// JoinRandomRoom: OnPhotonRandomJoinFailed(object[] {(short)32760, "No match found"}).
-/// CreateRoom: OnCreatedRoom, then OnJoinedRoom. LeaveRoom: OnLeftRoom, then OnJoinedLobby or OnConnectedToMaster.
+/// CreateRoom: OnCreatedRoom, then OnJoinedRoom. LeaveRoom: OnLeftRoom, then OnJoinedLobby.
 /// Disconnect: leaves at once, then OnDisconnectedFromPhoton.
 /// </summary>
 public static class PhotonNetwork
@@ -23,12 +23,9 @@ public static class PhotonNetwork
     /// <summary>Receives every raised event that reaches this client.</summary>
     public static EventCallback OnEventCall;
 
-    /// <summary>When set, reaching the master server also joins the default lobby.</summary>
-    public static bool autoJoinLobby = true;
-
     internal const int MAX_VIEW_IDS = 1000;
 
-    enum State { Disconnected, Connecting, ConnectedToMaster, JoinedLobby, Joining, Joined, Leaving }
+    enum State { Disconnected, Connecting, JoinedLobby, Joining, Joined, Leaving }
 
     static State state;
     static Room currentRoom;
@@ -45,20 +42,19 @@ public static class PhotonNetwork
             localPlayer.ID = -1;
             instantiated.Clear();
             OnEventCall = null;
-            autoJoinLobby = true;
             ReplyRunner.Clear();
         };
     }
 
     public static bool connected
     {
-        get { return state >= State.ConnectedToMaster; }
+        get { return state >= State.JoinedLobby; }
     }
 
     /// <summary>Connected and not between two operations (joining or leaving a room).</summary>
     public static bool connectedAndReady
     {
-        get { return state == State.ConnectedToMaster || state == State.JoinedLobby || state == State.Joined; }
+        get { return state == State.JoinedLobby || state == State.Joined; }
     }
 
     public static bool inRoom
@@ -93,9 +89,9 @@ public static class PhotonNetwork
         ReplyRunner.Post(() =>
         {
             if (state != State.Connecting) return;
-            state = autoJoinLobby ? State.JoinedLobby : State.ConnectedToMaster;
+            state = State.JoinedLobby;
             SendCallback("OnConnectedToPhoton");
-            SendCallback(autoJoinLobby ? "OnJoinedLobby" : "OnConnectedToMaster");
+            SendCallback("OnJoinedLobby");
         });
         return true;
     }
@@ -149,9 +145,9 @@ public static class PhotonNetwork
         {
             if (state != State.Leaving) return;
             CloseRoom();
-            state = autoJoinLobby ? State.JoinedLobby : State.ConnectedToMaster;
+            state = State.JoinedLobby;
             SendCallback("OnLeftRoom");
-            SendCallback(autoJoinLobby ? "OnJoinedLobby" : "OnConnectedToMaster");
+            SendCallback("OnJoinedLobby");
         });
         return true;
     }
@@ -232,7 +228,7 @@ public static class PhotonNetwork
 
     static bool OnMaster(string operation)
     {
-        if (state != State.ConnectedToMaster && state != State.JoinedLobby)
+        if (state != State.JoinedLobby)
         {
             Debug.LogWarning(operation + "() failed: the client is not on the master server or not ready");
             return false;

@@ -3,28 +3,16 @@
 using UnityEngine;
 
 /// <summary>
-/// viewID = owner's actor number * 1000 + a number; setting it sets ownerId. Mine when this client owns it,
-/// or when its owner is not in the room (a view not yet numbered) and this client is the master.
+/// viewID = owner's actor number * 1000 + a number. Mine when this client owns it, or when its owner is not
+/// in the room (a view not yet numbered) and this client is the master.
 /// </summary>
 public class PhotonView : MonoBehaviour
 {
-    int id;
-
-    public int ownerId;
-
-    public int viewID
-    {
-        get { return id; }
-        set
-        {
-            id = value;
-            ownerId = value / PhotonNetwork.MAX_VIEW_IDS;
-        }
-    }
+    public int viewID;
 
     public bool isMine
     {
-        get { return ownerId == PhotonNetwork.player.ID || PhotonNetwork.isMasterClient; }
+        get { return viewID / PhotonNetwork.MAX_VIEW_IDS == PhotonNetwork.player.ID || PhotonNetwork.isMasterClient; }
     }
 }
 

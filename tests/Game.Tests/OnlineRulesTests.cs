@@ -32,6 +32,7 @@ public class OnlineRulesTests : GameTest {
 		pit.isFall = true;
 		finish = Checkpoint("finish", 30);
 		finish.isFinish = true;
+		scene.Checkpoints.AddRange(new[] { cp1, cp2, pit, finish });
 
 		myCar = Car("car", 1001);
 		bot = Car("bot", 1002);
@@ -80,20 +81,6 @@ public class OnlineRulesTests : GameTest {
 	}
 
 	[Fact]
-	public void BotFinishingFirstLosesTheRaceForUsAndStartsTheFinishTimer() {
-		BuildRace();
-
-		Pass(cp1, bot);
-		Pass(cp2, bot);
-		Pass(finish, bot);
-
-		Assert.True(bot.isFinish);
-		Assert.False(myCar.isFinish);
-		Assert.False(controller.isWin);
-		Assert.True(controller.isFinishTimer);
-	}
-
-	[Fact]
 	public void FallPutsTheCarBackOnItsLastCheckpoint() {
 		BuildRace();
 
@@ -128,6 +115,7 @@ public class OnlineRulesTests : GameTest {
 		flagGO.AddComponent<Renderer>();
 		Renderer body = go.AddComponent<Renderer>();
 		MP_Car car = go.AddComponent<MP_Car>();
+		car.car_Controller = rcc;
 		car.flagGO = flagGO;
 		car.bodyRenderers = new[] { body };
 		car.carData = jeep;

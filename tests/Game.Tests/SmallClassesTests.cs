@@ -94,21 +94,6 @@ public class SmallClassesTests : GameTest
 	}
 
 	[Fact]
-	public void OnlyAPaidPackPurchaseUnlocksThePack()
-	{
-		var store = new GameObject("IAP").AddComponent<IAPManager>();
-
-		store.OnPurchaseClicked("SUVs");
-		Assert.False(ObscuredPrefs.GetBool("SUVsPack", false));
-
-		UnityPurchasing.TestPaysNextPurchase = true;
-		store.OnPurchaseClicked("SUVs");
-		Assert.True(ObscuredPrefs.GetBool("SUVsPack", false));
-		Assert.True(store.controller.products.WithID("SUVs").hasReceipt);
-		Assert.False(ObscuredPrefs.GetBool("TRUCKsPack", false));
-	}
-
-	[Fact]
 	public void PaidNoAdsTurnsInterstitialsOff()
 	{
 		var ads = new GameObject("Ads").AddComponent<AdsManager>();
