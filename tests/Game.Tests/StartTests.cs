@@ -66,6 +66,7 @@ public class StartTests : GameTest
 	{
 		FirstRunEarns();
 		File.Delete(Path.Combine(dataPath, "PlayerPrefs.txt"));
+		MarkTutorialDone();
 
 		Game.Start(dataPath);
 
