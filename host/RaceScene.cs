@@ -252,12 +252,12 @@ namespace Host
             return point.gameObject.AddComponent<T>();
         }
 
-        /// <summary>The tutorial's step triggers: three on its first map (controls, the nose-down jump, the end), more on
-        /// its second, whose jump points are where a crashed car comes back.</summary>
+        /// <summary>The tutorial's step triggers: three on its first map (controls, the nose-down jump, the end), seven on
+        /// its second (one per step it waits on), whose jump points are where a crashed car comes back.</summary>
         static GameObject TutorialCheckpoints(bool first)
         {
             GameObject parent = Build.Obj("TutorialCheckpoints");
-            int count = first ? 3 : 6;
+            int count = first ? 3 : 7;
             for (int i = 1; i <= count; i++)
             {
                 TutorialCheckpoint point = Trigger<TutorialCheckpoint>("TutorialCheckpoint_" + i, parent.transform, 30f * i);

@@ -130,7 +130,12 @@ public class CheckPoint : MonoBehaviour {
             else
             if (Fall)
             {
-                if (UI_Controller.instance)
+                // Where the tutorial brings a crashed car back, its death panel replaces the result.
+                if (TutorialController.instance && TutorialController.instance.isCanRespawnInTutorPoint())
+                {
+                    TutorialController.instance.StepDead();
+                }
+                else if (UI_Controller.instance)
                 {
                     UI_Controller.instance.EndFuel(false);
                     UI_Controller.instance.whyEnd[0].text = SmartLocalization.Localisation.instance.GetText("crash");

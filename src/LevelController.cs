@@ -213,7 +213,8 @@ public class LevelController : MonoBehaviour
     }
 
     /// <summary>
-    /// A new run from resp: counters, timer, quests and checkpoints start over.
+    /// A new run from resp: counters, timer, quests and checkpoints start over (in a tutorial map,
+    /// its steps too).
     /// </summary>
     public void RestartGame()
     {
@@ -238,6 +239,8 @@ public class LevelController : MonoBehaviour
             KeyController.instance.Setup();
         if (FlipController.instance)
             FlipController.instance.Setup();
+        if (TutorialController.instance && TutorialController.instance.isCanTutor())
+            TutorialController.instance.ResetTutorial();
         SetupHealth();
         if (ReplayController.instance)
             ReplayController.instance.SetupPlayback();

@@ -512,6 +512,13 @@ public class UI_Garage_controller : MonoBehaviour
             }
 
         SocialRewardController.instance.CheckActive();
+
+        // A profile that has not finished or left the tutorial enters it; once its first map is
+        // done, it goes on from step 4 (as UI_Controller.MenuStart leaves it).
+        if (TutorialController.instance && PlayerPrefs.GetInt(TutorialController.instance.levelName_2 + " tutorial", 0) == 0)
+        {
+            TutorialController.instance.InitTutorial(PlayerPrefs.GetInt(TutorialController.instance.levelName_1 + " tutorial", 0) == 1 ? 4 : -1);
+        }
     }
 
 
