@@ -170,8 +170,8 @@ namespace Host
 
         // ---- objects ---------------------------------------------------------------------------------------------
 
-        /// <summary>"name", "name#n" (the n-th of that name, from 1, in creation order, inactive ones included), or
-        /// either followed by "/child/path".</summary>
+        /// <summary>"name", "name#n" (the n-th of that name, from 1, in creation order, inactive ones included; from
+        /// the last when negative: "name#-1" is the newest), or either followed by "/child/path".</summary>
         static GameObject Find(string spec)
         {
             string path = null;
@@ -188,6 +188,8 @@ namespace Host
             else
                 n = 1;
             GameObject[] named = EngineHost.AllGameObjects.Where(g => g.name == spec).ToArray();
+            if (n < 0)
+                n += named.Length + 1;
             if (named.Length < n || n < 1)
                 throw new CommandError("no object " + spec + (n > 1 ? "#" + n : "") + " (" + named.Length + " of that name)");
             GameObject go = named[n - 1];

@@ -12,13 +12,15 @@ public class OnlineRaceTests : GameTest {
 
 	static MP_Controller Mp { get { return MP_Controller.instance; } }
 
-	/// <summary>Connects from the online menu; nobody joins, so after the 30 s wait the bot comes and the 10 s
-	/// countdown runs.</summary>
-	void StartRace() {
+	/// <summary>Connects from the online menu; nobody joins, so after the 30 s wait the bot comes (drawn from
+	/// botCars if given, else from every car) and the 10 s countdown runs.</summary>
+	internal static void StartRace(string dataPath, params string[] botCars) {
 		// The next online refill is an hour away, so the race's fuel count holds still.
 		CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.SetLong("fuelTimestamp", (long)DateTime.Now.Subtract(new DateTime(1970, 1, 1)).TotalSeconds + 3600);
 		PlayerPrefs.Save();
 		Host.Game.Start(dataPath);
+		if (botCars.Length > 0)
+			AllData.Instance.Cars = botCars.Select(AllData.Instance.GetCar).ToArray();
 		Cmd("call Garage UI_Garage_controller.Click_MP_MainMenu");
 		Cmd("call go_GameModes UIMP_ModesGame.Click_Connect");
 		Host.Game.Wait(2f);
@@ -31,12 +33,16 @@ public class OnlineRaceTests : GameTest {
 		Assert.Equal(MP_State.Game, Mp.state);
 	}
 
-	/// <summary>Passes the car through the checkpoints by its host name ("name" or "name#n").</summary>
-	static void Drive(GameObject car, params string[] checkpoints) {
-		GameObject[] same = EngineHost.AllGameObjects.Where(g => g.name == car.name).ToArray();
-		string name = car.name + "#" + (Array.IndexOf(same, car) + 1);
+	/// <summary>Our car as the README names it: the last "Buggy(Clone)", as the bot is spawned before it.</summary>
+	internal const string MyCar = "Buggy(Clone)#-1";
+
+	/// <summary>The bot: the first car of its name.</summary>
+	internal static string Bot { get { return Mp.car_enemy.name; } }
+
+	/// <summary>Passes the named car through the checkpoints.</summary>
+	static void Drive(string car, params string[] checkpoints) {
 		foreach (string checkpoint in checkpoints)
-			Assert.StartsWith("trigger " + checkpoint, Cmd("trigger " + checkpoint + " " + name));
+			Assert.StartsWith("trigger " + checkpoint, Cmd("trigger " + checkpoint + " " + car));
 	}
 
 	static void AssertResult(string place, int money, int gold) {
@@ -48,9 +54,10 @@ public class OnlineRaceTests : GameTest {
 
 	[Fact]
 	public void WinningCreditsTheWinSavesItToPlayFabAndMenuLeavesTheRoom() {
-		StartRace();
+		StartRace(dataPath, "Buggy");
+		Assert.Equal("Buggy(Clone)", Bot);
 
-		Drive(Mp.car_my, "Checkpoint_1", "Checkpoint_2", "Finish");
+		Drive(MyCar, "Checkpoint_1", "Checkpoint_2", "Finish");
 
 		Assert.Equal(MP_State.GameOver, Mp.state);
 		AssertResult("1", 1000, 50);
@@ -67,9 +74,9 @@ public class OnlineRaceTests : GameTest {
 
 	[Fact]
 	public void BotFinishingFirstEndsTheRaceAsALossAfterTheFinishTimer() {
-		StartRace();
+		StartRace(dataPath);
 
-		Drive(Mp.car_enemy, "Checkpoint_1", "Checkpoint_2", "Finish");
+		Drive(Bot, "Checkpoint_1", "Checkpoint_2", "Finish");
 		Host.Game.Wait(19.5f);
 		Assert.Equal(MP_State.Game, Mp.state);
 		Host.Game.Wait(0.6f);
@@ -80,10 +87,10 @@ public class OnlineRaceTests : GameTest {
 
 	[Fact]
 	public void FinishingAfterTheBotEndsTheRaceAtOnceAsALoss() {
-		StartRace();
+		StartRace(dataPath);
 
-		Drive(Mp.car_enemy, "Checkpoint_1", "Checkpoint_2", "Finish");
-		Drive(Mp.car_my, "Checkpoint_1", "Checkpoint_2", "Finish");
+		Drive(Bot, "Checkpoint_1", "Checkpoint_2", "Finish");
+		Drive(MyCar, "Checkpoint_1", "Checkpoint_2", "Finish");
 
 		Assert.Equal(MP_State.GameOver, Mp.state);
 		AssertResult("2", 500, 10);
