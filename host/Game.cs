@@ -110,6 +110,7 @@ namespace Host
                     o.AppendLine("waited " + Text(seconds) + " s (" + frames + " frames)");
                     break;
                 case "trigger":
+                case "leave":
                 case "collide":
                     Need(w, 3, w[0] + " <object> <other>");
                     Contact(w[0], Find(w[1]), Find(w[2]), o);
@@ -131,7 +132,7 @@ namespace Host
                     o.AppendLine("quit");
                     break;
                 default:
-                    throw new CommandError("unknown command " + w[0] + " (call, set, show, wait, trigger, collide, scene, prefs, quit)");
+                    throw new CommandError("unknown command " + w[0] + " (call, set, show, wait, trigger, leave, collide, scene, prefs, quit)");
             }
         }
 
@@ -384,17 +385,17 @@ namespace Host
 
         // ---- contacts ------------------------------------------------------------------------------------------------
 
-        /// <summary>A physics contact: OnTriggerEnter with the other's collider, or OnCollisionEnter with a Collision
-        /// from the other, on the object's scripts.</summary>
+        /// <summary>A physics contact: OnTriggerEnter (or OnTriggerExit to leave) with the other's collider, or
+        /// OnCollisionEnter with a Collision from the other, on the object's scripts.</summary>
         static void Contact(string kind, GameObject go, GameObject other, StringBuilder o)
         {
-            if (kind == "trigger")
+            if (kind != "collide")
             {
                 Collider collider = other.GetComponent<Collider>() ?? other.GetComponentInChildren<Collider>(true);
                 if (collider == null)
                     throw new CommandError(other.name + " has no Collider");
-                EngineHost.SendContact(go, "OnTriggerEnter", collider);
-                o.AppendLine("trigger " + go.name + " entered by " + collider.name);
+                EngineHost.SendContact(go, kind == "trigger" ? "OnTriggerEnter" : "OnTriggerExit", collider);
+                o.AppendLine(kind + " " + go.name + (kind == "trigger" ? " entered by " : " left by ") + collider.name);
             }
             else
             {

@@ -9,7 +9,8 @@ namespace Host
     /// one per CarData.displayName. The race runs along +X: "MP_Scene" holds both starts at x = 0 (the bot's lane
     /// beside ours), the driver spawn points, one mine per lane, the three cameras ("Main Camera" follows the car) and
     /// the checkpoints in race order: "Checkpoint_1", "Checkpoint_2", the pit "Pit" (isFall) and "Finish" (the
-    /// finish line). "Canvas" holds "MP_UI" with its windows hidden until opened.
+    /// finish line), and the bot's zones (MP_Trigger): "Zone_Nitro_1", "Zone_NoTorque_1" before the pit,
+    /// "Zone_Nitro_2". "Canvas" holds "MP_UI" with its windows hidden until opened.
     /// </summary>
     public static class OnlineScene
     {
@@ -61,6 +62,9 @@ namespace Host
             scene.Checkpoints[2].isFall = true;
             scene.Checkpoints[3].isFinish = true;
             scene.finish = scene.Checkpoints[3].transform;
+            Zone("Zone_Nitro_1", 50f).isNitro = true;
+            Zone("Zone_NoTorque_1", 230f).isOff = true;
+            Zone("Zone_Nitro_2", 300f).isNitro = true;
 
             scene.mp_UI = UI(Build.Obj("Canvas"));
         }
@@ -86,6 +90,15 @@ namespace Host
             checkpoint.transform.position = new Vector3(x, 0f, 2f);
             checkpoint.gameObject.AddComponent<Collider>();
             return checkpoint;
+        }
+
+        /// <summary>A trigger zone across the track that acts on the bot (MP_Trigger).</summary>
+        static MP_Trigger Zone(string name, float x)
+        {
+            MP_Trigger zone = Build.Add<MP_Trigger>(name);
+            zone.transform.position = new Vector3(x, 0f, 2f);
+            zone.gameObject.AddComponent<Collider>();
+            return zone;
         }
 
         /// <summary>MP_UI: the race HUD (progress sliders, speed needle, nitro, smiles), the wait, lobby (players and

@@ -67,7 +67,7 @@ public class MP_Nitro : Photon.MonoBehaviour {
                 // emptied and nitro is switched off.
                 if (timerApply_Curr < timerApply_Max) {
                     timerApply_Curr += Time.deltaTime;
-                    MP_UI.instance.progress_Nitro.fillAmount = 1 - timerApply_Curr / timerApply_Max;
+                    if (!mp_Car.isBot) { MP_UI.instance.progress_Nitro.fillAmount = 1 - timerApply_Curr / timerApply_Max; }
                 } else {
                     nitro_Curr = 0;
                     ApplyNitro(false);
@@ -75,8 +75,8 @@ public class MP_Nitro : Photon.MonoBehaviour {
             }
         } else {
             // Refills at nitro_Add per second, so the defaults fill 0 to 10 in one second. The
-            // tank stops refilling once charges reach zero.
-            if (nitro_Curr < nitro_Max && currApply > 0) {
+            // player's tank stops refilling once charges reach zero; a bot's always refills.
+            if (nitro_Curr < nitro_Max && (currApply > 0 || mp_Car.isBot)) {
                 nitro_Curr += Time.deltaTime * nitro_Add;
             }
             if (nitroSound && nitroSound.volume > 0) {
