@@ -27,13 +27,14 @@ namespace Host
         /// <summary>True once `quit` has run.</summary>
         public static bool Quitted { get; private set; }
 
-        /// <summary>Resets the engine on the data folder, loads "menu" and runs frames until the menu is built and the
-        /// profile loaded (PlayfabController.isLoaded) or the time limit passes, then one more second for the menu to
-        /// settle (windows that open once the profile is in).</summary>
-        public static void Start(string dataPath)
+        /// <summary>Resets the engine on the data folder (with no network when <paramref name="offline"/>), loads "menu"
+        /// and runs frames until the menu is built and the profile loaded (PlayfabController.isLoaded) or the time limit
+        /// passes, then one more second for the menu to settle (windows that open once the profile is in).</summary>
+        public static void Start(string dataPath, bool offline = false)
         {
             Directory.CreateDirectory(dataPath);
             EngineHost.Reset(dataPath);
+            EngineHost.Offline = offline;
             EngineHost.SceneBuilder = Scenes.Build;
             EngineHost.ResourceLoader = Resources.Load;
             Quitted = false;

@@ -5,9 +5,9 @@ using UnityEngine;
 namespace Host
 {
     /// <summary>
-    /// Starts the game on a data folder (--data &lt;dir&gt;, else $GAME_DATA, else ./data), then reads commands from standard
-    /// input, one a line, echoing each ("&gt; line") before its output, until `quit` or the end of input. Lines starting
-    /// with # are echoed as comments.
+    /// Starts the game on a data folder (--data &lt;dir&gt;, else $GAME_DATA, else ./data), with no network if --offline,
+    /// then reads commands from standard input, one a line, echoing each ("&gt; line") before its output, until `quit`
+    /// or the end of input. Lines starting with # are echoed as comments.
     /// </summary>
     public static class Program
     {
@@ -21,7 +21,7 @@ namespace Host
                 data = Path.Combine(Directory.GetCurrentDirectory(), "data");
 
             Console.WriteLine("data folder " + Path.GetFullPath(data));
-            Game.Start(Path.GetFullPath(data));
+            Game.Start(Path.GetFullPath(data), Array.IndexOf(args, "--offline") >= 0);
             Console.WriteLine("started: scene " + UnityEngine.SceneManagement.SceneManager.GetActiveScene().name
                 + ", profile " + (PlayfabController.instance != null && PlayfabController.instance.isLoaded ? "loaded" : "not loaded"));
 

@@ -65,7 +65,7 @@ public class LoginGPS : MonoBehaviour
 
     /// <summary>
     /// Needs a working connection before any sign-in. Without one, the login window is hidden and
-    /// nothing else runs.
+    /// the local profile is loaded.
     /// </summary>
     public void Begin()
     {
@@ -116,6 +116,7 @@ public class LoginGPS : MonoBehaviour
             else
             {
                 UI_Garage_controller.instance.winLogin.SetActive(false);
+                PlayfabController.instance.LoadLocalData();
             }
         }));
     }
@@ -282,6 +283,7 @@ public class LoginGPS : MonoBehaviour
                 isOnline = true;
 
                 UI_Garage_controller.instance.btnSignIn.SetActive(false);
+                UI_Garage_controller.instance.btnSignOut.SetActive(true);
 
                 Debug.LogError("Успешный логин LoginGPS в гугл плее");
 

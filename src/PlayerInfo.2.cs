@@ -468,7 +468,7 @@ public static class PlayerInfo
             return;
         }
 
-        username = newName;
+        username = PlayfabController.instance.ChangeUserName(newName);
         PlayfabController.instance.displayName = username;
 
         isCanChangeUsernameFree = false;
@@ -478,7 +478,6 @@ public static class PlayerInfo
         ObscuredPrefs.Save();
 
         PlayfabController.instance.SaveDataToPlayfab();
-        PlayfabController.instance.ChangeUserName(username);
     }
 
     public static string GetRandomUsername()

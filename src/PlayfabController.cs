@@ -113,6 +113,7 @@ public class PlayfabController : MonoBehaviour {
 
         UI_Garage_controller.instance.winLogin.SetActive(false);
         UI_Garage_controller.instance.btnSignIn.SetActive(false);
+        UI_Garage_controller.instance.btnSignOut.SetActive(true);
 
         res = res_;
         username = res.InfoResultPayload.AccountInfo.Username;
@@ -195,12 +196,12 @@ public class PlayfabController : MonoBehaviour {
         }
     }
 
-    public void ChangeUserName(string newName)
+    public string ChangeUserName(string newName)
     {
         UpdateUserTitleDisplayNameRequest request = new UpdateUserTitleDisplayNameRequest();
 
-        // Slashes, commas, dots, spaces and ampersands are stripped before sending. For example
-        // "Mr. A&B" becomes "MrAB".
+        // Slashes, commas, dots, spaces and ampersands are stripped before sending, and the stripped
+        // name is returned for the saved profile. For example "Mr. A&B" becomes "MrAB".
         string[] simbols = new string[] { "/", ",", ".", " ", "&" };
         for (int i = 0; i < simbols.Length; i++)
         {
@@ -211,6 +212,7 @@ public class PlayfabController : MonoBehaviour {
         PlayFabClientAPI.UpdateUserTitleDisplayName(request,
             changeUsernameResLogin,
             onError);
+        return newName;
     }
 
     void changeUsernameResLogin(UpdateUserTitleDisplayNameResult res)

@@ -266,6 +266,7 @@ public class UI_Garage_controller : MonoBehaviour
         if (LoginGPS.instance && LoginGPS.instance.Authenticated)
         {
             btnSignIn.SetActive(false);
+            btnSignOut.SetActive(true);
         }
 
         if (ObscuredPrefs.GetBool("DisableAds", false))
@@ -330,6 +331,7 @@ public class UI_Garage_controller : MonoBehaviour
         }
         
         btnSignIn.SetActive(true);
+        btnSignOut.SetActive(false);
     }
 
     /// <summary>

@@ -186,7 +186,8 @@ namespace UnityEngine
 		public static Object Load(string path) { return EngineHost.LoadResource(path, typeof(Object)); }
 	}
 
-	/// <summary>No network I/O: done on the frame after it was made, with no error and empty data.</summary>
+	/// <summary>No network I/O: done on the frame after it was made, with empty data and no error (an error
+	/// when EngineHost.Offline).</summary>
 	public class WWW : CustomYieldInstruction
 	{
 		readonly int frame;
@@ -194,7 +195,7 @@ namespace UnityEngine
 
 		public bool isDone { get { return Time.frameCount > frame; } }
 		public override bool keepWaiting { get { return !isDone; } }
-		public string error { get { return null; } }
+		public string error { get { return EngineHost.Offline ? "Cannot resolve destination host" : null; } }
 		public Texture2D texture { get { return new Texture2D(8, 8); } }
 		public void LoadImageIntoTexture(Texture2D texture) { }
 		public static string EscapeURL(string s) { return WebUtility.UrlEncode(s); }

@@ -23,6 +23,8 @@ namespace UnityEngine
 		public static Func<string, Type, Object> ResourceLoader;
 		/// <summary>Raised by Reset, for stand-ins that keep static state.</summary>
 		public static event Action Resetting;
+		/// <summary>No network: every WWW ends with an error (cleared by Reset).</summary>
+		public static bool Offline;
 
 		static readonly List<GameObject> objects = new List<GameObject>();
 		static readonly List<KeyValuePair<Object, float>> destroys = new List<KeyValuePair<Object, float>>();
@@ -63,6 +65,7 @@ namespace UnityEngine
 			coroutines.Clear();
 			pendingScene = null;
 			loading = 0;
+			Offline = false;
 			Time.Restart();
 			SceneManager.Restart();
 			Application.Restart(dataPath);
