@@ -84,6 +84,7 @@ public class UIMP_Avatars : MonoBehaviour {
         ResetWindow();
 
         UIMP_MainMenu.instance.SetupAvatar();
+        PlayfabController.instance.SaveDataToPlayfab();
     }
 
     /// <summary>

@@ -225,7 +225,7 @@ public class UIMP_Crates : MonoBehaviour {
     /// </summary>
     void RewardAD() {
         AdsManager.instance.AdsFinished -= RewardAD;
-        crateInfo.AddCrate(true);
+        crateInfo.AddCrate(true, 1, true);
         ResetWindow();
         Click_Crate(list_crateItems[crateItemID_temp], true);
         PlayfabController.instance.SaveDataToPlayfab();

@@ -133,6 +133,7 @@ public class UIMP_Driver : MonoBehaviour {
         }
         ResetWindow();
         Click(btnDriver);
+        PlayfabController.instance.SaveDataToPlayfab();
     }
     public void Click_Delete() {
         if (isAnimations) {
@@ -147,6 +148,7 @@ public class UIMP_Driver : MonoBehaviour {
         }
         ResetWindow();
         Click(btnDriver);
+        PlayfabController.instance.SaveDataToPlayfab();
     }
     /// <summary>
     /// Charges the chosen currency, grants the item, refreshes the view, then saves online.
@@ -234,9 +236,9 @@ public class UIMP_Driver : MonoBehaviour {
     }
     void SetupChangeTextAll() {
         if (isAnimations || isEmojis) return;
-        SetupChangeText(txt_ChangeEngine, btnDriver.driverData.change_Engine, " RPM");
-        SetupChangeText(txt_ChangeSpeed, btnDriver.driverData.change_Speed, " км/ч");
-        SetupChangeText(txt_ChangeNitro, btnDriver.driverData.change_Nitro, " сек");
+        SetupChangeText(txt_ChangeEngine, Mathf.Round(btnDriver.driverData.change_Engine * 100f), "%");
+        SetupChangeText(txt_ChangeSpeed, Mathf.Round(btnDriver.driverData.change_Speed * 100f), "%");
+        SetupChangeText(txt_ChangeNitro, Mathf.Round(btnDriver.driverData.change_Nitro * 100f), "%");
         // change_Reward is a fraction. For example, 0.15 gives Round(15) and shows "+15%".
         SetupChangeText(txt_ChangeReward, Mathf.Round(btnDriver.driverData.change_Reward * 100f), "%");
     }

@@ -265,6 +265,7 @@ public class UIMP_MainMenu : MonoBehaviour
 		// An ad grants the level for free without charging money.
 		carInfo.SetUpgrade(upgrade.upgradeName);
 		Setup();
+		PlayfabController.instance.SaveDataToPlayfab();
 	}
 
 	private void BuyUpgrade()
@@ -351,6 +352,7 @@ public class UIMP_MainMenu : MonoBehaviour
 		btnBuyFlag_Set.SetActive(false);
 		btnBuyFlag_Del.SetActive(true);
 		SetupFlagWindow();
+		PlayfabController.instance.SaveDataToPlayfab();
 	}
 
 	public void Click_Flag_Del()
@@ -359,6 +361,7 @@ public class UIMP_MainMenu : MonoBehaviour
 		GarageController.instance.mp_car.SetupFlag(null);
 		btnBuyFlag_Set.SetActive(true);
 		btnBuyFlag_Del.SetActive(false);
+		PlayfabController.instance.SaveDataToPlayfab();
 	}
 
 	/// <summary>
@@ -454,6 +457,7 @@ public class UIMP_MainMenu : MonoBehaviour
 		btnBuyColor_Set.SetActive(false);
 		btnBuyColor_Del.SetActive(true);
 		SetupColorWindow();
+		PlayfabController.instance.SaveDataToPlayfab();
 	}
 
 	public void Click_Color_Del()
@@ -462,6 +466,7 @@ public class UIMP_MainMenu : MonoBehaviour
 		GarageController.instance.mp_car.SetupColor(null);
 		btnBuyColor_Set.SetActive(true);
 		btnBuyColor_Del.SetActive(false);
+		PlayfabController.instance.SaveDataToPlayfab();
 	}
 
 	private void SetupColorWindow()
