@@ -111,8 +111,8 @@ namespace Host
                     break;
                 case "trigger":
                 case "collide":
-                    Need(w, 3, w[0] + " <object> <other>");
-                    Contact(w[0], Find(w[1]), Find(w[2]), o);
+                    Need(w, 3, w[0] + " <object> <other>" + (w[0] == "collide" ? " [speed]" : ""));
+                    Contact(w[0], Find(w[1]), Find(w[2]), w.Count > 3 ? (float)Convert(w[3], typeof(float)) : 0f, o);
                     break;
                 case "scene":
                     o.AppendLine("scene " + SceneManager.GetActiveScene().name);
@@ -282,8 +282,8 @@ namespace Host
             o.AppendLine("set " + go.name + " " + c.GetType().Name + "." + name + " = " + Text(now));
         }
 
-        /// <summary>int, float, bool, string, enum names, "null", an object's name for a GameObject or component
-        /// parameter, and types that convert implicitly from one of those (ObscuredInt...).</summary>
+        /// <summary>int, float, bool, string, enum names, a Vector3 as "x,y,z", "null", an object's name for a GameObject
+        /// or component parameter, and types that convert implicitly from one of those (ObscuredInt...).</summary>
         static object Convert(string text, Type type)
         {
             CultureInfo inv = CultureInfo.InvariantCulture;
@@ -297,6 +297,11 @@ namespace Host
                 if (type == typeof(double)) return double.Parse(text, inv);
                 if (type == typeof(bool)) return bool.Parse(text);
                 if (type.IsEnum) return Enum.Parse(type, text, true);
+                if (type == typeof(Vector3))
+                {
+                    float[] xyz = text.Split(',').Select(v => float.Parse(v, inv)).ToArray();
+                    if (xyz.Length == 3) return new Vector3(xyz[0], xyz[1], xyz[2]);
+                }
                 if (type == typeof(GameObject)) return Find(text);
                 if (typeof(Component).IsAssignableFrom(type))
                 {
@@ -383,8 +388,8 @@ namespace Host
         // ---- contacts ------------------------------------------------------------------------------------------------
 
         /// <summary>A physics contact: OnTriggerEnter with the other's collider, or OnCollisionEnter with a Collision
-        /// from the other, on the object's scripts.</summary>
-        static void Contact(string kind, GameObject go, GameObject other, StringBuilder o)
+        /// from the other at a relative speed (m/s), on the object's scripts.</summary>
+        static void Contact(string kind, GameObject go, GameObject other, float speed, StringBuilder o)
         {
             if (kind == "trigger")
             {
@@ -396,8 +401,8 @@ namespace Host
             }
             else
             {
-                EngineHost.SendContact(go, "OnCollisionEnter", new Collision(other, Vector3.zero));
-                o.AppendLine("collide " + go.name + " with " + other.name);
+                EngineHost.SendContact(go, "OnCollisionEnter", new Collision(other, new Vector3(speed, 0f, 0f)));
+                o.AppendLine("collide " + go.name + " with " + other.name + (speed != 0f ? " at " + Text(speed) + " m/s" : ""));
             }
             if (!go.activeInHierarchy)
                 o.AppendLine("(" + go.name + " is inactive: no message sent)");
