@@ -27,6 +27,10 @@ public class TrickDetect : MonoBehaviour
 
     public int AllReward;
 
+    // The car's turn about its side axis in this jump and its up direction last frame.
+    float flipAngle;
+    Vector3 lastUp;
+
     [Header("Настройки награды")]
     public int rewardSetting_TwoWheels = 1;
     public int rewardSetting_Air = 1;
@@ -50,6 +54,7 @@ public class TrickDetect : MonoBehaviour
         instance = this;
         carController = GetComponent<RCC_CarControllerV3>();
         rb = GetComponent<Rigidbody>();
+        lastUp = transform.up;
 
         // Tricks are created three seconds after Start. Until then isInit is false, and Update and
         // collisions record nothing.
@@ -108,7 +113,20 @@ public class TrickDetect : MonoBehaviour
             {
                 // Air and two-wheel stats accumulate in seconds.
                 trick_Air.AddStat(Time.deltaTime);
+
+                // Each full turn in the air is one flip.
+                flipAngle += Vector3.SignedAngle(lastUp, transform.up, transform.right);
+                if (Mathf.Abs(flipAngle) >= 360)
+                {
+                    flipAngle = 0;
+                    AddFlip();
+                }
             }
+            else
+            {
+                flipAngle = 0;
+            }
+            lastUp = transform.up;
              
 
             // Exactly two grounded wheels count as two-wheel driving, whichever two they are.
@@ -125,6 +143,20 @@ public class TrickDetect : MonoBehaviour
         }
           
 
+    }
+
+    /// <summary>
+    /// A flip counts as a trick, for the map's flips quest and for the Circus daily mode.
+    /// </summary>
+    void AddFlip()
+    {
+        trick_Flips.AddStat(1);
+
+        if (FlipController.instance)
+            FlipController.instance.AddFlip();
+
+        if (DailyMode_Circus.instance)
+            DailyMode_Circus.instance.count++;
     }
 
     private void OnCollisionEnter(Collision collision)
