@@ -32,9 +32,10 @@ public class CheckPoint : MonoBehaviour {
         if (other.tag == "Player" && active)
         {
             
-            if (HealthController.instance)
+            // The player brings the HP quest's load; a pushed object has to reach the checkpoint itself.
+            if (LevelController.instance.hpObj)
             {
-                HealthController.instance.Finish();
+                LevelController.instance.hpObj.Finish();
             }
 
             if (ReplayController.instance)

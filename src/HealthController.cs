@@ -77,8 +77,12 @@ public class HealthController : MonoBehaviour {
         hp = hpMax;
     }
 
+    /// <summary>
+    /// The quest is done only if the object still has hp left.
+    /// </summary>
     public void Finish()
     {
-        LevelController.instance.isFinishQuest = true;
+        if (hp > 0)
+            LevelController.instance.isFinishQuest = true;
     }
 }

@@ -100,4 +100,37 @@ public class FlipsAndLoadsTests : GameTest {
 		Turn("Jeep(Clone)", 120, 0, 240, 0, 120, 0);
 		Assert.Equal("0/2", UI_Controller.instance.txt_flips.text);
 	}
+
+	[Fact]
+	public void TheHPLoad_PassesTheQuestOnlyWhileItHoldsUp() {
+		PlayTrack(2, 1, "Location_2_1,True,True,50,Jeep");
+		Host.Game.Wait(1f);
+		Run("collide Load Jeep(Clone) 60");
+		Assert.Equal(0.4f, UI_Controller.instance.img_hp.fillAmount, 3);
+		Run("set Jeep(Clone) Transform.position 100,1,0");
+		Run("trigger CheckPoint_1 Jeep(Clone)");
+		Assert.True(LevelController.instance.isFinishQuest);
+
+		Run("call UI UI_Controller.Restart");
+		Host.Game.Wait(1f);
+		Assert.False(LevelController.instance.isFinishQuest);
+		Run("collide Load Jeep(Clone) 120");
+		Run("trigger CheckPoint_1 Jeep(Clone)");
+		Assert.False(LevelController.instance.isFinishQuest);
+	}
+
+	[Fact]
+	public void ThePushQuest_IsDoneOnlyWhenTheBarrelReachesACheckpoint() {
+		PlayTrack(2, 2, "Location_2_1,True,True,50,Jeep");
+		Run("set Jeep(Clone) Transform.position 100,1,0");
+		Run("trigger CheckPoint_1 Jeep(Clone)");
+		Assert.False(LevelController.instance.isFinishQuest);
+
+		Run("set Barrel Transform.position 400,1,0");
+		Run("trigger Finish Barrel");
+		Run("set Jeep(Clone) Transform.position 400,1,0");
+		Run("trigger Finish Jeep(Clone)");
+		Assert.True(UI_Controller.instance.go_QuestFinished.activeSelf);
+		Assert.Equal("600", UI_Controller.instance.reward.text);
+	}
 }
