@@ -151,7 +151,7 @@ namespace Host
             GameObject main = Host.Build.Obj("winMain", ui);
             ui.winMain = main;
             Host.Build.Place(ui, main.transform, "carName", "priceCar", "price", "textPriceMaps", "lockCar", "panelUpg", "btnPlay",
-                "btnGetFreeUpgradeMoney", "btnUnlockMaps", "btnBuyLevels", "btnPlayMPOpen", "waitCar", "newCar");
+                "btnUnlockMaps", "btnBuyLevels", "btnPlayMPOpen", "waitCar", "newCar");
             Host.Build.Place(ui, ui.newCar.transform, "newCar_carName", "newCar_carIcon");
             foreach (string part in new[] { "fuel", "winch", "speed", "power" })
             {
@@ -162,6 +162,7 @@ namespace Host
             WinUpgradeController upgrade = Host.Build.Add<WinUpgradeController>("winUpgrade", ui);
             ui.winUpgrade = upgrade.gameObject;
             ui.upgAnim = Host.Build.Add<EMOpenCloseMotion>(upgrade);
+            Host.Build.Place(ui, upgrade, "btnGetFreeUpgradeMoney");
             Host.Build.Wire(upgrade);
 
             ui.winLevels = Locations(ui);
@@ -186,6 +187,12 @@ namespace Host
                 "winRate", "winMPv2", "winNeedLoginGPS", "winDailyMode", "winDailyRewards", "winLogin", "winLoginError",
                 "winNewVersion", "winMP_ModesGame", "win_NewCar", "noMoney", "newCar", "btnSignOut", "buyedAds",
                 "btnGetFreeUpgradeMoney", "rewardedBlock", "alertFuel", "alertDisconnect", "alertConnect");
+
+            // The paint window's swatches: each one's button calls GarageController.SetColor with its own Image.
+            Color[] paints = { Color.red, Color.green, new Color(0f, 0f, 1f), Color.white };
+            Image[] swatches = Host.Build.Many<Image>("swatch", ui.winColor, paints.Length);
+            for (int i = 0; i < paints.Length; i++)
+                swatches[i].color = paints[i];
 
             // The car's rim/tyre window and its size/suspension panel, opened from the garage.
             WindowDiskTireController wheels = Host.Build.Add<WindowDiskTireController>("WindowDiskTire", canvas, false);

@@ -81,6 +81,8 @@ public class CarSettings : MonoBehaviour
 
         if (GetComponent<MP_Car>() == null)
         {
+            // The saved paint, or the base colour, goes on the body; online cars paint their own.
+            carMat.SetColor("_BaseColor", color);
             // Size and suspension are percentages of the wheel defaults; 100 keeps the original
             // values.
             currSize = ObscuredPrefs.GetFloat("Size" + currCar, 100);

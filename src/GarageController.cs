@@ -118,12 +118,14 @@ public class GarageController : MonoBehaviour
         cmm.height = cs.height;
         cmm.heightOffset = cs.heightOffset;
 
-        // The selection is saved only if the car's price is within the player's exp, so browsing
-        // locked cars keeps the last affordable one.
-        if (cs.price <= ObscuredPrefs.GetInt("exp", 0))
+        // The selection is saved only if the car is open (Play shows, by exp, pack, pumpkins or
+        // flag), so browsing locked cars keeps the last open one. A new choice is uploaded, as the
+        // cloud copy's car replaces the saved one at the next start.
+        if (UI_Garage_controller.instance.btnPlay.activeSelf && currentCar != ObscuredPrefs.GetInt("currenCar", 0))
         {
             ObscuredPrefs.SetInt("currenCar", currentCar);
             ObscuredPrefs.Save();
+            PlayfabController.instance.SaveDataToPlayfab();
         }
 
         UI_Garage_controller.instance.waitCar.SetActive(false);
@@ -213,10 +215,11 @@ public class GarageController : MonoBehaviour
         cmm.height = cs.height;
         cmm.heightOffset = cs.heightOffset;
 
-        if (cs.price <= ObscuredPrefs.GetInt("exp", 0))
+        if (UI_Garage_controller.instance.btnPlay.activeSelf && currentCar != ObscuredPrefs.GetInt("currenCar", 0))
         {
             ObscuredPrefs.SetInt("currenCar", currentCar);
             ObscuredPrefs.Save();
+            PlayfabController.instance.SaveDataToPlayfab();
         }
 
         BGSoundControll.instance.SetupVolume();
@@ -400,11 +403,13 @@ public class GarageController : MonoBehaviour
     public void BackToBaseColor()
     {
         AudioController.instance.Play("click");
+        CarSettings.instance.carMat.SetColor("_BaseColor", CarSettings.instance.baseColor);
     }
 
     public void SetColor(Image i)
     {
         AudioController.instance.Play("color");
+        CarSettings.instance.carMat.SetColor("_BaseColor", i.color);
     }
 
     public Color baseColor;
