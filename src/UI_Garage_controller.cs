@@ -495,6 +495,7 @@ public class UI_Garage_controller : MonoBehaviour
         else
         {
             winUpgrade.SetActive(true);
+            CheckGreeMoney();
             // The string is passed to the open animation as it stands.
             upgAnim.Open("Motione8909");
         }

@@ -276,7 +276,8 @@ public class WinUpgradeController : MonoBehaviour
 
 	void Update()
 	{
-		// Polled every frame so the ad button shows only while a rewarded video is loaded.
-		adsButton.SetActive (AdmobAdsController.instance.rewardBasedVideo.IsLoaded ());
+		// Polled every frame so the ad button shows only while a rewarded video is loaded and,
+		// like btnBuy, below level 20.
+		adsButton.SetActive (btnBuy.activeSelf && AdmobAdsController.instance.rewardBasedVideo.IsLoaded ());
 	}
 }
