@@ -5,8 +5,8 @@ using CodeStage.AntiCheat.ObscuredTypes;
 
 /// <summary>
 /// The game's store over Unity IAP. A completed purchase grants what the game reads: ADS turns
-/// ads off, a car pack opens its cars in the garage, a gold pack adds its gold; the other products
-/// are only kept by their receipt.
+/// ads off, CARS or a car pack opens its cars in the garage, a gold pack adds its gold, a coin
+/// pack its money; the other products are only kept by their receipt.
 /// </summary>
 public class IAPManager : MonoBehaviour, IStoreListener
 {
@@ -19,6 +19,11 @@ public class IAPManager : MonoBehaviour, IStoreListener
     /// Gold of the packs in goldPacks' order, as ShopController lists them.
     /// </summary>
     public int[] countGold = { 100, 250, 550, 1200, 2600 };
+
+    /// <summary>
+    /// Single-player money of the packs in coinPacks' order.
+    /// </summary>
+    public int[] countMoney = { 10000, 25000, 60000, 150000 };
 
     static readonly string[] goldPacks = { "SMALL", "NORMAL", "MEDIUM", "BIG", "EPIC" };
     static readonly string[] coinPacks = { "NORMAL_SINGL", "MEDIUM_SINGL", "BIG_SINGL", "EPIC_SINGL" };
@@ -99,7 +104,16 @@ public class IAPManager : MonoBehaviour, IStoreListener
             ObscuredPrefs.SetBool("DisableAds", true);
             if (AdsManager.instance)
                 AdsManager.instance.noAds = true;
+            if (UI_Garage_controller.instance)
+            {
+                UI_Garage_controller.instance.btnDisableAds.SetActive(false);
+                UI_Garage_controller.instance.buyedAds.SetActive(true);
+            }
         }
+        // CARS opens every car by the owned flag under its name that the garage reads.
+        if (id == "CARS")
+            foreach (GameObject car in CarsList.instance.cars)
+                ObscuredPrefs.SetBool(car.name, true);
         // The pack keys keep the spelling the garage reads, "TRACKTORsPack" included.
         if (id == "SUVs")
             ObscuredPrefs.SetBool("SUVsPack", true);
@@ -119,6 +133,10 @@ public class IAPManager : MonoBehaviour, IStoreListener
             if (ShopController.instance)
                 ShopController.instance.winBuyed.SetActive(true);
         }
+
+        int coins = Array.IndexOf(coinPacks, id);
+        if (coins >= 0)
+            PlayerInfo.SetCurrency(Currency.MoneySingle, true, countMoney[coins]);
 
         if (UI_SingleShopController.instance)
             UI_SingleShopController.instance.UpdateStatusCars();

@@ -136,6 +136,7 @@ public class UI_SingleShopController : MonoBehaviour
             opened = true;
             mainWindow.gameObject.SetActive(true);
             mainWindow.Open(mainWindow.motionName);
+            SetPrices();
 
             objs[0].SetActive(false);
             objs[1].SetActive(false);
