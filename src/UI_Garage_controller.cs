@@ -497,6 +497,7 @@ public class UI_Garage_controller : MonoBehaviour
         else
         {
             winUpgrade.SetActive(true);
+            CheckGreeMoney();
             // The string is passed to the open animation as it stands.
             upgAnim.Open("Motione8909");
         }
