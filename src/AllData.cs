@@ -260,16 +260,15 @@
         }
 
         /// <summary>
-        /// Index 0 holds experience and 1 holds money. When several medals are complete, only the
-        /// last one in the array counts; values are not summed.
+        /// Index 0 holds experience and 1 holds money, summed over every complete medal.
         /// </summary>
         public int[] GetMedalRewardAll() {
             int[] rewards = new int[2];
 
             for (int i = 0; i < Medals.Length; i++) {
                 if (TrickDetect.instance && (TrickDetect.instance.GetProgress(Medals[i].trick) / Medals[i].valMax) >= 1) {
-                    rewards[0] = Medals[i].reward_Exp;
-                    rewards[1] = Medals[i].reward_Money;
+                    rewards[0] += Medals[i].reward_Exp;
+                    rewards[1] += Medals[i].reward_Money;
                 }
             }
 

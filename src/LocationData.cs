@@ -218,9 +218,9 @@ public class LocationInfo
 			}
 		}
 
-		// Unless it is already there, the car is added even when empty, which counts toward the
-		// five-car star; empty names are dropped when saving.
-		if (!cars.Contains(car_))
+		// A car not there yet is added toward the five-car star; the empty name a purchase passes is
+		// skipped.
+		if (car_ != string.Empty && !cars.Contains(car_))
 			cars.Add(car_);
 
 		LocationsController.instance.SaveProgress ();

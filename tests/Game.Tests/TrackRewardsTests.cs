@@ -1,0 +1,98 @@
+using System;
+using System.IO;
+using System.Linq;
+using CodeStage.AntiCheat.ObscuredTypes;
+using Host;
+using UnityEngine;
+using Xunit;
+
+/// <summary>The race's rewards and maps: medals, the follow camera, the doubled reward, level_4's generated road,
+/// crates and coins, a bought track's cars.</summary>
+public class TrackRewardsTests : GameTest {
+	static string Cmd(string line) {
+		string output = Game.Command(line);
+		Assert.DoesNotContain("error", output);
+		return output;
+	}
+
+	static UI_Controller Ui { get { return UI_Controller.instance; } }
+	static Transform Car { get { return RCC_CarControllerV3.instance.transform; } }
+
+	/// <summary>Menu → the area's track → Play; waits till the car's tricks count (3 s after it starts).</summary>
+	void Play(int area, int track) {
+		Game.Start(dataPath);
+		Cmd("call winLevels GameObject.SetActive true");
+		Cmd("call UI_Locations_AreaItem(Clone)#" + area + " UI_Locations_AreaItem.Click_Play");
+		Cmd("call UI_Locations_LocationItem(Clone)#" + track + " UI_Locations_LocationItem.Click");
+		Cmd("call winLevels UI_Locations.Click_Play");
+		Game.Wait(4f);
+	}
+
+	/// <summary>Quarry (level_4) bought with its area.</summary>
+	void PlayQuarry() {
+		ObscuredPrefs.SetString("Areas", "Area_1,False Area_2,True");
+		ObscuredPrefs.SetString("Locations", "Location_2_1,True,False,1000000");
+		ObscuredPrefs.Save();
+		Play(2, 1);
+	}
+
+	/// <summary>The car driven along the track to x, a frame every 50 m.</summary>
+	static void Drive(float x) {
+		for (float at = Car.position.x; at != x; ) {
+			at = Math.Abs(x - at) < 50f ? x : at + Math.Sign(x - at) * 50f;
+			Car.position = new Vector3(at, 1f, 0f);
+			Game.Wait(0.05f);
+		}
+	}
+
+	static void Finish() {
+		foreach (string checkpoint in new[] { "CheckPoint_1", "CheckPoint_2", "Finish" })
+			Cmd("trigger " + checkpoint + " Jeep(Clone)");
+	}
+
+	static void Wheels(bool grounded, params string[] wheels) {
+		foreach (string wheel in wheels)
+			Cmd("set \"Jeep(Clone)/Rotation/Wheel Colliders/" + wheel + "\" WheelCollider.isGrounded " + grounded.ToString().ToLower());
+	}
+
+	static GenerateBlock[] Blocks { get { return UnityEngine.Object.FindObjectsOfType<GenerateBlock>().OrderBy(b => b.transform.position.x).ToArray(); } }
+
+	static string Logged(Action action) {
+		TextWriter console = Console.Out;
+		StringWriter log = new StringWriter();
+		Console.SetOut(log);
+		try { action(); } finally { Console.SetOut(console); }
+		return log.ToString();
+	}
+
+	[Fact]
+	public void WheelieAndFlyer_PayTheirSum() {
+		Play(1, 1);
+		Wheels(false, "FrontLeft", "RearLeft");
+		Game.Wait(11f);
+		Wheels(false, "FrontRight", "RearRight");
+		Game.Wait(6f);
+		Wheels(true, "FrontLeft", "RearLeft", "FrontRight", "RearRight");
+		Game.Wait(2f);
+		Finish();
+
+		UI_Medals medals = UnityEngine.Object.FindObjectOfType<UI_Medals>();
+		Assert.Equal(new[] { "Wheelie", "Flyer" }, medals.list_Medals.Where(m => m.go_Finished.activeSelf).Select(m => m.txt_Name.text));
+		Assert.Equal("400", Ui.reward.text);
+		Assert.Equal("200", Ui.rewardExp.text);
+	}
+
+	[Fact]
+	public void ABoughtTrack_ShowsNoCarFinishedOnIt() {
+		ObscuredPrefs.SetInt("money", 5000);
+		ObscuredPrefs.Save();
+		Game.Start(dataPath);
+		Cmd("call winLevels GameObject.SetActive true");
+		Cmd("call UI_Locations_AreaItem(Clone) UI_Locations_AreaItem.Click_Play");
+		Cmd("call UI_Locations_LocationItem(Clone)#2 UI_Locations_LocationItem.Click");
+		Cmd("call winLevels UI_Locations.Click_Buy");
+
+		Assert.Equal("Finish on 5 different cars. 0/5: ", UI_Locations.instance.txt_Cars.text);
+		Assert.Contains("Location_1_2,True,False,1000000 ", ObscuredPrefs.GetString("Locations"));
+	}
+}
