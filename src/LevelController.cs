@@ -86,6 +86,19 @@ public class LevelController : MonoBehaviour
         }
         // HealthController sets its instance in Start, so its setup waits for every Start.
         Invoke("SetupHealth", 0.5f);
+        // So does CameraController; this still runs before the camera's first LateUpdate moves it.
+        Invoke("SetCamera", 0f);
+    }
+
+    /// <summary>
+    /// The follow camera keeps the offset to the car it has in the scene, and follows each new car.
+    /// </summary>
+    void SetCamera()
+    {
+        if (CameraController.instance)
+        {
+            CameraController.instance.Set();
+        }
     }
 
     void SetupHealth()
@@ -135,6 +148,7 @@ public class LevelController : MonoBehaviour
             Destroy(car);
         }
         car = Instantiate(carPrefab, position, resp.rotation);
+        SetCamera();
     }
 
     void ArmCheckpoints()
@@ -204,8 +218,18 @@ public class LevelController : MonoBehaviour
         }
     }
 
+    /// <summary>
+    /// The doubled reward is paid once the rewarded ad has finished.
+    /// </summary>
     public void x2Reward()
     {
+        AdsManager.instance.AdsFinished += x2Rewarded;
+        AdsManager.instance.RewardedAds();
+    }
+
+    void x2Rewarded()
+    {
+        AdsManager.instance.AdsFinished -= x2Rewarded;
         reward *= 2;
         exp *= 2;
         UI_Controller.instance.reward.text = reward.ToString();

@@ -5,7 +5,7 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>LevelController's result rules: records, once-only credit of a run, doubled reward.</summary>
+/// <summary>LevelController's result rules: records, once-only credit of a run.</summary>
 public class LevelControllerTests : GameTest {
 	UI_Controller ui;
 
@@ -93,19 +93,5 @@ public class LevelControllerTests : GameTest {
 		Assert.Equal(1130, ObscuredPrefs.GetInt("money"));
 		Assert.Equal(75, ObscuredPrefs.GetInt("exp"));
 		Assert.Equal(90, ObscuredPrefs.GetInt("sumDist"));
-	}
-
-	[Fact]
-	public void X2Reward_DoublesTheRunsMoneyAndExp() {
-		LevelController level = Load();
-		level.reward = 100;
-		level.exp = 20;
-
-		level.x2Reward();
-		level.SaveResult();
-
-		Assert.Equal("200", ui.reward.text);
-		Assert.Equal(200, ObscuredPrefs.GetInt("money"));
-		Assert.Equal(40, ObscuredPrefs.GetInt("exp"));
 	}
 }

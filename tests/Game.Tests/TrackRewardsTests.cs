@@ -83,6 +83,48 @@ public class TrackRewardsTests : GameTest {
 	}
 
 	[Fact]
+	public void Camera_KeepsItsOffsetBehindTheCar_AtStartAndAfterLastCP() {
+		Play(1, 1);
+		Transform camera = CameraController.instance.transform;
+		Assert.Equal(new Vector3(2f, 4f, -10f), camera.position);
+
+		Drive(100f);
+		Cmd("trigger CheckPoint_1 Jeep(Clone)");
+		Drive(250f);
+		Assert.Equal(new Vector3(252f, 4f, -10f), camera.position);
+		Cmd("trigger Fall Jeep(Clone)");
+		Cmd("call UI UI_Controller.LastCP");
+		Game.Wait(0.5f);
+		Assert.Equal(new Vector3(100f, 1f, 0f), Car.position);
+		Assert.Equal(new Vector3(102f, 4f, -10f), camera.position);
+	}
+
+	[Fact]
+	public void X2_ShowsARewardedAd_ThenDoublesTheReward_Once() {
+		Play(1, 1);
+		int exp = ObscuredPrefs.GetInt("exp");
+		for (int i = 0; i < 20; i++)
+			Cmd("collide Jeep(Clone) Fuel_1");
+		Game.Wait(2f);
+		Finish();
+		Game.Wait(4f);
+		Assert.Equal("100", Ui.reward.text);
+
+		Cmd("call UI UI_Controller.x2");
+		Assert.Equal("100", Ui.reward.text);
+		Assert.Contains("[UnityAds] show rewardedVideo", Logged(() => Game.Wait(2.5f)));
+		Assert.Equal("200", Ui.reward.text);
+		Assert.Equal("100", Ui.rewardExp.text);
+
+		// The next rewarded ad (the loot box's) pays only its own reward.
+		AdsManager.instance.RewardedAds();
+		Game.Wait(2.5f);
+		Assert.Equal("200", Ui.reward.text);
+		Cmd("call UI UI_Controller.Menu");
+		Assert.Equal(exp + 100, ObscuredPrefs.GetInt("exp"));
+	}
+
+	[Fact]
 	public void ABoughtTrack_ShowsNoCarFinishedOnIt() {
 		ObscuredPrefs.SetInt("money", 5000);
 		ObscuredPrefs.Save();
