@@ -14,12 +14,16 @@ namespace Host
     /// "win_GoCheckPoint"...), "MobileInput", "UI_Tutorial" and "RewardedAction". What the track's data asks for: its
     /// weather (WeatherManager), its quest (Keys: "KeyController" and "Key_1".. along the track; Flips: "FlipController";
     /// HP: the fragile "Load" on the car's way; Push: "Barrel" under "Push"), and in the tutorial's maps
-    /// "TutorialCheckpoints" with "TutorialCheckpoint_1"...
+    /// "TutorialCheckpoints" with "TutorialCheckpoint_1"... Breakable "Crate_1".."Crate_12" and "Coin_1".."Coin_6" (5
+    /// money each) lie under "Props". level_4 is the endless road instead: "GenerateController" lays the blocks and
+    /// the run ends at its distance, with no fixed checkpoints, fuel or props.
     /// </summary>
     public static class RaceScene
     {
         const string Explosion = "Race_Explosion";
         const string FuelEffect = "Race_FuelEffect";
+        const string GeneratedMap = "level_4";
+        static readonly string[] RoadBlocks = { "Road_Start", "Road_Flat", "Road_Hill", "Road_Bumps", "Road_Finish" };
 
         public static void Register()
         {
@@ -27,6 +31,12 @@ namespace Host
             Prefabs.Register(FuelEffect, () => Effect(FuelEffect));
             Prefabs.Register("UI_Medals_Item", MenuScene.Item<UI_Medals_Item>);
             Prefabs.Register("UI_RouletteItem", MenuScene.Item<UI_RouletteItem>);
+            foreach (string block in RoadBlocks)
+            {
+                string name = block;
+                Prefabs.Register(name, () => RoadBlock(name));
+            }
+            Prefabs.Register("Road_Fuel", RoadFuel);
 
             // The tutorial's map names as its persistent controller gets them from the catalogue.
             TutorialController tutorial = new TutorialController();
@@ -67,17 +77,12 @@ namespace Host
             LevelController level = Build.Add<LevelController>("Level");
             level.resp = Point("Respawn", level, 0f);
             level.parent_Checkpoints = Build.Obj("Checkpoints").transform;
-            CheckPoint("CheckPoint_1", level.parent_Checkpoints, 100f, true);
-            CheckPoint("CheckPoint_2", level.parent_Checkpoints, 200f, true);
-            CheckPoint("Fall", level.parent_Checkpoints, 250f, false).Fall = true;
-            CheckPoint finish = CheckPoint("Finish", level.parent_Checkpoints, 400f, false);
-            finish.EndArea = true;
-            finish.isFinish = true;
+            if (scene == GeneratedMap)
+                Road();
+            else
+                Track(level);
             Build.Add<CheckpointController>("CheckpointController").resp = level.resp;
             Build.Add<ReplayController>("Replay").carGhostPrefab = Build.Prefab("Ghost");
-
-            FuelController fuel = Trigger<FuelController>("Fuel_1", null, 150f);
-            fuel.fullFuel = Prefabs.Get(FuelEffect);
 
             level.cam = Camera();
             Weather();
@@ -86,6 +91,76 @@ namespace Host
                 Quest(data);
             if (tutorialMap > 0)
                 level.tutorialCheckpoints = TutorialCheckpoints(tutorialMap == 1);
+        }
+
+        /// <summary>The fixed track: its checkpoints, the pit, the finish, a fuel pickup and the props.</summary>
+        static void Track(LevelController level)
+        {
+            CheckPoint("CheckPoint_1", level.parent_Checkpoints, 100f, true);
+            CheckPoint("CheckPoint_2", level.parent_Checkpoints, 200f, true);
+            CheckPoint("Fall", level.parent_Checkpoints, 250f, false).Fall = true;
+            CheckPoint finish = CheckPoint("Finish", level.parent_Checkpoints, 400f, false);
+            finish.EndArea = true;
+            finish.isFinish = true;
+
+            FuelController fuel = Trigger<FuelController>("Fuel_1", null, 150f);
+            fuel.fullFuel = Prefabs.Get(FuelEffect);
+
+            Transform props = Build.Obj("Props").transform;
+            for (int i = 1; i <= 12; i++)
+            {
+                DestController crate = Body<DestController>("Crate_" + i, props, 50f + 10f * i);
+                crate.isCrate = true;
+                Build.Wire(crate, "tr_particle");
+            }
+            for (int i = 1; i <= 6; i++)
+            {
+                DestController coin = Trigger<DestController>("Coin_" + i, props, 50f * i - 20f);
+                coin.isTrigger = true;
+                coin.isDestroy = true;
+                coin.timerDestroy = 1f;
+                coin.money = 5;
+                Build.Wire(coin, "tr_particle");
+            }
+        }
+
+        /// <summary>The endless road: blocks 100 long laid from 15 behind "Respawn", the start block first and the finish
+        /// straight (200 long) the 50th, from x 4885; the run ends 5000 from the start, on that straight.</summary>
+        static void Road()
+        {
+            GenerateController road = Build.Add<GenerateController>("GenerateController");
+            road.prefabBlockStart = Prefabs.Get<GenerateBlock>(RoadBlocks[0]);
+            road.prefabsBlockRoad = new[] { Prefabs.Get<GenerateBlock>(RoadBlocks[1]), Prefabs.Get<GenerateBlock>(RoadBlocks[2]),
+                Prefabs.Get<GenerateBlock>(RoadBlocks[3]) };
+            road.prefabBlockFinish = Prefabs.Get<GenerateBlock>(RoadBlocks[4]);
+            road.prefab_Fuel = Prefabs.Get("Road_Fuel");
+        }
+
+        /// <summary>A road block: its ground, its end ("connectPoint", where the next one starts) and, on the road
+        /// pieces, a fuel point halfway that puts a can there when the tank is under half.</summary>
+        static GameObject RoadBlock(string name)
+        {
+            GameObject block = Build.Prefab(name);
+            Build.Obj("Ground", block).AddComponent<Collider>();
+            Transform end = Build.Obj("connectPoint", block).transform;
+            end.localPosition = new Vector3(name == RoadBlocks[4] ? 200f : 100f, 0f, 0f);
+            if (name != RoadBlocks[0] && name != RoadBlocks[4])
+            {
+                GameObject point = Build.Obj("FuelPoint", block);
+                point.transform.localPosition = new Vector3(50f, 1f, 0f);
+                point.AddComponent<GeneratePoint>().pointType = PointType.Fuel;
+            }
+            block.AddComponent<GenerateBlock>().connectPoint = end;
+            return block;
+        }
+
+        /// <summary>The fuel can the road's fuel points put ahead of the car.</summary>
+        static GameObject RoadFuel()
+        {
+            GameObject can = Build.Prefab("Road_Fuel");
+            can.AddComponent<Collider>();
+            can.AddComponent<FuelController>().fullFuel = Prefabs.Get(FuelEffect);
+            return can;
         }
 
         static Transform Point(string name, Object parent, float x)

@@ -385,6 +385,10 @@ public class UI_Controller : MonoBehaviour
         {
             GenerationOldLevel.instance.Generate();
         }
+        if (GenerateController.instance)
+        {
+            GenerateController.instance.Restart();
+        }
 
         endGame = false;
         Time.timeScale = 1f;
@@ -410,6 +414,10 @@ public class UI_Controller : MonoBehaviour
         if (GenerationOldLevel.instance)
         {
             GenerationOldLevel.instance.Generate();
+        }
+        if (GenerateController.instance)
+        {
+            GenerateController.instance.Restart();
         }
 
         endGame = false;

@@ -125,6 +125,72 @@ public class TrackRewardsTests : GameTest {
 	}
 
 	[Fact]
+	public void Level4_LaysBlocksAheadOfTheCar_AndFinishesAtItsDistance() {
+		PlayQuarry();
+		Assert.Equal("level_4", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
+		Assert.Equal(new[] { -15f, 85f, 185f }, Blocks.Select(b => b.transform.position.x));
+		Assert.Equal("Road_Start(Clone)", Blocks[0].name);
+
+		Drive(1000f);
+		Assert.True(Blocks.Last().connectPoint.position.x > 1200f);
+		Assert.True(Blocks[0].transform.position.x >= 1000f - 250f - 100f);
+		Assert.False(Ui.result.activeSelf);
+
+		Drive(5000f);
+		Assert.Equal("Road_Finish(Clone)", Blocks.Last().name);
+		Assert.Equal(4885f, Blocks.Last().transform.position.x);
+		Assert.True(Ui.result.activeSelf);
+		Assert.Equal("Finish!", Ui.whyEnd[0].text);
+		Assert.Equal("5000 m.", Ui.curResult.text);
+		Assert.Equal(1, ObscuredPrefs.GetInt("level_4EndTaskprogress"));
+		Assert.Contains("Location_2_1,True,True,", ObscuredPrefs.GetString("Locations"));
+	}
+
+	[Fact]
+	public void Level4_LastCPAndRestart_LayTheRoadAgain_AndALowTankFindsFuelAhead() {
+		PlayQuarry();
+		Drive(1000f);
+		Cmd("set Jeep(Clone) RCC_CarControllerV3.fuel -1");
+		Game.Wait(2.5f);
+		Assert.Equal("Out of fuel", Ui.whyEnd[0].text);
+		Assert.False(Ui.win_GoCheckPoint.activeSelf);
+
+		Cmd("call UI UI_Controller.LastCP");
+		Assert.Equal(new Vector3(0f, 1f, 0f), Car.position);
+		Assert.Equal(new[] { -15f, 85f, 185f }, Blocks.Select(b => b.transform.position.x));
+
+		Drive(600f);
+		Cmd("call UI UI_Controller.Restart");
+		Game.Wait(0.05f);
+		Assert.Equal(new[] { -15f, 85f, 185f }, Blocks.Select(b => b.transform.position.x));
+
+		Cmd("set Jeep(Clone) RCC_CarControllerV3.fuel 30");
+		Drive(120f);
+		FuelController can = UnityEngine.Object.FindObjectOfType<FuelController>();
+		Assert.Equal(135f, can.transform.position.x);
+		Cmd("trigger Road_Fuel(Clone) Jeep(Clone)");
+		Assert.Equal(CarSettings.instance.fuelMax, RCC_CarControllerV3.instance.fuel);
+	}
+
+	[Fact]
+	public void CratesAndCoins_EarnCrusherAndCollector() {
+		Play(1, 1);
+		for (int i = 1; i <= 10; i++)
+			Cmd("collide Crate_" + i + " Jeep(Clone)");
+		for (int i = 1; i <= 4; i++)
+			Cmd("trigger Coin_" + i + " Jeep(Clone)");
+		Game.Wait(2f);
+		Assert.DoesNotContain(EngineHost.AllGameObjects, go => go.name == "Coin_1");
+		Assert.False(EngineHost.AllGameObjects.First(go => go.name == "Crate_1").GetComponent<DestController>().mc.enabled);
+		Finish();
+
+		UI_Medals medals = UnityEngine.Object.FindObjectOfType<UI_Medals>();
+		Assert.Equal(new[] { "Crusher", "Collector" }, medals.list_Medals.Where(m => m.go_Finished.activeSelf).Select(m => m.txt_Name.text));
+		Assert.Equal("600", Ui.reward.text);
+		Assert.Equal("250", Ui.rewardExp.text);
+	}
+
+	[Fact]
 	public void ABoughtTrack_ShowsNoCarFinishedOnIt() {
 		ObscuredPrefs.SetInt("money", 5000);
 		ObscuredPrefs.Save();
