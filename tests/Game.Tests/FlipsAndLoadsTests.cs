@@ -103,7 +103,7 @@ public class FlipsAndLoadsTests : GameTest {
 
 	[Fact]
 	public void TheHPLoad_PassesTheQuestOnlyWhileItHoldsUp() {
-		PlayTrack(2, 1, "Location_2_1,True,True,50,Jeep");
+		PlayTrack(2, 3, "Location_2_1,True,True,50,Jeep Location_2_2,True,True,50,Jeep");
 		Host.Game.Wait(1f);
 		Run("collide Load Jeep(Clone) 60");
 		Assert.Equal(0.4f, UI_Controller.instance.img_hp.fillAmount, 3);
