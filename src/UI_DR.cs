@@ -114,6 +114,8 @@ public class UI_DR : MonoBehaviour
         DRController.instance.rewardList[DRController.instance.rewardCurr].SaveReward();
 		go_WinReward.SetActive(false);
         DRController.instance.SetNextReward();
+        // The new day goes to the cloud too; at load the larger of the local and cloud days wins.
+        PlayfabController.instance.SaveDataToPlayfab();
         Setup();
 
 		// The timer was just reset to a day ahead, so the claim controls are hidden without

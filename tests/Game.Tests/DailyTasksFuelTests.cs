@@ -1,0 +1,56 @@
+using System;
+using CodeStage.AntiCheat.ObscuredTypes;
+using Host;
+using UnityEngine;
+using Xunit;
+
+/// <summary>Daily rewards over a week, task rewards and the tasks window, fuel spending and refills while away.</summary>
+public class DailyTasksFuelTests : GameTest
+{
+	static UI_Garage_controller Ui { get { return UI_Garage_controller.instance; } }
+	static TaskController Tasks { get { return TaskController.instance; } }
+
+	static void Cmd(string line)
+	{
+		Assert.DoesNotContain("error:", Game.Command(line));
+	}
+
+	/// <summary>Unix seconds on the game's clock (DailyRewards' now).</summary>
+	static long Now() { return (long)DateTime.Now.Subtract(new DateTime(1970, 1, 1)).TotalSeconds; }
+
+	/// <summary>Quits, lets <paramref name="away"/> change the saved prefs (time passing), starts again.</summary>
+	void Restart(Action away)
+	{
+		Application.Quit();
+		away();
+		PlayerPrefs.Save();
+		Game.Start(dataPath);
+	}
+
+	[Fact]
+	public void DailyReward_EightDays_PayDaysOneToSeven_ThenDayOneAgain()
+	{
+		Game.Start(dataPath);
+		for (int day = 0; day < 8; day++)
+		{
+			Restart(() => ObscuredPrefs.SetLong("dailyRewardTimeStamp", Now() - 60));
+			// An ad for online fuel saves the profile to the cloud before the claim.
+			Cmd("call Garage UI_Garage_controller.Click_AD_Fuel");
+			Game.Wait(3f);
+			Assert.Equal("Day " + (day % 7 + 1), UI_DR.instance.txt_Day.text);
+			Cmd("call winDailyRewards UI_DR.Click_GetReward_Start");
+			Cmd("call winDailyRewards UI_DR.Click_GetReward_Finish");
+		}
+		Assert.Equal(2000, ObscuredPrefs.GetInt("money", 0));
+	}
+
+	/// <summary>Swaps the upgrade task into slot 0, wherever the day's draw put it.</summary>
+	static void UpgradeTaskInSlot0()
+	{
+		int index = Array.FindIndex(Tasks.taskList, t => t.name == "upgradeTask");
+		for (int i = 1; i < 5; i++)
+			if (ObscuredPrefs.GetInt("task" + i, 0) == index)
+				ObscuredPrefs.SetInt("task" + i, ObscuredPrefs.GetInt("task0", 0));
+		ObscuredPrefs.SetInt("task0", index);
+	}
+}
