@@ -64,6 +64,7 @@ public class TaskController : MonoBehaviour {
             ObscuredPrefs.Save();
 
             UI_Garage_controller.instance.money = ObscuredPrefs.GetInt("money", 0);
+            UI_Garage_controller.instance.exp = ObscuredPrefs.GetInt("exp", 0);
             UI_Garage_controller.instance.moneyText.text = "" + ObscuredPrefs.GetInt("money", 0);
             UI_Garage_controller.instance.expText.text = "" + ObscuredPrefs.GetInt("exp", 0);
             UpdateState();

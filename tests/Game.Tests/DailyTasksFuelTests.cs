@@ -53,4 +53,22 @@ public class DailyTasksFuelTests : GameTest
 				ObscuredPrefs.SetInt("task" + i, ObscuredPrefs.GetInt("task0", 0));
 		ObscuredPrefs.SetInt("task0", index);
 	}
+
+	[Fact]
+	public void Task_ExpReachingACarsPrice_OpensTheCarAtOnce()
+	{
+		Game.Start(dataPath);
+		Restart(() =>
+		{
+			UpgradeTaskInSlot0();
+			ObscuredPrefs.SetInt("upgradeTaskprogress", ObscuredPrefs.GetInt("upgradeTaskgoal", 0));
+			ObscuredPrefs.SetInt("exp", 5000 - ObscuredPrefs.GetInt("upgradeTaskreward", 0));
+		});
+		Cmd("call winTasks GameObject.SetActive true");
+		Cmd("call TaskController TaskController.GetReward 0");
+		Cmd("call GarageController GarageController.ChangeCar 1");
+
+		Assert.Equal("Truck", Ui.carName.text);
+		Assert.False(Ui.lockCar.activeSelf);
+	}
 }
