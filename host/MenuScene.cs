@@ -398,13 +398,14 @@ namespace Host
             return avatars;
         }
 
-        /// <summary>Daily tasks: TaskController with its five rows (in the hidden tasks window) and the menu's
-        /// task button with its "reward ready" mark (StatusTasks).</summary>
+        /// <summary>Daily tasks: TaskController with its five rows in the hidden tasks window, whose StatusTasks
+        /// refreshes them and the "reward ready" mark on the menu's task button each time it opens.</summary>
         static void Tasks(Transform canvas)
         {
             TaskController tasks = Host.Build.Add<TaskController>("TaskController", canvas);
             Catalogue.WireTasks(tasks);
-            GameObject window = Host.Build.Obj("winTasks", tasks, false);
+            StatusTasks status = Host.Build.Add<StatusTasks>("winTasks", tasks, false);
+            GameObject window = status.gameObject;
             tasks.taskItem = new TaskUIController[5];
             for (int i = 0; i < 5; i++)
             {
@@ -414,8 +415,7 @@ namespace Host
                 tasks.taskItem[i] = row;
             }
             Host.Build.Wire(tasks);
-            StatusTasks status = Host.Build.Add<StatusTasks>("btnTasks", canvas);
-            Host.Build.Wire(status, "canGetReward");
+            status.canGetReward = Host.Build.Obj("canGetReward", Host.Build.Obj("btnTasks", canvas), false);
         }
 
         /// <summary>Settings window: quality and resolution buttons, toggles, music source.</summary>

@@ -71,4 +71,26 @@ public class DailyTasksFuelTests : GameTest
 		Assert.Equal("Truck", Ui.carName.text);
 		Assert.False(Ui.lockCar.activeSelf);
 	}
+
+	[Fact]
+	public void Task_FinishedInTheMenu_ShowsAndPaysWhenTheWindowOpens()
+	{
+		Game.Start(dataPath);
+		UpgradeTaskInSlot0();
+		int goal = ObscuredPrefs.GetInt("upgradeTaskgoal", 0);
+		int exp = ObscuredPrefs.GetInt("exp", 0) + ObscuredPrefs.GetInt("upgradeTaskreward", 0);
+		Cmd("call Garage UI_Garage_controller.OpenWinUpgrade speed");
+		for (int i = 0; i < goal; i++)
+		{
+			Cmd("call winUpgrade WinUpgradeController.BuyUpgradeAds");
+			Game.Wait(2.5f);
+		}
+
+		Cmd("call winTasks GameObject.SetActive true");
+		Assert.Equal(goal + "/" + goal, Tasks.taskItem[0].progressText.text);
+		Assert.True(Tasks.taskItem[0].getReward.activeSelf);
+		Assert.True(UnityEngine.Object.FindObjectOfType<StatusTasks>().canGetReward.activeSelf);
+		Cmd("call TaskController TaskController.GetReward 0");
+		Assert.Equal("" + exp, Ui.expText.text);
+	}
 }

@@ -110,7 +110,7 @@ public class RewardsTests : GameTest
 		ObscuredPrefs.SetInt("task0", index);
 	}
 
-	/// <summary>Upgrades the car for rewarded ads until the upgrade task's goal is met; the task button refreshes.</summary>
+	/// <summary>Upgrades the car for rewarded ads until the upgrade task's goal is met; the tasks window opens again.</summary>
 	static void UpgradeForAds(int times)
 	{
 		Cmd("call Garage UI_Garage_controller.OpenWinUpgrade speed");
@@ -119,8 +119,8 @@ public class RewardsTests : GameTest
 			Cmd("call winUpgrade WinUpgradeController.BuyUpgradeAds");
 			Game.Wait(2.5f);
 		}
-		Cmd("call btnTasks GameObject.SetActive false");
-		Cmd("call btnTasks GameObject.SetActive true");
+		Cmd("call winTasks GameObject.SetActive false");
+		Cmd("call winTasks GameObject.SetActive true");
 	}
 
 	static bool Badge { get { return UnityEngine.Object.FindObjectOfType<StatusTasks>().canGetReward.activeSelf; } }
