@@ -393,7 +393,15 @@ public static class PlayerInfo
             if (isAdd)
                 FuelTicketController.instance.fuel_Single += num;
             else
+            {
+                // Spending from a full tank starts the refill countdown from now.
+                if (FuelTicketController.instance.fuel_Single >= FuelTicketController.instance.fuel_Single_Max)
+                {
+                    FuelTicketController.instance.timeStamp_Single = FuelTicketController.instance.GetTimestampDefault() + 60 * FuelTicketController.instance.minuteForAddFuel;
+                    ObscuredPrefs.SetLong("fuelSingleTimestamp", FuelTicketController.instance.timeStamp_Single);
+                }
                 FuelTicketController.instance.fuel_Single -= num;
+            }
 
             // Single fuel is kept in 0..fuel_Single_Max. For example, max 10, fuel 9 and +5 gives
             // 10.
@@ -428,7 +436,15 @@ public static class PlayerInfo
             if(isAdd)
                 FuelTicketController.instance.fuel_MP += num;
             else
+            {
+                // Spending from a full tank starts the refill countdown from now.
+                if (FuelTicketController.instance.fuel_MP >= FuelTicketController.instance.fuel_MP_Max)
+                {
+                    FuelTicketController.instance.timeStamp_MP = FuelTicketController.instance.GetTimestampDefault() + 60 * FuelTicketController.instance.minuteForAddFuel;
+                    ObscuredPrefs.SetLong("fuelTimestamp", FuelTicketController.instance.timeStamp_MP);
+                }
                 FuelTicketController.instance.fuel_MP -= num;
+            }
         }
 
         // MP fuel is kept in 0..fuel_MP_Max. For example, fuel 2 and -5 gives 0. Money and gold

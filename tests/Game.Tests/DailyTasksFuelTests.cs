@@ -93,4 +93,24 @@ public class DailyTasksFuelTests : GameTest
 		Cmd("call TaskController TaskController.GetReward 0");
 		Assert.Equal("" + exp, Ui.expText.text);
 	}
+
+	[Fact]
+	public void Fuel_SpentFromAFullTank_StartsTheCountdown_ThatLaterSpendsKeep()
+	{
+		Game.Start(dataPath);
+		Cmd("call winLevels GameObject.SetActive true");
+		Cmd("call UI_Locations_AreaItem(Clone) UI_Locations_AreaItem.Click_Play");
+		Cmd("call winLevels UI_Locations.Click_Play");
+		Game.Wait(5f);
+		Cmd("call UI UI_Controller.Menu");
+		Game.Wait(3f);
+		Assert.Matches(@"^9/10 \+1 \((20:00|19:\d\d)\)$", Ui.fuelText.text);
+
+		Cmd("call Garage UI_Garage_controller.Click_MP");
+		Game.Wait(1f);
+		Assert.Matches(@"^9/10 \+1 \((20:00|19:\d\d)\)$", Ui.mp_fuel.text);
+		long due = FuelTicketController.instance.timeStamp_MP;
+		Cmd("call Garage UI_Garage_controller.Click_MP");
+		Assert.Equal(due, (long)FuelTicketController.instance.timeStamp_MP);
+	}
 }
