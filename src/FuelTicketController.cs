@@ -96,13 +96,12 @@ public class FuelTicketController : MonoBehaviour
             System.TimeSpan ts2 = System.TimeSpan.FromSeconds(time);
             int k = 0;
 
-            // At exactly zero one batch is granted; otherwise batches are counted from the whole
-            // minutes overdue, e.g. 12 minutes late with minuteForAddFuel 5 gives k 2. Hours
-            // overdue are ignored because only ts2.Minutes is used.
+            // One batch is due at the timestamp and one more for each whole period overdue, e.g. 12
+            // minutes late with minuteForAddFuel 5 gives k 3.
             if (time == 0)
                 k = 1;
             else
-                k = ts2.Minutes / minuteForAddFuel;
+                k = 1 + (int)ts2.TotalMinutes / minuteForAddFuel;
 
             int f = k * numAddFuel;
 

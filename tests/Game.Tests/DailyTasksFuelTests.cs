@@ -113,4 +113,25 @@ public class DailyTasksFuelTests : GameTest
 		Cmd("call Garage UI_Garage_controller.Click_MP");
 		Assert.Equal(due, (long)FuelTicketController.instance.timeStamp_MP);
 	}
+
+	[Fact]
+	public void Fuel_RefillDueWhileAway_AddsOneBatchAtItsTime_AndOnePerWholePeriodSince()
+	{
+		Game.Start(dataPath);
+		PlayerInfo.SetCurrency(Currency.FuelSingle, false, 8);
+		for (int i = 0; i < 8; i++)
+			Cmd("call Garage UI_Garage_controller.Click_MP");
+		Game.Wait(1f);
+
+		foreach (int[] away in new[] { new[] { 30, 3 }, new[] { 3 * 20 * 60, 7 } })
+		{
+			Restart(() =>
+			{
+				ObscuredPrefs.SetLong("fuelSingleTimestamp", Now() - away[0]);
+				ObscuredPrefs.SetLong("fuelTimestamp", Now() - away[0]);
+			});
+			Assert.Equal(away[1], (int)FuelTicketController.instance.fuel_Single);
+			Assert.Equal(away[1], (int)FuelTicketController.instance.fuel_MP);
+		}
+	}
 }

@@ -80,10 +80,10 @@ public class RewardsTests : GameTest
 		int single, online;
 		SpendFuelAndComeBack(-45 * 60, out single, out online);
 
-		// 45 min overdue, one refill per 20 whole minutes: +2 each.
-		Assert.Equal(single + 2, (int)FuelTicketController.instance.fuel_Single);
-		Assert.Equal(online + 2, (int)FuelTicketController.instance.fuel_MP);
-		Assert.StartsWith((single + 2) + "/10 +1 (", Ui.fuelText.text);
+		// 45 min overdue: the refill due then and one per 20 whole minutes since, +3 each.
+		Assert.Equal(single + 3, (int)FuelTicketController.instance.fuel_Single);
+		Assert.Equal(online + 3, (int)FuelTicketController.instance.fuel_MP);
+		Assert.StartsWith((single + 3) + "/10 +1 (", Ui.fuelText.text);
 	}
 
 	[Fact]
