@@ -80,10 +80,10 @@ public class RewardsTests : GameTest
 		int single, online;
 		SpendFuelAndComeBack(-45 * 60, out single, out online);
 
-		// 45 min overdue, one refill per 20 whole minutes: +2 each.
-		Assert.Equal(single + 2, (int)FuelTicketController.instance.fuel_Single);
-		Assert.Equal(online + 2, (int)FuelTicketController.instance.fuel_MP);
-		Assert.StartsWith((single + 2) + "/10 +1 (", Ui.fuelText.text);
+		// 45 min overdue: the refill due then and one per 20 whole minutes since, +3 each.
+		Assert.Equal(single + 3, (int)FuelTicketController.instance.fuel_Single);
+		Assert.Equal(online + 3, (int)FuelTicketController.instance.fuel_MP);
+		Assert.StartsWith((single + 3) + "/10 +1 (", Ui.fuelText.text);
 	}
 
 	[Fact]
@@ -110,7 +110,7 @@ public class RewardsTests : GameTest
 		ObscuredPrefs.SetInt("task0", index);
 	}
 
-	/// <summary>Upgrades the car for rewarded ads until the upgrade task's goal is met; the task button refreshes.</summary>
+	/// <summary>Upgrades the car for rewarded ads until the upgrade task's goal is met; the tasks window opens again.</summary>
 	static void UpgradeForAds(int times)
 	{
 		Cmd("call Garage UI_Garage_controller.OpenWinUpgrade speed");
@@ -119,8 +119,8 @@ public class RewardsTests : GameTest
 			Cmd("call winUpgrade WinUpgradeController.BuyUpgradeAds");
 			Game.Wait(2.5f);
 		}
-		Cmd("call btnTasks GameObject.SetActive false");
-		Cmd("call btnTasks GameObject.SetActive true");
+		Cmd("call winTasks GameObject.SetActive false");
+		Cmd("call winTasks GameObject.SetActive true");
 	}
 
 	static bool Badge { get { return UnityEngine.Object.FindObjectOfType<StatusTasks>().canGetReward.activeSelf; } }
