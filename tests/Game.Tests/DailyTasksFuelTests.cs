@@ -44,15 +44,7 @@ public class DailyTasksFuelTests : GameTest
 		Assert.Equal(2000, ObscuredPrefs.GetInt("money", 0));
 	}
 
-	/// <summary>Swaps the upgrade task into slot 0, wherever the day's draw put it.</summary>
-	static void UpgradeTaskInSlot0()
-	{
-		int index = Array.FindIndex(Tasks.taskList, t => t.name == "upgradeTask");
-		for (int i = 1; i < 5; i++)
-			if (ObscuredPrefs.GetInt("task" + i, 0) == index)
-				ObscuredPrefs.SetInt("task" + i, ObscuredPrefs.GetInt("task0", 0));
-		ObscuredPrefs.SetInt("task0", index);
-	}
+	static void UpgradeTaskInSlot0() { RewardsTests.UpgradeTaskInSlot0(); }
 
 	[Fact]
 	public void Task_ExpReachingACarsPrice_OpensTheCarAtOnce()

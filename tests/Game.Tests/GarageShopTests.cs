@@ -10,18 +10,9 @@ public class GarageShopTests : GameTest
 {
 	static UI_Garage_controller Ui { get { return UI_Garage_controller.instance; } }
 
-	void StartWith(params (string key, int value)[] prefs)
-	{
-		foreach (var p in prefs)
-			ObscuredPrefs.SetInt(p.key, p.value);
-		ObscuredPrefs.Save();
-		Game.Start(dataPath);
-	}
+	void StartWith(params (string key, int value)[] prefs) { GarageTests.StartWith(dataPath, prefs); }
 
-	static void Call(string line)
-	{
-		Assert.DoesNotContain("error:", Game.Command("call " + line));
-	}
+	static void Call(string line) { GarageTests.Call(line); }
 
 	static Color Paint { get { return CarSettings.instance.carMat.GetColor("_BaseColor"); } }
 

@@ -12,7 +12,9 @@ public class GarageTests : GameTest
 	static UI_Garage_controller Ui { get { return UI_Garage_controller.instance; } }
 
 	/// <summary>Saves the given int prefs to the data folder, then starts the game on it.</summary>
-	void StartWith(params (string key, int value)[] prefs)
+	void StartWith(params (string key, int value)[] prefs) { StartWith(dataPath, prefs); }
+
+	internal static void StartWith(string dataPath, (string key, int value)[] prefs)
 	{
 		foreach (var p in prefs)
 			ObscuredPrefs.SetInt(p.key, p.value);
@@ -20,7 +22,7 @@ public class GarageTests : GameTest
 		Game.Start(dataPath);
 	}
 
-	static void Call(string line)
+	internal static void Call(string line)
 	{
 		string output = Game.Command("call " + line);
 		Assert.DoesNotContain("error:", output);

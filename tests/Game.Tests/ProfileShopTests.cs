@@ -213,7 +213,6 @@ public class ProfileShopTests : GameTest
 		Game.Start(dataPath);
 		Call("SingleShop UI_SingleShopController.OpenMainWindow");
 		Call("SingleShop UI_SingleShopController.OpenWindow cars");
-		Call("SingleShop UI_SingleShopController.SetPrices");
 		Call("SingleShop UI_SingleShopController.OpenPackInfo 2");
 		UI_SingleShopController shop = UI_SingleShopController.instance;
 		Assert.Equal("$0.99", shop.priceCars[2].text);

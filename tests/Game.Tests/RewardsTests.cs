@@ -101,7 +101,7 @@ public class RewardsTests : GameTest
 	static TaskController Tasks { get { return TaskController.instance; } }
 
 	/// <summary>Swaps the upgrade task into slot 0, wherever the day's draw put it.</summary>
-	static void UpgradeTaskInSlot0()
+	internal static void UpgradeTaskInSlot0()
 	{
 		int index = Array.FindIndex(Tasks.taskList, t => t.name == "upgradeTask");
 		for (int i = 1; i < 5; i++)
