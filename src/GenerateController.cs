@@ -119,7 +119,7 @@ public class GenerateController : MonoBehaviour
                 }
             }
         }
-        // Finish runs once; isFinish is not reset in Restart.
+        // Finish runs once a run; Restart starts a new run that can finish again.
         if (!isFinish)
         {
             // Straight-line distance from the respawn point, so climbs and drops count too.
@@ -148,6 +148,7 @@ public class GenerateController : MonoBehaviour
 
         // Reset before GenerateStart so the first rebuilt block is the start piece again.
         countBlock = 0;
+        isFinish = false;
         GenerateStart();
     }
 

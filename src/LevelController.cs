@@ -284,11 +284,13 @@ public class LevelController : MonoBehaviour
 
     /// <summary>
     /// After a death in the tutorial: back to the furthest passed respawn point where the tutorial
-    /// allows it, else to the last checkpoint, in the tutorial's car if asked.
+    /// allows it, else to the last checkpoint, in the tutorial's car if asked. The checkpoints are
+    /// armed again, so a next fall counts too.
     /// </summary>
     public void GoToLastCheckpointTutorial(bool spawnTutorialCar)
     {
         countCrash++;
+        ArmCheckpoints();
         Vector3 position = lastCheckPoint;
         if (tutorialCheckpoints && TutorialController.instance.isCanRespawnInTutorPoint())
         {

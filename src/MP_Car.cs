@@ -268,4 +268,16 @@ public class MP_Car : Photon.MonoBehaviour, IRCC_MPSetup
             return driverData != null ? speed + speed * driverData.change_Speed : speed;
         }
     }
+
+    /// <summary>
+    /// A boost's length from MP_Nitro's timerApply_Max, raised by the driver's change_Nitro.
+    /// </summary>
+    public float mpNitroTime
+    {
+        get
+        {
+            float time = mp_Nitro.timerApply_Max;
+            return driverData != null ? time + time * driverData.change_Nitro : time;
+        }
+    }
 }

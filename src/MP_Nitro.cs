@@ -63,11 +63,11 @@ public class MP_Nitro : Photon.MonoBehaviour {
                 nitroSound.volume += Time.deltaTime * nitroSoundTransirion;
             }
             if (photonView.isMine) {
-                // A boost lasts timerApply_Max seconds, 5 by default. After that the tank is
-                // emptied and nitro is switched off.
-                if (timerApply_Curr < timerApply_Max) {
+                // A boost lasts timerApply_Max seconds, 5 by default, lengthened by the driver's
+                // change_Nitro. After that the tank is emptied and nitro is switched off.
+                if (timerApply_Curr < mp_Car.mpNitroTime) {
                     timerApply_Curr += Time.deltaTime;
-                    if (!mp_Car.isBot) { MP_UI.instance.progress_Nitro.fillAmount = 1 - timerApply_Curr / timerApply_Max; }
+                    if (!mp_Car.isBot) { MP_UI.instance.progress_Nitro.fillAmount = 1 - timerApply_Curr / mp_Car.mpNitroTime; }
                 } else {
                     nitro_Curr = 0;
                     ApplyNitro(false);

@@ -407,8 +407,22 @@ public class UI_Controller : MonoBehaviour
     public void LastCP()
     {
         // Going back to a checkpoint is allowed only when ads are disabled or a rewarded video is
-        // loaded. Otherwise the tap does nothing.
-        if (ObscuredPrefs.GetBool("DisableAds", false) || AdmobAdsController.instance.rewardBasedVideo.IsLoaded()){
+        // loaded; the car comes back at once, or once the rewarded ad has finished. Otherwise the
+        // tap does nothing.
+        if (ObscuredPrefs.GetBool("DisableAds", false))
+        {
+            LastCPRewarded();
+        }
+        else if (AdmobAdsController.instance.rewardBasedVideo.IsLoaded())
+        {
+            AdsManager.instance.AdsFinished += LastCPRewarded;
+            AdsManager.instance.RewardedAds();
+        }
+    }
+
+    void LastCPRewarded()
+    {
+        AdsManager.instance.AdsFinished -= LastCPRewarded;
         if (GenarationLevel.instance){
         GenarationLevel.instance.Generate();}
         if (GenerationOldLevel.instance)
@@ -426,7 +440,6 @@ public class UI_Controller : MonoBehaviour
             result.SetActive(false);
             win_Roulette.SetActive(false);
             LevelController.instance.LastCP();
-        }
     }
 
     public void CloseWinch()

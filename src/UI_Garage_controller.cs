@@ -263,7 +263,8 @@ public class UI_Garage_controller : MonoBehaviour
         ObscuredPrefs.SetInt("openMenu", openMenu);
         ObscuredPrefs.Save();
 
-        if (LoginGPS.instance && LoginGPS.instance.Authenticated)
+        // A Google Play user, or a guest still signed in to PlayFab from an earlier menu.
+        if ((LoginGPS.instance && LoginGPS.instance.Authenticated) || (PlayfabController.instance && PlayfabController.instance.isLogin))
         {
             btnSignIn.SetActive(false);
             btnSignOut.SetActive(true);

@@ -1,6 +1,7 @@
 using Xunit;
 
-/// <summary>The bot's zones on the online map (MP_Trigger), passed through the host during a race against the bot.</summary>
+/// <summary>The bot's zones on the online map (MP_Trigger) and our boost's length, through the host during a race
+/// against the bot.</summary>
 public class OnlineBotTests : GameTest {
 	static string Cmd(string line) { return Host.Game.Command(line); }
 
@@ -27,6 +28,20 @@ public class OnlineBotTests : GameTest {
 		Assert.False(Bot.mp_Nitro.nitro_GO.activeSelf);
 		Cmd("trigger Zone_Nitro_2 " + OnlineRaceTests.Bot);
 		Assert.True(Bot.mp_Nitro.isNitro);
+	}
+
+	[Fact]
+	public void TheAcesBoostLastsATenthLonger() {
+		CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.SetString("Drivers", "Rookie,0 Ace,1");
+		OnlineRaceTests.StartRace(dataPath);
+		Cmd("set btn_Nitro RCC_UIController.pressing true");
+		Host.Game.Wait(0.05f);
+		Cmd("set btn_Nitro RCC_UIController.pressing false");
+		Assert.True(My.mp_Nitro.isNitro);
+		Host.Game.Wait(5.3f);
+		Assert.True(My.mp_Nitro.isNitro);
+		Host.Game.Wait(0.3f);
+		Assert.False(My.mp_Nitro.isNitro);
 	}
 
 	[Fact]

@@ -49,6 +49,38 @@ public class ProfileCollectionsTests : GameTest {
 		AssertSignedIn(false);
 	}
 
+	/// <summary>Forest road played to its finish and back to the menu.</summary>
+	static void RaceAndBack() {
+		Cmd("call winLevels GameObject.SetActive true");
+		Cmd("call UI_Locations_AreaItem(Clone) UI_Locations_AreaItem.Click_Play");
+		Cmd("call UI_Locations_LocationItem(Clone)#1 UI_Locations_LocationItem.Click");
+		Cmd("call winLevels UI_Locations.Click_Play");
+		Game.Wait(1f);
+		Cmd("trigger Finish Jeep(Clone)");
+		Cmd("call UI UI_Controller.Menu");
+		Game.Wait(1f);
+	}
+
+	[Fact]
+	public void AGuestBackFromARace_OpensTheOnlineMenu_ASignedOutPlayerIsAskedToSignIn() {
+		Game.Start(dataPath);
+		Cmd("call Garage UI_Garage_controller.SignOut");
+		Cmd("call LoginGPS LoginGPS.LoginPass");
+		Game.Wait(1f);
+		RaceAndBack();
+		AssertSignedIn(true);
+		Cmd("call Garage UI_Garage_controller.Click_MP_MainMenu");
+		Assert.True(Ui.winMPv2.activeSelf);
+		Assert.False(Ui.winNeedLoginGPS.activeSelf);
+
+		Cmd("call Garage UI_Garage_controller.SignOut");
+		RaceAndBack();
+		AssertSignedIn(false);
+		Cmd("call Garage UI_Garage_controller.Click_MP_MainMenu");
+		Assert.False(Ui.winMPv2.activeSelf);
+		Assert.True(Ui.winNeedLoginGPS.activeSelf);
+	}
+
 	[Fact]
 	public void StartWithNoNetworkLoadsTheLocalProfileAndATrackStarts() {
 		Game.Start(dataPath);

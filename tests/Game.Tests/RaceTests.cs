@@ -79,6 +79,23 @@ public class RaceTests : GameTest {
 	}
 
 	[Fact]
+	public void LastCP_BringsTheCarBackAfterTheRewardedAd_OrAtOnceWithAdsDisabled() {
+		PlayMudPit();
+		Drive(250f);
+		Run("trigger Fall Jeep(Clone)");
+		Run("call UI UI_Controller.LastCP");
+		Assert.Equal(new Vector3(250f, 1f, 0f), Car);
+		Assert.Contains("[UnityAds] show rewardedVideo", TrackRewardsTests.Logged(() => Host.Game.Wait(2.5f)));
+		Assert.Equal(new Vector3(0f, 1f, 0f), Car);
+
+		ObscuredPrefs.SetBool("DisableAds", true);
+		Drive(250f);
+		Run("trigger Fall Jeep(Clone)");
+		Run("call UI UI_Controller.LastCP");
+		Assert.Equal(new Vector3(0f, 1f, 0f), Car);
+	}
+
+	[Fact]
 	public void Fall_EndsTheRunAsACrash_LastCPAndRestartPutTheCarBack() {
 		PlayMudPit();
 		Drive(100f);
@@ -92,6 +109,7 @@ public class RaceTests : GameTest {
 		Assert.Equal("250 m.", ui.curResult.text);
 
 		Run("call UI UI_Controller.LastCP");
+		Host.Game.Wait(2.5f);
 		Assert.Equal(new Vector3(100f, 1f, 0f), Car);
 		Assert.True(ui.HUD.activeSelf);
 		Assert.False(ui.result.activeSelf);

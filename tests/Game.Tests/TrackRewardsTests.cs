@@ -57,7 +57,7 @@ public class TrackRewardsTests : GameTest {
 
 	static GenerateBlock[] Blocks { get { return UnityEngine.Object.FindObjectsOfType<GenerateBlock>().OrderBy(b => b.transform.position.x).ToArray(); } }
 
-	static string Logged(Action action) {
+	internal static string Logged(Action action) {
 		TextWriter console = Console.Out;
 		StringWriter log = new StringWriter();
 		Console.SetOut(log);
@@ -94,7 +94,7 @@ public class TrackRewardsTests : GameTest {
 		Assert.Equal(new Vector3(252f, 4f, -10f), camera.position);
 		Cmd("trigger Fall Jeep(Clone)");
 		Cmd("call UI UI_Controller.LastCP");
-		Game.Wait(0.5f);
+		Game.Wait(2.5f);
 		Assert.Equal(new Vector3(100f, 1f, 0f), Car.position);
 		Assert.Equal(new Vector3(102f, 4f, -10f), camera.position);
 	}
@@ -147,6 +147,21 @@ public class TrackRewardsTests : GameTest {
 	}
 
 	[Fact]
+	public void Level4_ARunAfterAFinishAndRestart_FinishesAgain() {
+		PlayQuarry();
+		Drive(5001f);
+		Assert.True(Ui.result.activeSelf);
+		Cmd("call UI UI_Controller.Restart");
+		Game.Wait(0.05f);
+		Assert.False(Ui.result.activeSelf);
+
+		Drive(5001f);
+		Assert.True(Ui.result.activeSelf);
+		Assert.Equal("Finish!", Ui.whyEnd[0].text);
+		Assert.Equal(2, ObscuredPrefs.GetInt("level_4EndTaskprogress"));
+	}
+
+	[Fact]
 	public void Level4_LastCPAndRestart_LayTheRoadAgain_AndALowTankFindsFuelAhead() {
 		PlayQuarry();
 		Drive(1000f);
@@ -156,6 +171,7 @@ public class TrackRewardsTests : GameTest {
 		Assert.False(Ui.win_GoCheckPoint.activeSelf);
 
 		Cmd("call UI UI_Controller.LastCP");
+		Game.Wait(2.5f);
 		Assert.Equal(new Vector3(0f, 1f, 0f), Car.position);
 		Assert.Equal(new[] { -15f, 85f, 185f }, Blocks.Select(b => b.transform.position.x));
 

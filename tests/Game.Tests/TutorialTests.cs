@@ -116,6 +116,23 @@ public class TutorialTests : GameTest {
 	}
 
 	[Fact]
+	public void EachFallInTheSecondMap_ShowsTheDeathPanel_AndBringsTheCarBack() {
+		StartFresh(true);
+		Host.Game.Wait(2f);
+		PlayOldBridge();
+		Pass(1, 1);
+		for (int fall = 1; fall <= 3; fall++) {
+			RCC_CarControllerV3.instance.transform.position = new Vector3(60f, -20f, 0f);
+			Run("trigger Fall Jeep(Clone)");
+			Assert.True(UI_Tutorial.instance.stepDead.activeSelf);
+			Assert.False(UI_Controller.instance.result.activeSelf);
+			Assert.NotEqual(-20f, RCC_CarControllerV3.instance.transform.position.y);
+			Run("call UI_Tutorial UI_Tutorial.Click");
+			Assert.False(UI_Tutorial.instance.stepDead.activeSelf);
+		}
+	}
+
+	[Fact]
 	public void LeavingTheTutorial_ThroughThePauseMenu_AndTheStartsAfter() {
 		// Left from level_1: its part counts as done, and a later start stays in the menu at step 4.
 		StartFresh();
