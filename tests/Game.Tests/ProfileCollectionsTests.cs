@@ -49,13 +49,18 @@ public class ProfileCollectionsTests : GameTest {
 		AssertSignedIn(false);
 	}
 
-	/// <summary>Forest road played to its finish and back to the menu.</summary>
-	static void RaceAndBack() {
+	/// <summary>Menu → Forest road → Play.</summary>
+	static void PlayForestRoad() {
 		Cmd("call winLevels GameObject.SetActive true");
 		Cmd("call UI_Locations_AreaItem(Clone) UI_Locations_AreaItem.Click_Play");
 		Cmd("call UI_Locations_LocationItem(Clone)#1 UI_Locations_LocationItem.Click");
 		Cmd("call winLevels UI_Locations.Click_Play");
 		Game.Wait(1f);
+	}
+
+	/// <summary>Forest road played to its finish and back to the menu.</summary>
+	static void RaceAndBack() {
+		PlayForestRoad();
 		Cmd("trigger Finish Jeep(Clone)");
 		Cmd("call UI UI_Controller.Menu");
 		Game.Wait(1f);
@@ -91,11 +96,7 @@ public class ProfileCollectionsTests : GameTest {
 		Assert.True(PlayfabController.instance.isLoaded);
 		Assert.Equal("700", Ui.moneyText.text);
 		Assert.Equal("10/10", Ui.fuelText.text);
-		Cmd("call winLevels GameObject.SetActive true");
-		Cmd("call UI_Locations_AreaItem(Clone) UI_Locations_AreaItem.Click_Play");
-		Cmd("call UI_Locations_LocationItem(Clone)#1 UI_Locations_LocationItem.Click");
-		Cmd("call winLevels UI_Locations.Click_Play");
-		Game.Wait(1f);
+		PlayForestRoad();
 		Assert.Equal("level_1", SceneManager.GetActiveScene().name);
 	}
 
