@@ -190,14 +190,13 @@ public class AdsManager : MonoBehaviour
             // granted from this method.
             if(turnAd==1&&UnityAdsController.instance.UAdsReady())
 				{
-                    // FBController.instance is not null-checked here, unlike in InterVideo.
-                    FBController.instance.LogAd("UR");
+                    if(FBController.instance)FBController.instance.LogAd("UR");
 					UnityAdsController.instance.Rewarded();
                     RewardedFinished();
                     turnAd = 2;
 				}else if(AdmobAdsController.instance.rewardBasedVideo.IsLoaded())
 				{
-                    FBController.instance.LogAd("AR");
+                    if(FBController.instance)FBController.instance.LogAd("AR");
 					AdmobAdsController.instance.Rewarded();
                     turnAd = 1;
 				}

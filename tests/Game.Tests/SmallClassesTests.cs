@@ -122,20 +122,23 @@ public class SmallClassesTests : GameTest
 	}
 
 	[Fact]
-	public void RewardedAdPaysThroughAdsManager()
+	public void RewardedAdPaysThroughAdsManager_WithOrWithoutTheAnalytics()
 	{
 		var ads = new GameObject("Ads").AddComponent<AdsManager>();
 		new GameObject("FB").AddComponent<FBController>();
 		var admob = new GameObject("AdMob").AddComponent<AdmobAdsController>();
 		int paid = 0;
 		ads.AdsFinished += () => paid++;
-		ads.turnAd = 2;
 
-		ads.RewardedAds();
-		for (int i = 0; i < 30; i++)
-			EngineHost.RunFrame(0.1f);
-
-		Assert.Equal(1, paid);
+		for (int round = 1; round <= 2; round++)
+		{
+			ads.turnAd = 2;
+			ads.RewardedAds();
+			for (int i = 0; i < 30; i++)
+				EngineHost.RunFrame(0.1f);
+			Assert.Equal(round, paid);
+			FBController.instance = null;
+		}
 		Assert.True(admob.rewardBasedVideo.IsLoaded());
 	}
 
