@@ -49,6 +49,11 @@ public class DailyModeController : MonoBehaviour
 
     }
 
+    private void OnDestroy()
+    {
+        SceneManager.sceneLoaded -= OnSceneLoaded;
+    }
+
     /// <summary>
     /// Restores tickets, per-mode progress and the current mode, and rotates to the next mode when
     /// the 24-hour deadline has passed; everything is written back at the end.
@@ -91,7 +96,8 @@ public class DailyModeController : MonoBehaviour
             }
         }
 
-        dailyModeCurr = GetDailyModeInfo(ObscuredPrefs.GetString("dailyModeCurr", dailyModes[0].Id));
+        // A saved mode that is no longer configured falls back to the first mode.
+        dailyModeCurr = GetDailyModeInfo(ObscuredPrefs.GetString("dailyModeCurr", dailyModes[0].Id)) ?? GetDailyModeInfo(dailyModes[0].Id);
 
         // Current time as Unix seconds from the DailyRewards clock, not the device clock directly.
         long now = (long)NiobiumStudios.DailyRewards.GetInstance().now.Subtract(new System.DateTime(1970, 1, 1)).TotalSeconds;
@@ -135,7 +141,7 @@ public class DailyModeController : MonoBehaviour
 
     /// <summary>
     /// Parses "Id,progress,received" entries separated by spaces; entries without exactly three
-    /// fields are skipped.
+    /// fields, or with an Id that is no longer configured, are skipped.
     /// </summary>
     private void LoadModes(string str)
     {
@@ -149,10 +155,9 @@ public class DailyModeController : MonoBehaviour
         {
             string[] infos = strs[i].Split(',');
 
-            if (infos.Length == 3)
+            if (infos.Length == 3 && GetDailyModeData(infos[0]))
             {
-                // An Id that is no longer configured gives a null dailyModeData, and int.Parse and
-                // bool.Parse throw on malformed fields.
+                // int.Parse and bool.Parse throw on malformed fields.
                 dailyModesInfo.Add(new DailyModeInfo(GetDailyModeData(infos[0]), int.Parse(infos[1]), bool.Parse(infos[2])));
             }
         }
@@ -364,7 +369,7 @@ public class DailyModeController : MonoBehaviour
             UI_Garage_controller.instance.winLoadDailyMode.SetActive(true);
         }
 
-        if (UI_DailyModeResult.instance)
+        if (UI_DailyMode_Game.instance)
         {
             UI_DailyMode_Game.instance.winLoadDailyMode.SetActive(true);
         }
@@ -502,11 +507,12 @@ public class DailyModeController : MonoBehaviour
     }
 
     /// <summary>
-    /// Subscribed per click and removed in ADReward, so an unfinished ad leaves the handler
-    /// attached.
+    /// Removed before it is added on each click, so an unfinished ad leaves one handler attached;
+    /// ADReward removes it.
     /// </summary>
     public void Click_AD_Tickets()
     {
+        AdsManager.instance.AdsFinished -= ADReward;
         AdsManager.instance.AdsFinished += ADReward;
         AdsManager.instance.RewardedAds();
     }

@@ -105,6 +105,17 @@ public class DailyModeTests : GameTest {
 	}
 
 	[Fact]
+	public void RemovedModeInTheSave_IsDropped_AndTheFirstModeIsPlayed() {
+		Seed("dm_gone", 5, "dm_gone,2,False dm_cargo,1,False");
+		Host.Game.Start(dataPath);
+		Host.Game.Wait(1f);
+		PlayMode();
+		Assert.Equal("daily_cargo", SceneManager.GetActiveScene().name);
+		Assert.Null(Progress("dm_gone"));
+		Assert.Equal("dm_cargo,1,False", Progress());
+	}
+
+	[Fact]
 	public void NoTicket_StaysInTheMenu() {
 		Seed("dm_cargo", 0);
 		Host.Game.Start(dataPath);
