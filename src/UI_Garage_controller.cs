@@ -297,10 +297,11 @@ public class UI_Garage_controller : MonoBehaviour
     {
         if ((LoginGPS.instance && !LoginGPS.instance.isOnline) || (PlayfabController.instance && (!PlayfabController.instance.isInit || PlayfabController.instance.isNeedConnect)))
         {  
-            Debug.Log("SignIn: " + (LoginGPS.instance != null) + ", " + LoginGPS.instance.isOnline + ", " + (PlayfabController.instance != null) + ", " + PlayfabController.instance.isInit + ", " + PlayfabController.instance.isNeedConnect);
+            Debug.Log("SignIn: " + (LoginGPS.instance != null) + ", " + (LoginGPS.instance && LoginGPS.instance.isOnline) + ", " + (PlayfabController.instance != null) + ", " + (PlayfabController.instance && PlayfabController.instance.isInit) + ", " + (PlayfabController.instance && PlayfabController.instance.isNeedConnect));
             winLogin.SetActive(true);
             isNeedLogin = true;
-            PlayfabController.instance.Init();
+            if (PlayfabController.instance)
+                PlayfabController.instance.Init();
         }
         else
         {
@@ -638,14 +639,15 @@ public class UI_Garage_controller : MonoBehaviour
     public UnityEngine.UI.Text mp_gold, mp_money, mp_fuel;
 
     /// <summary>
-    /// Adds the handler without removing it first; ADReward unhooks itself after paying 3 online
-    /// fuel.
+    /// Removes the handler before adding it, so taps before the ad finishes pay once; ADReward
+    /// unhooks itself after paying 3 online fuel.
     /// </summary>
     public void Click_AD_Fuel()
     {
         if (AnalyticEvents.instance)
             AnalyticEvents.instance.MP_FuelAds();
 
+        AdsManager.instance.AdsFinished -= ADReward;
         AdsManager.instance.AdsFinished += ADReward;
         AdsManager.instance.RewardedAds();
     }
@@ -667,6 +669,7 @@ public class UI_Garage_controller : MonoBehaviour
         if (AnalyticEvents.instance)
             AnalyticEvents.instance.Single_FuelAds();
 
+        AdsManager.instance.AdsFinished -= ADRewardSingle;
         AdsManager.instance.AdsFinished += ADRewardSingle;
         AdsManager.instance.RewardedAds();
     }

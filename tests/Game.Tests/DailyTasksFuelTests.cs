@@ -107,6 +107,22 @@ public class DailyTasksFuelTests : GameTest
 	}
 
 	[Fact]
+	public void Fuel_AdTappedTwiceBeforeItEnds_PaysOnce()
+	{
+		Game.Start(dataPath);
+		PlayerInfo.SetCurrency(Currency.FuelSingle, false, 8);
+		PlayerInfo.SetCurrency(Currency.Fuel, false, 8);
+		foreach (string ad in new[] { "Click_AD_Fuel", "Click_AD_FuelSingle" })
+		{
+			Cmd("call Garage UI_Garage_controller." + ad);
+			Cmd("call Garage UI_Garage_controller." + ad);
+			Game.Wait(3f);
+		}
+		Assert.Equal(5, (int)FuelTicketController.instance.fuel_MP);
+		Assert.Equal(5, (int)FuelTicketController.instance.fuel_Single);
+	}
+
+	[Fact]
 	public void Fuel_RefillDueWhileAway_AddsOneBatchAtItsTime_AndOnePerWholePeriodSince()
 	{
 		Game.Start(dataPath);
