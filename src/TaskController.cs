@@ -25,12 +25,13 @@ public class TaskController : MonoBehaviour {
     // Use this for initialization
     void Start () {
         instance = this;
-        // Only the day of the month is compared. The default of 50 is never a real day, so the
+        // The date is compared as a day count since 1970. The default of 50 is long past, so the
         // first run always generates tasks.
-        if (DateTime.Now.Day != ObscuredPrefs.GetInt("taskDay",50))
+        int day = (int)DateTime.Now.Date.Subtract(new DateTime(1970, 1, 1)).TotalDays;
+        if (day != ObscuredPrefs.GetInt("taskDay",50))
         {
             SetTask();
-            ObscuredPrefs.SetInt("taskDay", DateTime.Now.Day);
+            ObscuredPrefs.SetInt("taskDay", day);
             ObscuredPrefs.Save();
         }
 		UpdateState();
