@@ -100,7 +100,7 @@ public class CheckPoint : MonoBehaviour {
                     if (CameraController.instance.finishParticles)
                         CameraController.instance.finishParticles.SetActive(true);
 
-                    if (LocationsController.instance.locationCurr.locationData.quest_Type != QuestType.None)
+                    if (LocationsController.instance && LocationsController.instance.locationCurr != null && LocationsController.instance.locationCurr.locationData.quest_Type != QuestType.None)
                     {
                         UI_Controller.instance.OpenQuestWindow(LocationsController.instance.locationCurr.locationData, LevelController.instance.isFinishQuest, false);
                         if (LevelController.instance.isFinishQuest)
@@ -109,9 +109,9 @@ public class CheckPoint : MonoBehaviour {
                         }
                     }
 
-                    // The best-time car is offered only if the level sets a limit and a car, the
-                    // rounded time beats it, and the car is not owned yet.
-                    if (LocationsController.instance.locationCurr.locationData.bestTime > 0 && LocationsController.instance.locationCurr.locationData.bestTime_Reward_Car != string.Empty
+                    // The best-time car is offered only on a current track whose level sets a limit and
+                    // a car, the rounded time beats it, and the car is not owned yet.
+                    if (LocationsController.instance && LocationsController.instance.locationCurr != null && LocationsController.instance.locationCurr.locationData.bestTime > 0 && LocationsController.instance.locationCurr.locationData.bestTime_Reward_Car != string.Empty
                         && Mathf.RoundToInt(LevelController.instance.time) < LocationsController.instance.locationCurr.locationData.bestTime
                         && !PlayerInfoOffline.cars.Contains(LocationsController.instance.locationCurr.locationData.bestTime_Reward_Car))
                     {  

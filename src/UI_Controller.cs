@@ -226,9 +226,8 @@ public class UI_Controller : MonoBehaviour
     public void MenuWithTryNextLevel()
     {
         MenuStart();
-        // _locData is fetched before the null check on LocationsController and is not used
-        // afterwards.
-        LocationData _locData = LocationsController.instance.areaCurr.areaData.GetNextLocation(LocationsController.instance.areaCurr.areaData, LocationsController.instance.locationCurr.locationData);
+        // _locData is null without a current area and track, and is not used afterwards.
+        LocationData _locData = LocationsController.instance && LocationsController.instance.areaCurr != null && LocationsController.instance.locationCurr != null ? LocationsController.instance.areaCurr.areaData.GetNextLocation(LocationsController.instance.areaCurr.areaData, LocationsController.instance.locationCurr.locationData) : null;
         if (LocationsController.instance)
         {
             LocationsController.instance.ResetCurrInfo();

@@ -1,3 +1,4 @@
+using System.IO;
 using CodeStage.AntiCheat.ObscuredTypes;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -136,5 +137,19 @@ public class RaceTests : GameTest {
 		UI_Quest quest = UI_Controller.instance.win_Quest.GetComponent<UI_Quest>();
 		Assert.True(quest.go_Failed.activeSelf);
 		Assert.Equal("Collect 3 keys", quest.txt_desc.text);
+	}
+
+	[Fact]
+	public void AFinishWithNoTrackChosen_StillOpensTheMedals() {
+		// A new profile: one second after the menu the tutorial's first map loads, no track chosen for it.
+		File.Delete(Path.Combine(dataPath, "PlayerPrefs.txt"));
+		Host.Game.Start(dataPath);
+		Host.Game.Wait(4f);   // the tricks count 3 s after the car starts
+		Assert.Equal("level_1", SceneManager.GetActiveScene().name);
+		for (int i = 1; i <= 10; i++)
+			Run("collide Crate_" + i + " Jeep(Clone)");
+		Host.Game.Wait(2f);
+		Run("trigger Finish Jeep(Clone)");
+		Assert.True(UI_Controller.instance.win_Medals.activeSelf);
 	}
 }
