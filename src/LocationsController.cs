@@ -122,10 +122,9 @@ public class LocationsController : MonoBehaviour
 					}
 				}
             }
-			else
+			else if (areaData != null)
             {
-				// Here areaData may be null for an unknown Id, which would break the later Id
-				// lookups.
+				// An unknown Id is skipped here too, so every entry has its areaData.
 				areasProgress.Add(new AreaInfo(areaData, bool.Parse(areaInfoArr2[1])));
 			}
 		}

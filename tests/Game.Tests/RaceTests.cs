@@ -152,4 +152,20 @@ public class RaceTests : GameTest {
 		Run("trigger Finish Jeep(Clone)");
 		Assert.True(UI_Controller.instance.win_Medals.activeSelf);
 	}
+
+	[Fact]
+	public void ACloudAreaListWithAnAreaUnknownHere_LoadsTheKnownAreas() {
+		Host.Game.Start(dataPath);
+		PlayfabController.instance.SaveDataToPlayfab();
+		Host.Game.Wait(1f);
+		Application.Quit();
+		string areas = ObscuredPrefs.GetString("Areas"), accounts = Path.Combine(dataPath, "PlayFab", "accounts.json");
+		File.WriteAllText(accounts, File.ReadAllText(accounts).Replace(areas + "/", areas + " Area_3,True/"));
+		Assert.Contains("Area_3", File.ReadAllText(accounts));
+
+		Host.Game.Start(dataPath);
+		Assert.Equal(areas, ObscuredPrefs.GetString("Areas"));
+		Run("call winLevels GameObject.SetActive true");
+		Assert.Equal(2, Object.FindObjectsOfType<UI_Locations_AreaItem>().Length);
+	}
 }
