@@ -18,7 +18,8 @@ public class KeyController : MonoBehaviour {
     }
 
     void Start () {
-        Invoke("Setup", 1);
+        // After the keys, which register themselves one second after their start (KeyObj.Init).
+        Invoke("Setup", 1.1f);
     }
 	
 	void Update () {
@@ -44,7 +45,8 @@ public class KeyController : MonoBehaviour {
     {
         keys = 0;
         // keysMax comes from the keys registered so far. Keys register themselves in KeyObj.Init
-        // after at least 1 second, so keys that register later than Setup are not counted.
+        // 1 second after their start, before the first Setup; keys that register later are not
+        // counted.
         keysMax = list_Keys.Count;
         isCan = true;
 

@@ -10,7 +10,7 @@ public class LevelControllerTests : GameTest {
 	UI_Controller ui;
 
 	/// <summary>Loads a bare race map "Track_A": the car list, fuel tickets, the result texts and LevelController.</summary>
-	LevelController Load() {
+	LevelController Load(System.Action more = null) {
 		EngineHost.SceneBuilder = name => {
 			GameObject prefab = EngineHost.Prefab(new GameObject("Jeep"));
 			new GameObject("CarsList").AddComponent<CarsList>().cars = new[] { prefab };
@@ -26,6 +26,7 @@ public class LevelControllerTests : GameTest {
 			ui.win_Roulette = new GameObject("win_Roulette");
 			ui.winAnim = new EMOpenCloseMotion[0];
 			new GameObject("Level").AddComponent<LevelController>().resp = new GameObject("resp").transform;
+			if (more != null) more();
 		};
 		SceneManager.LoadScene("Track_A");
 		EngineHost.RunFrame(0.02f);
@@ -65,6 +66,23 @@ public class LevelControllerTests : GameTest {
 		level.CheckRecord();
 		Assert.Equal(400, ObscuredPrefs.GetInt("recordTrack_A", 0));
 		Assert.Equal(400, ObscuredPrefs.GetInt("record", 0));
+	}
+
+	[Fact]
+	public void Keys_StartedAfterTheirController_AreAllCountedForTheQuest() {
+		LevelController level = Load(() => {
+			ui.go_keys = new GameObject("go_keys");
+			ui.txt_keys = MakeText("txt_keys");
+			new GameObject("KeyController").AddComponent<KeyController>();
+			new GameObject("Key_1").AddComponent<KeyObj>();
+			new GameObject("Key_2").AddComponent<KeyObj>();
+		});
+		for (int i = 0; i < 60; i++)
+			EngineHost.RunFrame(0.02f);
+
+		KeyController.instance.AddKey();
+		Assert.Equal("1/2", ui.txt_keys.text);
+		Assert.False(level.isFinishQuest);
 	}
 
 	[Fact]
