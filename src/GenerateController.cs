@@ -120,7 +120,7 @@ public class GenerateController : MonoBehaviour
             }
         }
         // Finish runs once a run; Restart starts a new run that can finish again.
-        if (!isFinish)
+        if (!isFinish && RCC_CarControllerV3.instance)
         {
             // Straight-line distance from the respawn point, so climbs and drops count too.
             if (Vector3.Distance(RCC_CarControllerV3.instance.gameObject.transform.position, LevelController.instance.resp.position) >= distFinish)

@@ -214,7 +214,7 @@ public class UI_Locations : MonoBehaviour {
         txt_Best.gameObject.SetActive(locationItem.isCanPlay);
         string locationSceneName = locationItem.locationInfo.locationData.sceneName;
         // While the tutorial runs, its two levels hide the best-time reward.
-        bool tutorialIsEnded = !(TutorialController.instance.isTutorial && (TutorialController.instance.levelName_1 == locationSceneName || TutorialController.instance.levelName_2 == locationSceneName));
+        bool tutorialIsEnded = !(TutorialController.instance && TutorialController.instance.isTutorial && (TutorialController.instance.levelName_1 == locationSceneName || TutorialController.instance.levelName_2 == locationSceneName));
         // The reward only shows for a playable track that has a set best time and a reward car
         // that CarsList knows. Otherwise both the image and the text are hidden.
         if(locationItem.isCanPlay && locationItem.locationInfo.locationData.bestTime > 0 && CarsList.instance.GetCarSettings(locationItem.locationInfo.locationData.bestTime_Reward_Car) != null && tutorialIsEnded) {     
