@@ -166,8 +166,7 @@ public class ReplayController : MonoBehaviour
     /// Restarts recording as well, so every call discards samples not yet assigned to a checkpoint.
     /// </summary>
     public void SetupPlayback(int idCheckpoint = 0){
-        SetupPlaybackStartPoint(idCheckpoint);
-        if (carGhost){
+        if (SetupPlaybackStartPoint(idCheckpoint)){
             carGhost.transform.position = pos_Start;
             Playback();
         }
@@ -292,35 +291,37 @@ public class ReplayController : MonoBehaviour
         }
     }
 
-    //Setup start point for play record
-    void SetupPlaybackStartPoint(int idCheckpoint){
+    //Setup start point for play record; false when it plays nothing and keeps the segment it had
+    bool SetupPlaybackStartPoint(int idCheckpoint){
         // Past the last checkpoint, or with no ghost, playback simply stops.
         if (idCheckpoint > listArrPosRead.Count - 1)
-            return;
+            return false;
         if (carGhost == null)
-            return;
+            return false;
+        // A segment needs at least two points to form a tween from start to end.
+        if (listArrPosRead[idCheckpoint].Count < 2) return false;
             
         idCheckpointRead = idCheckpoint;
 
         listPosRead = listArrPosRead[idCheckpoint];
         listRotRead = listArrRotRead[idCheckpoint];
 
-        // A segment needs at least two points to form a tween from start to end.
-        if (listPosRead.Count < 2) return;
-        
-        readCount = 0;
+        // The first tween below plays point 0 to 1, so the next one starts from point 1.
+        readCount = 1;
+        isStitch = false;
 
         pos_Start = listPosRead[0];
         pos_End = listPosRead[1];
 
         //Playback
         Playback();
+        return true;
     }
 
     private void Update(){
         if (carGhost != null && ghostProjection != null){
             //Smooth moving
-            carGhost.transform.position = Vector3.Lerp(carGhost.transform.position, ghostProjection.transform.position, Time.fixedDeltaTime / timeReadDef);
+            carGhost.transform.position = Vector3.Lerp(carGhost.transform.position, ghostProjection.transform.position, Time.deltaTime / timeReadDef);
             carGhost.transform.rotation = ghostProjection.transform.rotation;
         }
     }
@@ -330,7 +331,7 @@ public class ReplayController : MonoBehaviour
     {
         // Each tween covers one recorded interval; the completion callback chains the next so
         // points play in order.
-        ghostProjection.gameObject.Tween("Move", pos_Start, pos_End, 0.25f, TweenScaleFunctions.Linear, (t) =>{
+        ghostProjection.gameObject.Tween("Move", pos_Start, pos_End, timeReadDef, TweenScaleFunctions.Linear, (t) =>{
             ghostProjection.gameObject.transform.position = t.CurrentValue;
             if (readCount + 1 < listRotRead.Count) //Rotation tween
                 ghostProjection.gameObject.transform.rotation = Quaternion.Lerp(ghostProjection.transform.rotation, listRotRead[readCount+1], Time.deltaTime / timeReadDef);
@@ -342,16 +343,6 @@ public class ReplayController : MonoBehaviour
                 pos_Start = listPosRead[readCount];
                 pos_End = listPosRead[readCount + 1];
                 readCount ++;
-                
-                // After a stitch tween, one extra point is skipped so the ghost does not jump back
-                // to where the previous segment ended.
-                if (isStitch)
-                {
-                    isStitch = false;
-                    pos_Start = listPosRead[readCount];
-                    pos_End = listPosRead[readCount + 1];
-                    readCount ++;
-                }
                 
                 Playback();
             }
