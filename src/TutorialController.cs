@@ -122,9 +122,9 @@ public class TutorialController : MonoBehaviour
             timerLevel_1 += Time.deltaTime;
         }
 
-        // Adds a controller component to the car once, before step 12. Step 11 destroys it, and
-        // the step < 12 check stops it from being added again.
-        if(ControlledObject == null && step < 12)
+        // Adds a controller component to the car once, before step 11. Step 11 destroys it, and
+        // the step < 11 check stops it from being added again.
+        if(ControlledObject == null && step < 11)
         {
             ControlledObject = RCC_CarControllerV3.instance.gameObject.AddComponent<VacuumBreather.ControlledObject>();
             ControlledObject.Kp = 50;
@@ -449,7 +449,7 @@ public class TutorialController : MonoBehaviour
     public void ResetTutorial()
     {
         Time.timeScale = 1;
-        if (step >= 5)
+        if (step >= 4)
         {
             step = 4;
         }

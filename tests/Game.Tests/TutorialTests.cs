@@ -75,6 +75,8 @@ public class TutorialTests : GameTest {
 		Host.Game.Wait(0.5f);
 		Assert.True(UI_Controller.instance.btn_ExitSlowMo.activeSelf);
 		Run("call UI UI_Controller.Click_ExitSlowMo");
+		Host.Game.Wait(0.1f);   // released: the stabiliser is not put back
+		Assert.True(Tutorial.ControlledObject == null);
 		Pass(5, 5);
 		Assert.Contains("[Facebook] app event fb_mobile_tutorial_completion", Logged(() => Pass(6, 6)));
 		Assert.False(Tutorial.isTutorial);
@@ -113,6 +115,13 @@ public class TutorialTests : GameTest {
 		Assert.Equal(9, Tutorial.step);   // after a death it waits for the next trigger
 		Pass(5, 5);
 		Assert.Equal(10, Tutorial.step);
+
+		// Over again, a fall before its first trigger, then Restart: the second map's steps, not the first's.
+		Run("call UI UI_Controller.Restart");
+		Run("trigger Fall Jeep(Clone)");
+		Assert.Equal(4, Tutorial.step);
+		Run("call UI UI_Controller.Restart");
+		Assert.Equal(5, Tutorial.step);
 	}
 
 	[Fact]
