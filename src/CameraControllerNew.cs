@@ -68,7 +68,7 @@ public class CameraControllerNew : MonoBehaviour
             return;
         // Outside normal time scale the car body is interpolated so the camera following in Update
         // sees smooth motion; FixedUpdate switches it back to None.
-        if (RCC_CarControllerV3.instance.rigid.interpolation == RigidbodyInterpolation.None)
+        if (RCC_CarControllerV3.instance && RCC_CarControllerV3.instance.rigid.interpolation == RigidbodyInterpolation.None)
             RCC_CarControllerV3.instance.rigid.interpolation = RigidbodyInterpolation.Interpolate;
         if (DailyMode_Cargo.instance)
         {
@@ -139,7 +139,7 @@ public class CameraControllerNew : MonoBehaviour
             return;
         // At normal time scale the camera follows in FixedUpdate, so interpolation is turned off
         // to match the physics step.
-        if (RCC_CarControllerV3.instance.rigid.interpolation == RigidbodyInterpolation.Interpolate)
+        if (RCC_CarControllerV3.instance && RCC_CarControllerV3.instance.rigid.interpolation == RigidbodyInterpolation.Interpolate)
             RCC_CarControllerV3.instance.rigid.interpolation = RigidbodyInterpolation.None;
         UpdateMod();
         if (car && Time.timeScale == 1)

@@ -13,12 +13,13 @@ public class target : MonoBehaviour {
 	void Update () {
 
         // Binds to the player car the first time one exists. After that, this object copies the
-        // car's position every frame.
+        // car's position every frame while it exists.
         if (!t&& RCC_CarControllerV3.instance)
             t = RCC_CarControllerV3.instance.gameObject.transform;
 
 
-        transform.position = t.position;
+        if (t)
+            transform.position = t.position;
 
     }
 }
