@@ -50,6 +50,7 @@ public class CarSettings : MonoBehaviour
         baseSpeed = car_Controller.maxspeed;
         basePower = car_Controller.engineTorque;
         baseWinch = Winch.instance.power;
+        defDistWheel = RCC_CarControllerV3.instance.FrontRightWheelCollider.transform.localPosition.x;
       
         GetUpgrade();
     }
@@ -87,9 +88,7 @@ public class CarSettings : MonoBehaviour
             // values.
             currSize = ObscuredPrefs.GetFloat("Size" + currCar, 100);
             currSuspension = ObscuredPrefs.GetFloat("Suspension" + currCar, 100);
-            // The current front right wheel offset becomes the base track width each time this
-            // runs.
-            defDistWheel = RCC_CarControllerV3.instance.FrontRightWheelCollider.transform.localPosition.x;
+            // The track width is scaled from the front right wheel offset taken in Start.
             SetSizeAndSuspension();
         }
         ObscuredPrefs.Save();

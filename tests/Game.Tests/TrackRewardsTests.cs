@@ -6,8 +6,8 @@ using Host;
 using UnityEngine;
 using Xunit;
 
-/// <summary>The race's rewards and maps: medals, the follow camera, the doubled reward, level_4's generated road,
-/// crates and coins, a bought track's cars.</summary>
+/// <summary>The race's rewards and maps: medals, the follow camera, the doubled reward, level_4's
+/// generated road, crates and coins, big wheels, a bought track's cars.</summary>
 public class TrackRewardsTests : GameTest {
 	static string Cmd(string line) {
 		string output = Game.Command(line);
@@ -204,6 +204,19 @@ public class TrackRewardsTests : GameTest {
 		Assert.Equal(new[] { "Crusher", "Collector" }, medals.list_Medals.Where(m => m.go_Finished.activeSelf).Select(m => m.txt_Name.text));
 		Assert.Equal("600", Ui.reward.text);
 		Assert.Equal("250", Ui.rewardExp.text);
+	}
+
+	[Fact]
+	public void BigWheels_WidenTheTrackOnce_WhenAnUpgradeIsBought() {
+		ObscuredPrefs.SetInt("money", 9000);
+		ObscuredPrefs.SetFloat("Size0", 200f);
+		ObscuredPrefs.Save();
+		Game.Start(dataPath);
+		Cmd("call Garage UI_Garage_controller.OpenWinUpgrade speed");
+		Cmd("call winUpgrade WinUpgradeController.BuyUpgrade");
+
+		// Size 200 with maxDistWheel 150: the wheels 1 m out move to 4/3 m.
+		Assert.Equal(4f / 3f, RCC_CarControllerV3.instance.FrontRightWheelCollider.transform.localPosition.x, 3);
 	}
 
 	[Fact]
