@@ -309,9 +309,9 @@ public class CarSlip : MonoBehaviour
                 // from the network.
                 if (!mpCar || mpCar && mpCar.photonView.isMine)
                 {
-                    // The -1 shifts the Z target one unit toward negative Z, in addition to the
-                    // offset.
-                    tr.position = Vector3.Lerp(tr.position, new Vector3(tr.position.x, tr.position.y, move_Def + moveDesired - 1), Time.deltaTime * speedMoveK);
+                    // moveDesired already holds the start Z; the -1 shifts the target one unit
+                    // toward negative Z.
+                    tr.position = Vector3.Lerp(tr.position, new Vector3(tr.position.x, tr.position.y, moveDesired - 1), Time.deltaTime * speedMoveK);
                 }
 
                 // The -90 offsets yaw so that rotationDesired around 90 maps to no local turn.
@@ -329,10 +329,10 @@ public class CarSlip : MonoBehaviour
 
                 if (!mpCar || mpCar && mpCar.photonView.isMine)
                 {
-                    tr.position = Vector3.Lerp(carController.rigid.position, new Vector3(tr.position.x, tr.position.y, tr.position.z), Time.deltaTime * speedMoveK);
+                    tr.position = Vector3.Lerp(carController.rigid.position, new Vector3(tr.position.x, tr.position.y, move_Def), Time.deltaTime * speedMoveK);
                 }
 
-                trForRotation.localRotation = Quaternion.Lerp(trForRotation.localRotation, Quaternion.Euler(trForRotation.localRotation.eulerAngles.x, trForRotation.localRotation.eulerAngles.y, trForRotation.localRotation.eulerAngles.z), Time.deltaTime * speedMoveK);
+                trForRotation.localRotation = Quaternion.Lerp(trForRotation.localRotation, Quaternion.Euler(trForRotation.localRotation.eulerAngles.x, 0, trForRotation.localRotation.eulerAngles.z), Time.deltaTime * speedMoveK);
 
                 if (mpCar && mpCar.photonView.isMine && UI_Controller.instance && UI_Controller.instance.dirt)
                 {

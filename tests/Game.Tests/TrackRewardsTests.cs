@@ -6,7 +6,7 @@ using Host;
 using UnityEngine;
 using Xunit;
 
-/// <summary>The race's rewards and maps: medals, the follow camera, the doubled reward, level_4's
+/// <summary>The race's rewards and maps: medals, the follow camera, the dirt skid, the doubled reward, level_4's
 /// generated road, crates and coins, big wheels, a bought track's cars.</summary>
 public class TrackRewardsTests : GameTest {
 	static string Cmd(string line) {
@@ -97,6 +97,27 @@ public class TrackRewardsTests : GameTest {
 		Game.Wait(2.5f);
 		Assert.Equal(new Vector3(100f, 1f, 0f), Car.position);
 		Assert.Equal(new Vector3(102f, 4f, -10f), camera.position);
+	}
+
+	[Fact]
+	public void DirtSkid_StaysBesideTheTrack_AndEasesBackWhenTheEngineSlows() {
+		Play(1, 1);
+		Cmd("set Respawn Transform.position 0,1,10");
+		Cmd("call UI UI_Controller.Restart");
+		Game.Wait(0.5f);
+		Transform wheels = Car.Find("Rotation");
+		foreach (RCC_WheelCollider wheel in RCC_CarControllerV3.instance.allWheelColliders)
+			wheel.groundMaterial = new RCC_GroundMaterials.GroundMaterialFrictions { groundMaterial = CarPrefabs.Dirt };
+		Cmd("set Jeep(Clone) RCC_CarControllerV3.engineRPM 5000");
+		Game.Wait(2f);
+		// The skid slides the car up to 2 m toward -z of the track at z 10 and turns its wheels.
+		Assert.InRange(Car.position.z, 8f, 10f);
+		Assert.True(Math.Abs(wheels.localRotation.w) < 0.99f);
+
+		Cmd("set Jeep(Clone) RCC_CarControllerV3.engineRPM 1000");
+		Game.Wait(5f);
+		Assert.Equal(10f, Car.position.z, 1);
+		Assert.True(Math.Abs(wheels.localRotation.w) > 0.9999f);
 	}
 
 	[Fact]
