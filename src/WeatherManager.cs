@@ -117,11 +117,15 @@ public class WeatherManager : MonoBehaviour {
         endFog = weathers[i].fogEnd;
         RenderSettings.ambientSkyColor = weathers[i].aColor;
 
-        // If the camera or its rain object is not ready yet, the whole weather is applied again
-        // every 0.05 s until it is.
+        // If the camera or its rain object is not ready yet, this weather is applied again every
+        // 0.05 s until it is.
         if (CameraController.instance && CameraController.instance.rain && weatherCurr != null)
             CameraController.instance.rain.SetActive(weatherCurr.isRain);
-        else Invoke("SetWeatherInvoke", 0.05F);
+        else
+        {
+            weather_temp = weatherCurr.weather;
+            Invoke("SetWeatherInvoke", 0.05F);
+        }
 
         var amplify = Camera.main.GetComponent<AmplifyColorEffect>();
         var bloom = Camera.main.GetComponent<Bloom>();
