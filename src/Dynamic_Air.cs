@@ -16,14 +16,14 @@ public class Dynamic_Air : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Pushes every frame while the player is inside. Acceleration mode ignores the car's mass.
+	/// Pushes every physics step while the player is inside. Acceleration mode ignores the car's mass.
 	/// </summary>
-	void Update()
+	void FixedUpdate()
 	{
 		if (isJump) {
-			// AddRelativeForce reads the vector in the car's local space, so the parent's up is
-			// applied relative to the car.
-			rb.AddRelativeForce (transform.parent.up * force, ForceMode.Acceleration);
+			// The parent's up is a world direction, so the push follows the zone whatever the car's
+			// rotation.
+			rb.AddForce (transform.parent.up * force, ForceMode.Acceleration);
 		}
 	}
 
