@@ -42,6 +42,8 @@ public class HealthController : MonoBehaviour {
 
         if (LocationsController.instance && LocationsController.instance.locationCurr != null)
         {
+            // hp keeps its share of the maximum, so a full load stays full.
+            hp *= LocationsController.instance.locationCurr.locationData.quest_ValMax / hpMax;
             hpMax = LocationsController.instance.locationCurr.locationData.quest_ValMax;
         }
     }
@@ -67,14 +69,13 @@ public class HealthController : MonoBehaviour {
     {
         if (isPush) return;
 
-        // Init reads hpMax from the location too, but hp is only reset after this step, so the bar
-        // it draws uses the old hp.
-        Init();
-
         isCan = true;
 
         hpMax = LocationsController.instance.locationCurr.locationData.quest_ValMax;
         hp = hpMax;
+
+        // Init runs after the reset, so the bar it draws is full.
+        Init();
     }
 
     /// <summary>
