@@ -53,9 +53,9 @@ public class AudioController : MonoBehaviour {
 
 	private AudioSource CreateSource()
 	{
-		// Instantiate copies a fresh GameObject, leaving the original empty object in the scene
-		// root as well as the parented copy.
-		GameObject holder = Instantiate(new GameObject(), gameObject.transform);
+		// A fresh empty GameObject under this one holds the source.
+		GameObject holder = new GameObject();
+		holder.transform.SetParent(gameObject.transform, false);
 		holder.AddComponent<AudioSource>();
 		return holder.GetComponent<AudioSource>();
 	}

@@ -147,7 +147,7 @@ public class CameraControllerNew : MonoBehaviour
             // Height and horizontal position are smoothed with separate rates; depth is never
             // changed here.
             transform.position = Vector3.Lerp(transform.position, new Vector3(transform.position.x, car.position.y + myY, transform.position.z), Time.fixedDeltaTime * LerpSpeedPosY);
-            transform.position = Vector3.Lerp(transform.position, new Vector3(car.position.x + myX + RCC_CameraConfig.instance.forward + GetPosModification(), car.position.y + RCC_CameraConfig.instance.height, transform.position.z), Time.fixedDeltaTime * LerpSpeedPos);
+            transform.position = Vector3.Lerp(transform.position, new Vector3(car.position.x + myX + RCC_CameraConfig.instance.forward + GetPosModification(), transform.position.y, transform.position.z), Time.fixedDeltaTime * LerpSpeedPos);
         }
     }
     float myX;
