@@ -68,7 +68,7 @@ public class CameraControllerNew : MonoBehaviour
             return;
         // Outside normal time scale the car body is interpolated so the camera following in Update
         // sees smooth motion; FixedUpdate switches it back to None.
-        if (RCC_CarControllerV3.instance.rigid.interpolation == RigidbodyInterpolation.None)
+        if (RCC_CarControllerV3.instance && RCC_CarControllerV3.instance.rigid.interpolation == RigidbodyInterpolation.None)
             RCC_CarControllerV3.instance.rigid.interpolation = RigidbodyInterpolation.Interpolate;
         if (DailyMode_Cargo.instance)
         {
@@ -139,7 +139,7 @@ public class CameraControllerNew : MonoBehaviour
             return;
         // At normal time scale the camera follows in FixedUpdate, so interpolation is turned off
         // to match the physics step.
-        if (RCC_CarControllerV3.instance.rigid.interpolation == RigidbodyInterpolation.Interpolate)
+        if (RCC_CarControllerV3.instance && RCC_CarControllerV3.instance.rigid.interpolation == RigidbodyInterpolation.Interpolate)
             RCC_CarControllerV3.instance.rigid.interpolation = RigidbodyInterpolation.None;
         UpdateMod();
         if (car && Time.timeScale == 1)
@@ -147,7 +147,7 @@ public class CameraControllerNew : MonoBehaviour
             // Height and horizontal position are smoothed with separate rates; depth is never
             // changed here.
             transform.position = Vector3.Lerp(transform.position, new Vector3(transform.position.x, car.position.y + myY, transform.position.z), Time.fixedDeltaTime * LerpSpeedPosY);
-            transform.position = Vector3.Lerp(transform.position, new Vector3(car.position.x + myX + RCC_CameraConfig.instance.forward + GetPosModification(), car.position.y + RCC_CameraConfig.instance.height, transform.position.z), Time.fixedDeltaTime * LerpSpeedPos);
+            transform.position = Vector3.Lerp(transform.position, new Vector3(car.position.x + myX + RCC_CameraConfig.instance.forward + GetPosModification(), transform.position.y, transform.position.z), Time.fixedDeltaTime * LerpSpeedPos);
         }
     }
     float myX;

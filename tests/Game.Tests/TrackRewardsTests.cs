@@ -6,8 +6,8 @@ using Host;
 using UnityEngine;
 using Xunit;
 
-/// <summary>The race's rewards and maps: medals, the follow camera, the doubled reward, level_4's generated road,
-/// crates and coins, a bought track's cars.</summary>
+/// <summary>The race's rewards and maps: medals, the follow camera, the dirt skid, the doubled reward, level_4's
+/// generated road, crates and coins, big wheels, a bought track's cars.</summary>
 public class TrackRewardsTests : GameTest {
 	static string Cmd(string line) {
 		string output = Game.Command(line);
@@ -97,6 +97,27 @@ public class TrackRewardsTests : GameTest {
 		Game.Wait(2.5f);
 		Assert.Equal(new Vector3(100f, 1f, 0f), Car.position);
 		Assert.Equal(new Vector3(102f, 4f, -10f), camera.position);
+	}
+
+	[Fact]
+	public void DirtSkid_StaysBesideTheTrack_AndEasesBackWhenTheEngineSlows() {
+		Play(1, 1);
+		Cmd("set Respawn Transform.position 0,1,10");
+		Cmd("call UI UI_Controller.Restart");
+		Game.Wait(0.5f);
+		Transform wheels = Car.Find("Rotation");
+		foreach (RCC_WheelCollider wheel in RCC_CarControllerV3.instance.allWheelColliders)
+			wheel.groundMaterial = new RCC_GroundMaterials.GroundMaterialFrictions { groundMaterial = CarPrefabs.Dirt };
+		Cmd("set Jeep(Clone) RCC_CarControllerV3.engineRPM 5000");
+		Game.Wait(2f);
+		// The skid slides the car up to 2 m toward -z of the track at z 10 and turns its wheels.
+		Assert.InRange(Car.position.z, 8f, 10f);
+		Assert.True(Math.Abs(wheels.localRotation.w) < 0.99f);
+
+		Cmd("set Jeep(Clone) RCC_CarControllerV3.engineRPM 1000");
+		Game.Wait(5f);
+		Assert.Equal(10f, Car.position.z, 1);
+		Assert.True(Math.Abs(wheels.localRotation.w) > 0.9999f);
 	}
 
 	[Fact]
@@ -204,6 +225,19 @@ public class TrackRewardsTests : GameTest {
 		Assert.Equal(new[] { "Crusher", "Collector" }, medals.list_Medals.Where(m => m.go_Finished.activeSelf).Select(m => m.txt_Name.text));
 		Assert.Equal("600", Ui.reward.text);
 		Assert.Equal("250", Ui.rewardExp.text);
+	}
+
+	[Fact]
+	public void BigWheels_WidenTheTrackOnce_WhenAnUpgradeIsBought() {
+		ObscuredPrefs.SetInt("money", 9000);
+		ObscuredPrefs.SetFloat("Size0", 200f);
+		ObscuredPrefs.Save();
+		Game.Start(dataPath);
+		Cmd("call Garage UI_Garage_controller.OpenWinUpgrade speed");
+		Cmd("call winUpgrade WinUpgradeController.BuyUpgrade");
+
+		// Size 200 with maxDistWheel 150: the wheels 1 m out move to 4/3 m.
+		Assert.Equal(4f / 3f, RCC_CarControllerV3.instance.FrontRightWheelCollider.transform.localPosition.x, 3);
 	}
 
 	[Fact]
