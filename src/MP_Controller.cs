@@ -77,7 +77,7 @@ public class MP_Controller : MonoBehaviour
         DontDestroyOnLoad(this.gameObject);
         DontDestroyOnLoad(this);
 
-        // This subscription is never removed. OnSceneLoaded and OnConnectedAndReady therefore
+        // This subscription is removed in OnDestroy. OnSceneLoaded and OnConnectedAndReady still
         // check whether this object was destroyed before doing anything.
         SceneManager.sceneLoaded += OnSceneLoaded;
 
@@ -87,6 +87,11 @@ public class MP_Controller : MonoBehaviour
         }
 
         startTimer_curr = startTimer_max;
+    }
+
+    private void OnDestroy()
+    {
+        SceneManager.sceneLoaded -= OnSceneLoaded;
     }
 
     private void Update()
@@ -533,6 +538,11 @@ public class MP_Controller : MonoBehaviour
                         // one player.
                         timerSpawnBot_curr = timerSpawnBot_max;
                     }
+                    else
+                    {
+                        // Each wait starts the full bot delay again.
+                        timerSpawnBot_curr = 0;
+                    }
 
                     isTimerSpawnBot = true;
                 }
@@ -580,6 +590,9 @@ public class MP_Controller : MonoBehaviour
                 break;
 
             case MP_State.Game:
+
+                // Each race starts as a win until the opponent finishes first.
+                isWin = true;
 
                 car_my_mp.ToGame();
                 car_enemy_mp.ToGame();
@@ -647,25 +660,26 @@ public class MP_Controller : MonoBehaviour
 
     public void SetAD()
     {
+        AdsManager.instance.AdsFinished -= SetReward;
         AdsManager.instance.AdsFinished += SetReward;
         AdsManager.instance.RewardedAds();
     }
 
     /// <summary>
-    /// Reward amounts are raised in place by the driver's change_Reward. A change_Reward of 0.5
-    /// turns 1000 into 1500. Because the fields are updated each time, a second call after a
-    /// rewarded ad applies the bonus again to the already-raised values and credits currency again.
+    /// Reward amounts are raised by the driver's change_Reward. A change_Reward of 0.5 turns 1000
+    /// into 1500. The fields keep the base amounts, so a second call after a rewarded ad credits
+    /// the same raised reward again.
     /// </summary>
     public void SetReward()
     {
         // Unsubscribes first, so one finished ad grants this reward only once.
         AdsManager.instance.AdsFinished -= SetReward;
 
-        reward_Money_Win += Mathf.RoundToInt(reward_Money_Win * car_my_mp.driverData.change_Reward);
-        reward_Gold_Win += Mathf.RoundToInt(reward_Gold_Win * car_my_mp.driverData.change_Reward);
+        int money_Win = reward_Money_Win + Mathf.RoundToInt(reward_Money_Win * car_my_mp.driverData.change_Reward);
+        int gold_Win = reward_Gold_Win + Mathf.RoundToInt(reward_Gold_Win * car_my_mp.driverData.change_Reward);
 
-        reward_Money_Loose += Mathf.RoundToInt(reward_Money_Loose * car_my_mp.driverData.change_Reward);
-        reward_Gold_Loose += Mathf.RoundToInt(reward_Gold_Loose * car_my_mp.driverData.change_Reward);
+        int money_Loose = reward_Money_Loose + Mathf.RoundToInt(reward_Money_Loose * car_my_mp.driverData.change_Reward);
+        int gold_Loose = reward_Gold_Loose + Mathf.RoundToInt(reward_Gold_Loose * car_my_mp.driverData.change_Reward);
 
 
 
@@ -674,21 +688,21 @@ public class MP_Controller : MonoBehaviour
         {
             Debug.Log("Начисляем награду за победу!");
 
-            MP_UI.instance.txt_result_rewardMoney.text = string.Empty + reward_Money_Win;
-            MP_UI.instance.txt_result_rewardGold.text = string.Empty + reward_Gold_Win;
+            MP_UI.instance.txt_result_rewardMoney.text = string.Empty + money_Win;
+            MP_UI.instance.txt_result_rewardGold.text = string.Empty + gold_Win;
 
-            PlayerInfo.SetCurrency(Currency.Money, true, reward_Money_Win);
-            PlayerInfo.SetCurrency(Currency.Gold, true, reward_Gold_Win);
+            PlayerInfo.SetCurrency(Currency.Money, true, money_Win);
+            PlayerInfo.SetCurrency(Currency.Gold, true, gold_Win);
         }
         else
         {
             Debug.Log("Начисляем награду за поражение!");
 
-            MP_UI.instance.txt_result_rewardMoney.text = string.Empty + reward_Money_Loose;
-            MP_UI.instance.txt_result_rewardGold.text = string.Empty + reward_Gold_Loose;
+            MP_UI.instance.txt_result_rewardMoney.text = string.Empty + money_Loose;
+            MP_UI.instance.txt_result_rewardGold.text = string.Empty + gold_Loose;
 
-            PlayerInfo.SetCurrency(Currency.Money, true, reward_Money_Loose);
-            PlayerInfo.SetCurrency(Currency.Gold, true, reward_Gold_Loose);
+            PlayerInfo.SetCurrency(Currency.Money, true, money_Loose);
+            PlayerInfo.SetCurrency(Currency.Gold, true, gold_Loose);
         }
 
         if (AnalyticEvents.instance)

@@ -33,7 +33,8 @@ public class MP_Events : MonoBehaviour {
 
     void initEvents () {
         // Events are not cached and are delivered to every player, including the sender. The
-        // sender's own effects therefore run through OnEventHandler just like remote ones.
+        // sender's own effects therefore run through OnEventHandler just like remote ones. The car
+        // setup goes to the others only (eventOptions_Other), as it is stored as the enemy's.
         eventOptions = new RaiseEventOptions();
         eventOptions.CachingOption = EventCaching.DoNotCache;
         eventOptions.Receivers = ReceiverGroup.All;
@@ -48,6 +49,10 @@ public class MP_Events : MonoBehaviour {
         
         // subscribe to photon events
         PhotonNetwork.OnEventCall += this.OnEventHandler;
+    }
+
+    void OnDestroy () {
+        PhotonNetwork.OnEventCall -= this.OnEventHandler;
     }
     
     void OnEventHandler (byte eventCode, System.Object content, int senderId) {
@@ -160,7 +165,7 @@ public class MP_Events : MonoBehaviour {
     /// </summary>
     public void Send_SetupCar () {
         Debug.Log("Send_SetupCar");
-        PhotonNetwork.RaiseEvent(eventCode_setupCar, PlayerInfo.GetCarProgress(AllData.Instance.GetCar(PlayerInfo.currentCar_MP).displayName, true).GetInfoAsString(), true, eventOptions);
+        PhotonNetwork.RaiseEvent(eventCode_setupCar, PlayerInfo.GetCarProgress(AllData.Instance.GetCar(PlayerInfo.currentCar_MP).displayName, true).GetInfoAsString(), true, eventOptions_Other);
     }
 
     /// <summary>

@@ -56,6 +56,8 @@ public class OnlineRaceTests : GameTest {
 	public void WinningCreditsTheWinSavesItToPlayFabAndMenuLeavesTheRoom() {
 		StartRace(dataPath, "Buggy");
 		Assert.Equal("Buggy(Clone)", Bot);
+		// The bot sends no car setup, and ours goes to the others only.
+		Assert.True(string.IsNullOrEmpty(Mp.enemy_setupCar));
 
 		Drive(MyCar, "Checkpoint_1", "Checkpoint_2", "Finish");
 
@@ -94,6 +96,38 @@ public class OnlineRaceTests : GameTest {
 
 		Assert.Equal(MP_State.GameOver, Mp.state);
 		AssertResult("2", 500, 10);
+	}
+
+	[Fact]
+	public void DoubleRewardAdPaysTheDriversBonusOnceAgainHoweverOftenItIsPressed() {
+		CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.SetString("Drivers", "Rookie,0 Racer,1");
+		StartRace(dataPath);
+		Drive(MyCar, "Checkpoint_1", "Checkpoint_2", "Finish");
+		AssertResult("1", 1100, 55);
+
+		Cmd("call MP_UI MP_UI.Click_AD");
+		Cmd("call MP_UI MP_UI.Click_AD");
+		Host.Game.Wait(3f);
+		Assert.Contains("txt_result_rewardMoney: \"1100\"", Cmd("show go_result"));
+		AssertResult("1", 2200, 110);
+	}
+
+	[Fact]
+	public void ANewRaceOnTheSameControllerWaitsForItsBotAgainAndIsWonByFinishingFirst() {
+		StartRace(dataPath, "Buggy");
+		Drive(Bot, "Checkpoint_1", "Checkpoint_2", "Finish");
+		Drive(MyCar, "Checkpoint_1", "Checkpoint_2", "Finish");
+		AssertResult("2", 500, 10);
+
+		// A new race (or an opponent leaving during the countdown) puts the kept controller back to waiting.
+		Cmd("call MP_Controller MP_Controller.SetState WaitPlayer");
+		Host.Game.Wait(1f);
+		Assert.Equal(MP_State.WaitPlayer, Mp.state);
+		Host.Game.Wait(30f);
+		Assert.Equal(MP_State.StartTimer, Mp.state);
+		Host.Game.Wait(10.5f);
+		Drive(MyCar, "Checkpoint_1", "Checkpoint_2", "Finish");
+		AssertResult("1", 1500, 60);
 	}
 
 	[Fact]
