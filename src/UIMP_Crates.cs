@@ -143,21 +143,22 @@ public class UIMP_Crates : MonoBehaviour {
         SetupRewardView();
     }
     /// <summary>
-    /// The handler unsubscribes itself in RewardAD. Each click subscribes once more, so if an ad
-    /// does not finish, a later finish can grant more than one crate.
+    /// The handler unsubscribes itself in RewardAD. Each click removes it before subscribing, so a
+    /// later finish grants one crate however often the button was pressed.
     /// </summary>
     public void Click_GetAD() {
+        AdsManager.instance.AdsFinished -= RewardAD;
         AdsManager.instance.AdsFinished += RewardAD;
         AdsManager.instance.RewardedAds();
     }
     /// <summary>
-    /// Money and gold are checked independently. A crate priced in both currencies is charged twice
-    /// and added twice, and a shortfall in either one opens the shop.
+    /// A crate priced in both currencies is bought with gold, the price its label shows; a
+    /// shortfall opens the shop.
     /// </summary>
     public void Click_Buy1() {
         // A price of zero means the currency does not apply. If both prices are zero, nothing
         // happens.
-        if (crateInfo.crateData.price_Money_x1 > 0) {
+        if (crateInfo.crateData.price_Money_x1 > 0 && crateInfo.crateData.price_Gold_x1 <= 0) {
             if (PlayerInfo.money >= crateInfo.crateData.price_Money_x1) {
                 PlayerInfo.SetCurrency(Currency.Money, false, crateInfo.crateData.price_Money_x1);
                 crateInfo.AddCrate(false);
@@ -190,7 +191,7 @@ public class UIMP_Crates : MonoBehaviour {
     /// Same rules as Click_Buy1, but five crates are added per successful charge.
     /// </summary>
     public void Click_Buy5() {
-        if (crateInfo.crateData.price_Money_x5 > 0) {
+        if (crateInfo.crateData.price_Money_x5 > 0 && crateInfo.crateData.price_Gold_x5 <= 0) {
             if (PlayerInfo.money >= crateInfo.crateData.price_Money_x5) {
                 PlayerInfo.SetCurrency(Currency.Money, false, crateInfo.crateData.price_Money_x5);
                 crateInfo.AddCrate(false, 5);

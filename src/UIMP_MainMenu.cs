@@ -233,7 +233,8 @@ public class UIMP_MainMenu : MonoBehaviour
 
 	public void Click_Upgrade_AD()
 	{
-		// The handler is removed again in RewardUpgrade; each click adds one subscription.
+		// Removed first, so repeated clicks keep one subscription; RewardUpgrade removes it again.
+		AdsManager.instance.AdsFinished -= RewardUpgrade;
 		AdsManager.instance.AdsFinished += RewardUpgrade;
 		AdsManager.instance.RewardedAds();
 	}

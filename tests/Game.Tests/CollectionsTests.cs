@@ -73,6 +73,7 @@ public class CollectionsTests : GameTest {
 		StartOnline();
 		Cmd("call winMPv2 UIMP_MainMenu.Click_Upgrade Nitro");
 		Cmd("call winMPv2 UIMP_MainMenu.Click_Upgrade_AD");
+		Cmd("call winMPv2 UIMP_MainMenu.Click_Upgrade_AD");
 		Game.Wait(3f);
 		Assert.Equal(1, Buggy.nitro);
 		Assert.False(Mp.go_Upgrade.activeSelf);
@@ -178,6 +179,7 @@ public class CollectionsTests : GameTest {
 		OpenCrates("Small");
 		Assert.True(Crates.btn_GetAds.activeSelf);
 
+		Cmd("call go_Crates UIMP_Crates.Click_GetAD");
 		Cmd("call go_Crates UIMP_Crates.Click_GetAD");
 		Game.Wait(3f);
 		Assert.Equal(1, small.num);
