@@ -97,6 +97,12 @@ public class MP_Mode : MonoBehaviour
         Invoke("initLoad", 0.1f);
     }
 
+    void OnDestroy()
+    {
+        SceneManager.sceneLoaded -= OnSceneLoaded;
+        PhotonNetwork.OnEventCall -= this.OnEventHandler;
+    }
+
     void OnSceneLoaded(Scene scene, LoadSceneMode mode)
     {
         Debug.LogError("OnSceneLoaded");
@@ -188,8 +194,8 @@ public class MP_Mode : MonoBehaviour
             stat_timer += Time.deltaTime;
             if (stat_timer >= timerMax_EndRace)
             {
-                stat_timer = 0;
                 sendFinish(false, true);
+                stat_timer = 0;
                 return;
             }         
         }
@@ -274,14 +280,16 @@ public class MP_Mode : MonoBehaviour
                     switch (content as string)
                     {
 
-                        // Receiving "Ready" turns off the bot checkpoints, since a real opponent
-                        // is present, moves to WaitTimer and spawns the local car.
+                        // Receiving "Ready" turns off the bot checkpoints and the opponent wait,
+                        // since a real opponent is present, moves to WaitTimer and spawns the
+                        // local car.
                         case "Ready":
                             {
                                 for (int i = 0; i < enemyCheckpoints.Length; i++)
                                 {
                                     enemyCheckpoints[i].active = false;
                                 }
+                                isTimer_WaitPlayer = false;
                                
                                 setGameState(GameState.WaitTimer);
 
@@ -404,6 +412,9 @@ public class MP_Mode : MonoBehaviour
                         {
                             LevelController.instance.carGO_bot.GetComponent<MP_Sync>().isFinish = true;
                         }
+
+                        // Nobody finished, so no place is written.
+                        break;
                     }
 
                     // In bot mode the tags are "player" and "bot", so anything other than "player"
