@@ -135,6 +135,7 @@ public class MP_UI : MonoBehaviour {
                     smiles_My[i].SetActive(true);
                 }
             }
+            CancelInvoke("ClearSmilesMy");
             Invoke("ClearSmilesMy", 3);
             Debug.Log("Показываем "+smileID+" смайл у нас на слайдере");
         } else {
@@ -144,6 +145,7 @@ public class MP_UI : MonoBehaviour {
                     smiles_Enemy[i].SetActive(true);
                 }
             }
+            CancelInvoke("ClearSmilesEnemy");
             Invoke("ClearSmilesEnemy", 3);
             Debug.Log("Показываем " + smileID + " смайл у соперника на слайдере");
         }

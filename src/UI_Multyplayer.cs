@@ -60,15 +60,14 @@ public class UI_Multyplayer : MonoBehaviour {
     }
     
     /// <summary>
-    /// Compares only the day of the month, so the same day in the next month does not refill. The
-    /// default 50 matches no real day, so the first run always refills. Counts of 2 or less are
-    /// raised to 3; higher counts are kept.
+    /// Compares the calendar day as days since year 1. The default 50 matches no recent day, so the
+    /// first run always refills. Counts of 2 or less are raised to 3; higher counts are kept.
     /// </summary>
     public void GetStatusTickets()
     {
-        if (System.DateTime.Now.Day != ObscuredPrefs.GetInt("ticketsDay", 50))
+        if ((System.DateTime.Today - System.DateTime.MinValue).Days != ObscuredPrefs.GetInt("ticketsDay", 50))
         {
-            ObscuredPrefs.SetInt("ticketsDay", System.DateTime.Now.Day);
+            ObscuredPrefs.SetInt("ticketsDay", (System.DateTime.Today - System.DateTime.MinValue).Days);
 
             if (countTickets <= 2)
             {
@@ -83,6 +82,7 @@ public class UI_Multyplayer : MonoBehaviour {
 
     public void AddTickets()
     {
+        AdsManager.instance.AdsFinished -= _addTicket;
         AdsManager.instance.AdsFinished += _addTicket;
         AdsManager.instance.RewardedAds();
     }
