@@ -244,9 +244,9 @@ public static class DataForCloudSaveController
 				dataDefault[2] = string.Empty + data[2] + " " + data[3] + " " + data[4] + " " + data[5];
 			}
 
-			// Slot 7 stays null and slot 8 stays null too. The cars branch takes its default path
-			// and the trick step gets no data, because the array length is 9.
-			data = new string[9];
+			// Slot 7 stays null, so the cars branch takes its default path, and with eight slots the
+			// trick step takes its no-record path.
+			data = new string[8];
 			data[0] = dataDefault[0]; // load exp
 			data[1] = dataDefault[1]; // load money  
 			data[2] = dataDefault[2]; // load open

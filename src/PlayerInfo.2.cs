@@ -139,9 +139,8 @@ public static class PlayerInfo
 
     /// <summary>
     /// Only cars that have a prefs record (keyed by display name) are written. Records are joined
-    /// with '&amp;', and each one is space-separated. The '&amp;' is added before every car at
-    /// catalog index &gt; 0, so the result starts with '&amp;' when the first catalog car has no
-    /// record.
+    /// with '&amp;', and each one is space-separated. The '&amp;' goes only between written
+    /// records, so the result never starts with it.
     /// </summary>
     private static string GetCarsAsString()
     {
@@ -152,7 +151,7 @@ public static class PlayerInfo
             if(ObscuredPrefs.HasKey(AllData.Instance.Cars[i].displayName))
             {
                 CarInfo carInfo = GetCarProgress(AllData.Instance.Cars[i].displayName);
-                if (i > 0) str += "&";
+                if (str != string.Empty) str += "&";
                 str += string.Empty + carInfo.GetInfoAsString();
             }
         }
@@ -610,15 +609,15 @@ public static class PlayerInfo
         string str = ObscuredPrefs.GetString(carName, carName + " 0 0 0 0 0 0 0 0");
         char[] charSeparators = new char[] { ' ' };
         string[] split = str.Split(charSeparators);
-        // Records with 7 fields get " 0 0" appended and are stored, so that records always have 9
-        // fields.
+        // Records with 7 fields get " 0 0" appended and are stored, and the padded record is read
+        // again, so that records always have 9 fields.
         if(split.Length == 7)
         {
             
             str += " 0 0";
             ObscuredPrefs.SetString(carName, str);
             ObscuredPrefs.Save();
-            GetCarProgress(carName);
+            return GetCarProgress(carName);
         }
 
 

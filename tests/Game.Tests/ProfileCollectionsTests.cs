@@ -1,8 +1,11 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using CodeStage.AntiCheat.ObscuredTypes;
 using Host;
+using PlayFab;
+using PlayFab.ClientModels;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -98,6 +101,19 @@ public class ProfileCollectionsTests : GameTest {
 		Assert.Equal("10/10", Ui.fuelText.text);
 		PlayForestRoad();
 		Assert.Equal("level_1", SceneManager.GetActiveScene().name);
+	}
+
+	[Fact]
+	public void OlderSavesLoad_ASevenFieldCarRecordAndACloudSingleBlockWithoutSpaces() {
+		Game.Start(dataPath);
+		PlayFabClientAPI.UpdateUserData(new UpdateUserDataRequest { Data = new Dictionary<string, string> { { "single", "5/3000/1/1/0/0" } } }, null, null);
+		ObscuredPrefs.SetString("Buggy", "Buggy 0 2 0 1 0 0");
+		Game.Wait(1f);
+
+		Restart();
+		Assert.True(PlayfabController.instance.isLoaded);
+		Assert.Equal("3000", Ui.moneyText.text);
+		Assert.Equal(2, Buggy.engine);
 	}
 
 	[Fact]
