@@ -394,7 +394,8 @@ public static class DataForCloudSaveController
 
 	public static void IncreaseVersion()
 	{
-		SaveVersion++;
+		// Counts on from the stored version, which a start that never signs in has not read yet.
+		SaveVersion = ObscuredPrefs.GetInt("SaveVersion", 0) + 1;
 		ObscuredPrefs.SetInt("SaveVersion", SaveVersion);
 		Debug.Log("Увеличили версию сохранений, теперь она " + SaveVersion);
 	}

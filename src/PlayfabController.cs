@@ -251,8 +251,8 @@ public class PlayfabController : MonoBehaviour {
 
     /// <summary>
     /// For each key that is missing in the cloud, the local value is queued for upload. For each
-    /// key that exists in the cloud, the cloud value is applied locally. Anything queued is sent in
-    /// a single UpdateUserData call.
+    /// key that exists in the cloud, the cloud value is applied locally, unless the local version
+    /// is higher. Anything queued is sent in a single UpdateUserData call.
     /// </summary>
     public void CheckDataContinue()
     {
@@ -267,13 +267,24 @@ public class PlayfabController : MonoBehaviour {
         {
             DataForCloudSaveController.SaveVersion = ObscuredPrefs.GetInt("SaveVersion", 0);
 
-            // The cloud save version overwrites the local SaveVersion without any comparison, so
-            // the cloud save is treated as authoritative when it exists.
             int cloudSaveVersion = int.Parse(((string)res.InfoResultPayload.UserData["version"].Value).ToString());
 
-            DataForCloudSaveController.SaveVersion = cloudSaveVersion;
+            // A higher local version holds saves made while signed out: the local profile is
+            // loaded and uploaded once the check ends. Otherwise the cloud version and data are
+            // taken.
+            if (DataForCloudSaveController.SaveVersion > cloudSaveVersion)
+            {
+                isPerfomSaveAfterReceiveCloudData = true;
+                isNeedReWrite = true;
+                PlayerInfo.Load(string.Empty);
+                DataForCloudSaveController.SingleDataController((string)DataForCloudSaveController.AddSingleData());
+            }
+            else
+            {
+                DataForCloudSaveController.SaveVersion = cloudSaveVersion;
 
-            ObscuredPrefs.SetInt("SaveVersion", DataForCloudSaveController.SaveVersion);
+                ObscuredPrefs.SetInt("SaveVersion", DataForCloudSaveController.SaveVersion);
+            }
         }
 
         if (!isPerfomSaveAfterReceiveCloudData)

@@ -90,10 +90,12 @@ public class ProfileCollectionsTests : GameTest {
 	}
 
 	[Fact]
-	public void StartWithNoNetworkLoadsTheLocalProfileAndATrackStarts() {
+	public void StartWithNoNetworkLoadsTheLocalProfile_ARaceRunThereIsKeptWhenBackOnline() {
 		Game.Start(dataPath);
 		PlayerInfo.SetCurrency(Currency.MoneySingle, true, 700);
 		Application.Quit();
+		// A new process starts with no save version in memory.
+		DataForCloudSaveController.SaveVersion = 0;
 
 		Game.Start(dataPath, true);
 		Assert.True(PlayfabController.instance.isLoaded);
@@ -101,6 +103,12 @@ public class ProfileCollectionsTests : GameTest {
 		Assert.Equal("10/10", Ui.fuelText.text);
 		PlayForestRoad();
 		Assert.Equal("level_1", SceneManager.GetActiveScene().name);
+		Cmd("trigger Finish Jeep(Clone)");
+		Cmd("call UI UI_Controller.Menu");
+		Game.Wait(1f);
+
+		Restart();
+		Assert.Equal(9, (int)FuelTicketController.instance.fuel_Single);
 	}
 
 	[Fact]
