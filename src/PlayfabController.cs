@@ -128,11 +128,11 @@ public class PlayfabController : MonoBehaviour {
         {
             newVersion = 0;
             // Throws if the "Version_ANDROID" title data key is missing or cannot be parsed as a
-            // number. The comparison is numeric, so "1.10" parses as 1.1 and counts as lower than
-            // "1.9".
-            newVersion = float.Parse(res.InfoResultPayload.TitleData["Version_ANDROID"]);
+            // number. Both versions are read with a dot, whatever the device's locale. The
+            // comparison is numeric, so "1.10" parses as 1.1 and counts as lower than "1.9".
+            newVersion = float.Parse(res.InfoResultPayload.TitleData["Version_ANDROID"], System.Globalization.CultureInfo.InvariantCulture);
 
-            if (float.Parse(currVersion) < newVersion)
+            if (float.Parse(currVersion, System.Globalization.CultureInfo.InvariantCulture) < newVersion)
             {
                 Debug.Log("есть новая версия! Текущая: " + currVersion + ", новая: " + newVersion);
                 newVersion_ImageURL = res.InfoResultPayload.TitleData["ImageURL"];
@@ -469,8 +469,13 @@ public class PlayfabController : MonoBehaviour {
         Debug.Log("error.ErrorMessage " + error.ErrorMessage);
         Debug.Log("error.ErrorDetails " + error.GenerateErrorReport());
 
-        // Network, host and service failures, as well as invalid input, fall back to playing with
-        // local data only.
+        // Once signed in and loaded, a failed write or rename leaves the profile as it is: the
+        // local save keeps it for the next write.
+        if (isInit)
+            return;
+
+        // Before that, network, host and service failures, as well as invalid input, fall back to
+        // playing with local data only.
         if (error.ErrorMessage == ("Cannot resolve destination host") || error.ErrorMessage == ("Could not resolve host: TITLE_ID.playfabapi.com") || error.ErrorMessage == ("Invalid input parameters") || error.Error.ToString() == ("ServiceUnavailable"))
         {
             LoadLocalData();

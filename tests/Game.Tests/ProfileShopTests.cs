@@ -1,5 +1,7 @@
 using System;
+using System.Globalization;
 using System.IO;
+using System.Text.RegularExpressions;
 using Assets.SimpleAndroidNotifications;
 using CodeStage.AntiCheat.ObscuredTypes;
 using Host;
@@ -74,14 +76,32 @@ public class ProfileShopTests : GameTest
 	}
 
 	[Fact]
-	public void NewerTitleVersionShowsTheUpdateWindowInThePlayersLanguage()
+	public void AWriteFailingAfterTheSignInIsNotRetriedInALoop()
+	{
+		Game.Start(dataPath);
+		// The server has dropped the session.
+		PlayFab.PlayFabClientAPI.ForgetAllCredentials();
+		string log = Logged(() => { PlayfabController.instance.SaveDataToPlayfab(); Game.Wait(0.25f); });
+		Assert.Single(Regex.Matches(log, "/Client/UpdateUserData"));
+		Assert.True(PlayfabController.instance.isLoaded);
+	}
+
+	[Fact]
+	public void NewerTitleVersionShowsTheUpdateWindowInThePlayersLanguageAndLocale()
 	{
 		Game.Start(dataPath);
 		Call("Garage UI_Garage_controller.SignOut");
-		PlayfabController.instance.currVersion = "0.9";
+		PlayfabController.instance.currVersion = "0.95";
 		PlayerPrefs.SetString("lang", "ru");
-		Call("Garage UI_Garage_controller.SignIn");
-		Game.Wait(1f);
+		CultureInfo culture = CultureInfo.CurrentCulture;
+		// A locale whose decimal separator is a comma.
+		CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+		try
+		{
+			Call("Garage UI_Garage_controller.SignIn");
+			Game.Wait(1f);
+		}
+		finally { CultureInfo.CurrentCulture = culture; }
 
 		Assert.True(Ui.winNewVersion.activeSelf);
 		Assert.StartsWith("Доступна новая версия", Ui.winNewVersion.GetComponent<UI_NewVersion>().txt.text);
