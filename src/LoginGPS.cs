@@ -271,7 +271,7 @@ public class LoginGPS : MonoBehaviour
                     else
                     {
                         isLogin = true;
-                        accountManager.loginResult(result2);
+                        PlayfabController.instance.loginResult(result2);
                         Debug.LogError("Успешный логин LoginGPS в плейфабе после " + repeat + " попыток");
                     }
                 }
@@ -282,8 +282,10 @@ public class LoginGPS : MonoBehaviour
                 sucLogin = 1;
                 isOnline = true;
 
-                UI_Garage_controller.instance.btnSignIn.SetActive(false);
-                UI_Garage_controller.instance.btnSignOut.SetActive(true);
+                if ((UI_Garage_controller.instance))
+                    UI_Garage_controller.instance.btnSignIn.SetActive(false);
+                if ((UI_Garage_controller.instance))
+                    UI_Garage_controller.instance.btnSignOut.SetActive(true);
 
                 Debug.LogError("Успешный логин LoginGPS в гугл плее");
 
@@ -359,7 +361,7 @@ public class LoginGPS : MonoBehaviour
                 else
                 {
                     isLogin = true;
-                    accountManager.loginResult(result);
+                    PlayfabController.instance.loginResult(result);
                     Debug.LogError("Успешный логин LoginGPS в плейфабе после " + repeat + " попыток");
                 }
             }, OnPlayFabError);
@@ -405,7 +407,7 @@ public class LoginGPS : MonoBehaviour
         }
         else
         {
-            accountManager.loginResult(loginResultMy);
+            PlayfabController.instance.loginResult(loginResultMy);
 
             isLogin = true;
         }
@@ -637,11 +639,10 @@ public class LoginGPS : MonoBehaviour
                 allowDelete,
                 (SelectUIStatus status, ISavedGameMetadata saveGame) =>
                 {
-                    // Any status other than a selection reopens the picker, so the callback only
+                    // A closed picker or an error ends it without reopening, so the callback only
                     // ever receives SavedGameSelected.
                     if (status != SelectUIStatus.SavedGameSelected)
                     {
-                        ShowSaveSystemUI(user, callback);
                         return;
                     }
 
