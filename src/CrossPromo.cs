@@ -15,6 +15,13 @@ public class CrossPromo : MonoBehaviour
     void Start()
     {
         RemoteSettings.Updated += RemoteSettingsUpdated;
+        RemoteSettings.Completed += HandleRemoteSettings;
+    }
+
+    void OnDestroy()
+    {
+        RemoteSettings.Updated -= RemoteSettingsUpdated;
+        RemoteSettings.Completed -= HandleRemoteSettings;
     }
 
     void RemoteSettingsUpdated()
@@ -23,8 +30,8 @@ public class CrossPromo : MonoBehaviour
         url = RemoteSettings.GetString("url_img", string.Empty);
     }
     /// <summary>
-    /// Nothing in this file calls this method or subscribes it, so LoadImage is started from
-    /// nowhere here.
+    /// Runs when the remote settings have been fetched, after Updated has set the URL, and starts
+    /// the download.
     /// </summary>
     void HandleRemoteSettings(bool wasUpdatedFromServer, bool settingsChanged, int serverResponse)
     {

@@ -171,13 +171,14 @@ namespace UnityEngine
 		}
 	}
 
-	/// <summary>No remote server: Updated is never raised and GetString gives the default.</summary>
+	/// <summary>No remote server: Updated and Completed are never raised and GetString gives the default.</summary>
 	public class RemoteSettings
 	{
 		public delegate void UpdatedEventHandler();
 		public static event UpdatedEventHandler Updated;
+		public static event Action<bool, bool, int> Completed;
 		public static string GetString(string key, string defaultValue) { return defaultValue; }
-		internal static void Restart() { Updated = null; }
+		internal static void Restart() { Updated = null; Completed = null; }
 	}
 
 	/// <summary>Asks EngineHost.ResourceLoader; null when there is none.</summary>
