@@ -128,11 +128,11 @@ public class PlayfabController : MonoBehaviour {
         {
             newVersion = 0;
             // Throws if the "Version_ANDROID" title data key is missing or cannot be parsed as a
-            // number. The comparison is numeric, so "1.10" parses as 1.1 and counts as lower than
-            // "1.9".
-            newVersion = float.Parse(res.InfoResultPayload.TitleData["Version_ANDROID"]);
+            // number. Both versions are read with a dot, whatever the device's locale. The
+            // comparison is numeric, so "1.10" parses as 1.1 and counts as lower than "1.9".
+            newVersion = float.Parse(res.InfoResultPayload.TitleData["Version_ANDROID"], System.Globalization.CultureInfo.InvariantCulture);
 
-            if (float.Parse(currVersion) < newVersion)
+            if (float.Parse(currVersion, System.Globalization.CultureInfo.InvariantCulture) < newVersion)
             {
                 Debug.Log("есть новая версия! Текущая: " + currVersion + ", новая: " + newVersion);
                 newVersion_ImageURL = res.InfoResultPayload.TitleData["ImageURL"];
@@ -251,8 +251,8 @@ public class PlayfabController : MonoBehaviour {
 
     /// <summary>
     /// For each key that is missing in the cloud, the local value is queued for upload. For each
-    /// key that exists in the cloud, the cloud value is applied locally. Anything queued is sent in
-    /// a single UpdateUserData call.
+    /// key that exists in the cloud, the cloud value is applied locally, unless the local version
+    /// is higher. Anything queued is sent in a single UpdateUserData call.
     /// </summary>
     public void CheckDataContinue()
     {
@@ -267,13 +267,24 @@ public class PlayfabController : MonoBehaviour {
         {
             DataForCloudSaveController.SaveVersion = ObscuredPrefs.GetInt("SaveVersion", 0);
 
-            // The cloud save version overwrites the local SaveVersion without any comparison, so
-            // the cloud save is treated as authoritative when it exists.
             int cloudSaveVersion = int.Parse(((string)res.InfoResultPayload.UserData["version"].Value).ToString());
 
-            DataForCloudSaveController.SaveVersion = cloudSaveVersion;
+            // A higher local version holds saves made while signed out: the local profile is
+            // loaded and uploaded once the check ends. Otherwise the cloud version and data are
+            // taken.
+            if (DataForCloudSaveController.SaveVersion > cloudSaveVersion)
+            {
+                isPerfomSaveAfterReceiveCloudData = true;
+                isNeedReWrite = true;
+                PlayerInfo.Load(string.Empty);
+                DataForCloudSaveController.SingleDataController((string)DataForCloudSaveController.AddSingleData());
+            }
+            else
+            {
+                DataForCloudSaveController.SaveVersion = cloudSaveVersion;
 
-            ObscuredPrefs.SetInt("SaveVersion", DataForCloudSaveController.SaveVersion);
+                ObscuredPrefs.SetInt("SaveVersion", DataForCloudSaveController.SaveVersion);
+            }
         }
 
         if (!isPerfomSaveAfterReceiveCloudData)
@@ -458,8 +469,13 @@ public class PlayfabController : MonoBehaviour {
         Debug.Log("error.ErrorMessage " + error.ErrorMessage);
         Debug.Log("error.ErrorDetails " + error.GenerateErrorReport());
 
-        // Network, host and service failures, as well as invalid input, fall back to playing with
-        // local data only.
+        // Once signed in and loaded, a failed write or rename leaves the profile as it is: the
+        // local save keeps it for the next write.
+        if (isInit)
+            return;
+
+        // Before that, network, host and service failures, as well as invalid input, fall back to
+        // playing with local data only.
         if (error.ErrorMessage == ("Cannot resolve destination host") || error.ErrorMessage == ("Could not resolve host: TITLE_ID.playfabapi.com") || error.ErrorMessage == ("Invalid input parameters") || error.Error.ToString() == ("ServiceUnavailable"))
         {
             LoadLocalData();

@@ -1,8 +1,11 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using CodeStage.AntiCheat.ObscuredTypes;
 using Host;
+using PlayFab;
+using PlayFab.ClientModels;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -87,10 +90,12 @@ public class ProfileCollectionsTests : GameTest {
 	}
 
 	[Fact]
-	public void StartWithNoNetworkLoadsTheLocalProfileAndATrackStarts() {
+	public void StartWithNoNetworkLoadsTheLocalProfile_ARaceRunThereIsKeptWhenBackOnline() {
 		Game.Start(dataPath);
 		PlayerInfo.SetCurrency(Currency.MoneySingle, true, 700);
 		Application.Quit();
+		// A new process starts with no save version in memory.
+		DataForCloudSaveController.SaveVersion = 0;
 
 		Game.Start(dataPath, true);
 		Assert.True(PlayfabController.instance.isLoaded);
@@ -98,6 +103,25 @@ public class ProfileCollectionsTests : GameTest {
 		Assert.Equal("10/10", Ui.fuelText.text);
 		PlayForestRoad();
 		Assert.Equal("level_1", SceneManager.GetActiveScene().name);
+		Cmd("trigger Finish Jeep(Clone)");
+		Cmd("call UI UI_Controller.Menu");
+		Game.Wait(1f);
+
+		Restart();
+		Assert.Equal(9, (int)FuelTicketController.instance.fuel_Single);
+	}
+
+	[Fact]
+	public void OlderSavesLoad_ASevenFieldCarRecordAndACloudSingleBlockWithoutSpaces() {
+		Game.Start(dataPath);
+		PlayFabClientAPI.UpdateUserData(new UpdateUserDataRequest { Data = new Dictionary<string, string> { { "single", "5/3000/1/1/0/0" } } }, null, null);
+		ObscuredPrefs.SetString("Buggy", "Buggy 0 2 0 1 0 0");
+		Game.Wait(1f);
+
+		Restart();
+		Assert.True(PlayfabController.instance.isLoaded);
+		Assert.Equal("3000", Ui.moneyText.text);
+		Assert.Equal(2, Buggy.engine);
 	}
 
 	[Fact]
