@@ -53,7 +53,7 @@ public class ProfileCollectionsTests : GameTest {
 	}
 
 	/// <summary>Menu → Forest road → Play.</summary>
-	static void PlayForestRoad() {
+	internal static void PlayForestRoad() {
 		Cmd("call winLevels GameObject.SetActive true");
 		Cmd("call UI_Locations_AreaItem(Clone) UI_Locations_AreaItem.Click_Play");
 		Cmd("call UI_Locations_LocationItem(Clone)#1 UI_Locations_LocationItem.Click");

@@ -9,14 +9,6 @@ public class ReplayTests : GameTest {
 		return output;
 	}
 
-	/// <summary>Menu → Forest → Forest road (level_1) → Play.</summary>
-	static void PlayForestRoad() {
-		Run("call winLevels GameObject.SetActive true");
-		Run("call UI_Locations_AreaItem(Clone) UI_Locations_AreaItem.Click_Play");
-		Run("call UI_Locations_LocationItem(Clone)#1 UI_Locations_LocationItem.Click");
-		Run("call winLevels UI_Locations.Click_Play");
-	}
-
 	/// <summary>The car at x for that long (a sample is recorded about every 0.3 s).</summary>
 	static void Drive(float x, float seconds) {
 		RCC_CarControllerV3.instance.transform.position = new Vector3(x, 1f, 0f);
@@ -27,7 +19,7 @@ public class ReplayTests : GameTest {
 	public void TheGhost_PlaysOnThroughASegmentOfTwoSamples() {
 		// A lap recorded: several samples to CheckPoint_1, two to CheckPoint_2, one to the finish.
 		Host.Game.Start(dataPath);
-		PlayForestRoad();
+		ProfileCollectionsTests.PlayForestRoad();
 		Drive(50f, 1.5f);
 		Run("trigger CheckPoint_1 Jeep(Clone)");
 		Drive(110f, 0.3f);
@@ -39,7 +31,7 @@ public class ReplayTests : GameTest {
 		Run("call UI UI_Controller.Menu");
 
 		// The next start plays it: stitched into the second segment, its two samples, to their end.
-		string log = TrackRewardsTests.Logged(() => { PlayForestRoad(); Host.Game.Wait(5f); });
+		string log = TrackRewardsTests.Logged(() => { ProfileCollectionsTests.PlayForestRoad(); Host.Game.Wait(5f); });
 		ReplayController replay = ReplayController.instance;
 		Assert.Equal(2, replay.listArrPosRead[1].Count);
 		Assert.DoesNotContain("Exception", log);
