@@ -190,7 +190,7 @@ public class TutorialController : MonoBehaviour
     /// <summary>
     /// Runs once per session because isInit is never cleared.
     /// </summary>
-    public void InitTutorial(int step_ = -1)
+    public void InitTutorial(int initialStep = -1)
     {
         if (isInit) return;
 
@@ -204,7 +204,7 @@ public class TutorialController : MonoBehaviour
             return;
         }
         
-        step = step_;
+        step = initialStep;
         isTutorial = true;        
 
         Debug.Log("InitTutorial");
@@ -219,11 +219,11 @@ public class TutorialController : MonoBehaviour
         }
     }
 
-    void OnSceneLoaded(Scene scene_, LoadSceneMode mode)
+    void OnSceneLoaded(Scene loadedScene, LoadSceneMode mode)
     {
         // The scene is stored before the early return so that isCanTutor always checks the scene
         // now loaded.
-        scene = scene_;        
+        scene = loadedScene;        
 
         // While the tutorial is already running, steps are driven by checkpoints and UI_Tutorial,
         // not by scene loads.
