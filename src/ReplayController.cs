@@ -122,7 +122,7 @@ public class ReplayController : MonoBehaviour
     bool isPlayback, isStitch;
 
     /// <summary>
-    /// Not read by any shown method.
+    /// Not read by any method.
     /// </summary>
     public float maxDistForNext = 0.2f;
 
