@@ -51,7 +51,7 @@ public class FuelTicketController : MonoBehaviour
     /// </summary>
     public string GetTimerAsString(Currency fuelType)
     {
-        string ss = string.Empty;
+        string timerText = string.Empty;
 
         long time, timeStamp = 0;
 
@@ -68,46 +68,46 @@ public class FuelTicketController : MonoBehaviour
             time = timeStamp - (long)System.DateTime.Now.Subtract(new System.DateTime(1970, 1, 1)).TotalSeconds;
 
         System.TimeSpan ts = System.TimeSpan.FromSeconds(time);
-        ss = string.Empty;
+        timerText = string.Empty;
 
         // Only minutes and seconds are shown, so any hours or days in the remaining time are
         // dropped from the text.
         if (ts.Minutes > 0)
         {
             if (ts.Minutes < 10)
-                ss += "0";
-            ss += string.Empty + ts.Minutes;
+                timerText += "0";
+            timerText += string.Empty + ts.Minutes;
         }
-        else ss += "00";
-        ss += ":";
+        else timerText += "00";
+        timerText += ":";
 
         if (ts.Seconds > 0)
         {
             if (ts.Seconds < 10)
-                ss += "0";
-            ss += string.Empty + ts.Seconds;
+                timerText += "0";
+            timerText += string.Empty + ts.Seconds;
         }
-        else ss += "00";
+        else timerText += "00";
 
         if (time <= 0)
         {
             time *= -1;
 
-            System.TimeSpan ts2 = System.TimeSpan.FromSeconds(time);
-            int k = 0;
+            System.TimeSpan overdue = System.TimeSpan.FromSeconds(time);
+            int batches = 0;
 
             // One batch is due at the timestamp and one more for each whole period overdue, e.g. 12
-            // minutes late with minuteForAddFuel 5 gives k 3.
+            // minutes late with minuteForAddFuel 5 gives batches 3.
             if (time == 0)
-                k = 1;
+                batches = 1;
             else
-                k = 1 + (int)ts2.TotalMinutes / minuteForAddFuel;
+                batches = 1 + (int)overdue.TotalMinutes / minuteForAddFuel;
 
-            int f = k * numAddFuel;
+            int fuelAdd = batches * numAddFuel;
 
             if (fuelType == Currency.Fuel)
             {
-                PlayerInfo.SetCurrency(Currency.Fuel, true, f);
+                PlayerInfo.SetCurrency(Currency.Fuel, true, fuelAdd);
                 // The next refill is scheduled one full period from now, not from the old
                 // timestamp, so leftover overdue time is dropped.
                 FuelTicketController.instance.timeStamp_MP = GetTimestampDefault() + 60 * minuteForAddFuel;
@@ -115,7 +115,7 @@ public class FuelTicketController : MonoBehaviour
             }
             if (fuelType == Currency.FuelSingle)
             {
-                PlayerInfo.SetCurrency(Currency.FuelSingle, true, f);
+                PlayerInfo.SetCurrency(Currency.FuelSingle, true, fuelAdd);
                 FuelTicketController.instance.timeStamp_Single = GetTimestampDefault() + 60 * minuteForAddFuel;
                 ObscuredPrefs.SetLong("fuelSingleTimestamp", FuelTicketController.instance.timeStamp_Single);
             }
@@ -126,7 +126,7 @@ public class FuelTicketController : MonoBehaviour
             PlayfabController.instance.SaveDataToPlayfab();
         }
 
-        return ss;
+        return timerText;
     }
 
     public long GetTimeInSec(long timeStamp)

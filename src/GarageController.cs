@@ -79,15 +79,15 @@ public class GarageController : MonoBehaviour
     private camMainMenu cmm;
 
     /// <summary>
-    /// Steps through CarsList by i, wrapping at both ends, and replaces the shown car with a fresh
+    /// Steps through CarsList by step, wrapping at both ends, and replaces the shown car with a fresh
     /// instance at the Respawn point.
     /// </summary>
-    public void ChangeCar(int i)
+    public void ChangeCar(int step)
     {
-        if (i != 0)
+        if (step != 0)
             AudioController.instance.Play("click");
 
-        currentCar += i;
+        currentCar += step;
 
         if (currentCar + 1 > CarsList.instance.cars.Length)
             currentCar = 0;
@@ -182,12 +182,12 @@ public class GarageController : MonoBehaviour
     }
 
     /// <summary>
-    /// Same as ChangeCar but ignores i for the index: it only clamps and reloads the current car,
+    /// Same as ChangeCar but ignores step for the index: it only clamps and reloads the current car,
     /// and does not hide the wait overlay.
     /// </summary>
-    public void ChangeCar3(int i)
+    public void ChangeCar3(int step)
     {
-        if (i != 0)
+        if (step != 0)
             AudioController.instance.Play("click");
 
         if (currentCar + 1 > CarsList.instance.cars.Length)
@@ -287,8 +287,8 @@ public class GarageController : MonoBehaviour
         // Saves whatever colour the car material currently shows, so the colour must be applied to
         // the material before this call.
         ObscuredPrefs.SetColor("color" + currentCar, (Color32)CarSettings.instance.carMat.GetColor("_BaseColor"));
-        int a = ObscuredPrefs.GetInt("colorTaskprogress", 0);
-        ObscuredPrefs.SetInt("colorTaskprogress", a + 1);
+        int colorProgress = ObscuredPrefs.GetInt("colorTaskprogress", 0);
+        ObscuredPrefs.SetInt("colorTaskprogress", colorProgress + 1);
         ObscuredPrefs.Save();
     }
 
@@ -354,44 +354,44 @@ public class GarageController : MonoBehaviour
 
         UI_Garage_controller.instance.priceCar.text = "" + CarSettings.instance.price;
 
-        // Here lockCar true means unlocked. A car opens through enough exp, its type's pack, the
+        // A car opens through enough exp, its type's pack, the
         // Schwimmwagen pumpkin count, or an owned flag under its name or prefab name.
-        bool lockCar = false;
+        bool isCarOpen = false;
         if (UI_Garage_controller.instance.exp >= CarSettings.instance.price)
         {
-            lockCar = true;
+            isCarOpen = true;
         }
         else
         {
-            lockCar = false;
+            isCarOpen = false;
         }
 
-        bool db = ObscuredPrefs.GetBool("SUVsPack", false);
-        bool dt = ObscuredPrefs.GetBool("TRUCKsPack", false);
-        bool dtr = ObscuredPrefs.GetBool("TRACKTORsPack", false);
-        bool war = ObscuredPrefs.GetBool("WARsPack", false);
+        bool suvsPack = ObscuredPrefs.GetBool("SUVsPack", false);
+        bool trucksPack = ObscuredPrefs.GetBool("TRUCKsPack", false);
+        bool tractorsPack = ObscuredPrefs.GetBool("TRACKTORsPack", false);
+        bool warsPack = ObscuredPrefs.GetBool("WARsPack", false);
 
-        if ((CarSettings.instance.typeCar == 0 && db) || (CarSettings.instance.typeCar == 1 && dt) || (CarSettings.instance.typeCar == 2 && dtr) || (CarSettings.instance.typeCar == 3 && war))
+        if ((CarSettings.instance.typeCar == 0 && suvsPack) || (CarSettings.instance.typeCar == 1 && trucksPack) || (CarSettings.instance.typeCar == 2 && tractorsPack) || (CarSettings.instance.typeCar == 3 && warsPack))
         {
-            lockCar = true;
+            isCarOpen = true;
         }
 
         if (CarSettings.instance.name == "Schwimmwagen" && ObscuredPrefs.GetInt("Pumpkins", 0) >= 50)
         {
-            lockCar = true;
+            isCarOpen = true;
         }
 
         if (ObscuredPrefs.GetBool(CarSettings.instance.name, false) || ObscuredPrefs.GetBool(CarsList.instance.GetPrefabName(CarSettings.instance.name), false))
         {
-            lockCar = true;
+            isCarOpen = true;
         }
 
         // The lock panel shows only for locked cars; upgrades and Play only for unlocked ones.
-        UI_Garage_controller.instance.lockCar.SetActive(!lockCar);
-        UI_Garage_controller.instance.panelUpg.SetActive(lockCar);
-        UI_Garage_controller.instance.btnPlay.SetActive(lockCar);
+        UI_Garage_controller.instance.lockCar.SetActive(!isCarOpen);
+        UI_Garage_controller.instance.panelUpg.SetActive(isCarOpen);
+        UI_Garage_controller.instance.btnPlay.SetActive(isCarOpen);
 
-        if (!lockCar && IAPManager.instance != null)
+        if (!isCarOpen && IAPManager.instance != null)
             UI_Garage_controller.instance.price.text = IAPManager.instance.GetPrice();
 
         if (IAPManager.instance != null)
@@ -406,10 +406,10 @@ public class GarageController : MonoBehaviour
         CarSettings.instance.carMat.SetColor("_BaseColor", CarSettings.instance.baseColor);
     }
 
-    public void SetColor(Image i)
+    public void SetColor(Image swatch)
     {
         AudioController.instance.Play("color");
-        CarSettings.instance.carMat.SetColor("_BaseColor", i.color);
+        CarSettings.instance.carMat.SetColor("_BaseColor", swatch.color);
     }
 
     public Color baseColor;
