@@ -104,12 +104,12 @@ public class DailyModeController : MonoBehaviour
         // With no saved deadline it defaults to now, so the difference is 0 and the first launch
         // rotates immediately.
         dailyModeTimeStamp = ObscuredPrefs.GetLong("dailyModeTimeStamp", now);
-        long ostTime = dailyModeTimeStamp - now;
+        long timeLeft = dailyModeTimeStamp - now;
 
-        UnityEngine.Debug.Log("До смены еж.режима осталось: " + ostTime);
+        UnityEngine.Debug.Log("До смены еж.режима осталось: " + timeLeft);
 
         // Deadline reached or passed: set a new one 86400 s (24 h) from now.
-        if (ostTime <= 0)
+        if (timeLeft <= 0)
         {
             UnityEngine.Debug.Log("Меняем еж.режим");
             dailyModeTimeStamp = now + 86400;
@@ -278,11 +278,11 @@ public class DailyModeController : MonoBehaviour
     {
         string timerResult = string.Empty;
         long now = (long)NiobiumStudios.DailyRewards.GetInstance().now.Subtract(new System.DateTime(1970, 1, 1)).TotalSeconds;
-        long ostTime = dailyModeTimeStamp - now;
+        long timeLeft = dailyModeTimeStamp - now;
 
         // A negative remainder has negative components, which fail the > 0 tests and print as
         // "00".
-        System.TimeSpan t = System.TimeSpan.FromSeconds(ostTime);
+        System.TimeSpan t = System.TimeSpan.FromSeconds(timeLeft);
 
         timerResult = string.Empty;
 

@@ -34,9 +34,9 @@ public class HalloweenController : MonoBehaviour {
     void Update()
     {
         // Uses local time, not UTC, against the Unix-seconds end value.
-        long closeOfferTimeSync = (long)((System.DateTime.Now.Subtract(new DateTime(1970, 1, 1))).TotalSeconds);
+        long now = (long)((System.DateTime.Now.Subtract(new DateTime(1970, 1, 1))).TotalSeconds);
 
-        long leftTime = closeOfferTime - closeOfferTimeSync;
+        long leftTime = closeOfferTime - now;
 
         // After the end time both the window and its button are hidden every frame.
         if (leftTime < 0)

@@ -17,10 +17,10 @@ public class PumpkinController : MonoBehaviour {
             part.SetActive(true);
             Destroy(part, 2);
 
-            int val = ObscuredPrefs.GetInt("Pumpkins", 0);
-            val++;
+            int pumpkins = ObscuredPrefs.GetInt("Pumpkins", 0);
+            pumpkins++;
 
-            ObscuredPrefs.SetInt("Pumpkins", val);
+            ObscuredPrefs.SetInt("Pumpkins", pumpkins);
             ObscuredPrefs.Save();
 
             gameObject.SetActive(false);

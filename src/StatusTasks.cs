@@ -3,14 +3,14 @@ using UnityEngine;
 public class StatusTasks : MonoBehaviour {
 
     public GameObject canGetReward;
-    private int i;
+    private int enableCount;
 
 	// Use this for initialization
 	void OnEnable () {
         // Each enable refreshes the task state and the reward badge, provided a TaskController
         // exists.
-        i++;
-            if (TaskController.instance!=null && i > 0)
+        enableCount++;
+            if (TaskController.instance!=null && enableCount > 0)
             {
                 TaskController.instance.UpdateState();
                 canGetReward.SetActive(TaskController.instance.canGetReward);

@@ -75,7 +75,7 @@ public class TaskController : MonoBehaviour {
 
     public void UpdateState()
     {
-        bool b = false;
+        bool hasUnclaimedReward = false;
         for (int i = 0; i < 5; i++)
         {
             taskItem[i].desc.text = SmartLocalization.Localisation.instance.GetText(taskList[ObscuredPrefs.GetInt("task" + i, 0)].Desc);
@@ -94,7 +94,7 @@ public class TaskController : MonoBehaviour {
                     taskItem[i].getReward.SetActive(false);
                 else
                 {
-                    b = true;
+                    hasUnclaimedReward = true;
                     canGetReward = true;
                 }
 
@@ -118,8 +118,8 @@ public class TaskController : MonoBehaviour {
 
         }
         // The avatar and the badge show only while some finished task is unclaimed.
-        avatarTask.enabled = b;
-        canGetReward = b;
+        avatarTask.enabled = hasUnclaimedReward;
+        canGetReward = hasUnclaimedReward;
     }
 
     void SetTask()
@@ -129,9 +129,9 @@ public class TaskController : MonoBehaviour {
             ObscuredPrefs.SetInt(taskList[i].name+"progress",0);
             // Integer Random.Range gives a goal from minGoal to maxGoal-1. The reward is goal *
             // baseReward, for example 75 * 100 = 7500.
-            int goa= UnityEngine.Random.Range(taskList[i].minGoal, taskList[i].maxGoal);
-            ObscuredPrefs.SetInt(taskList[i].name + "goal", goa);
-            ObscuredPrefs.SetInt(taskList[i].name + "reward",goa*taskList[i].baseReward);
+            int goal= UnityEngine.Random.Range(taskList[i].minGoal, taskList[i].maxGoal);
+            ObscuredPrefs.SetInt(taskList[i].name + "goal", goal);
+            ObscuredPrefs.SetInt(taskList[i].name + "reward",goal*taskList[i].baseReward);
         }
 
         // There are ten candidates, so taskList needs at least ten entries.

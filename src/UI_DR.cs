@@ -74,11 +74,11 @@ public class UI_DR : MonoBehaviour
 			list_Rewards = new List<UI_DRItem> ();
 
 			for (int i = 0; i < DRController.instance.rewardList.Length; i++) {
-				GameObject gg = Instantiate (prefab_Reward);
-				list_Rewards.Add (gg.GetComponent<UI_DRItem> ());
-				gg.transform.SetParent (trParent_Reward);
-				gg.transform.localScale = Vector3.one;
-				gg.transform.localPosition = Vector3.zero;
+				GameObject rewardItem = Instantiate (prefab_Reward);
+				list_Rewards.Add (rewardItem.GetComponent<UI_DRItem> ());
+				rewardItem.transform.SetParent (trParent_Reward);
+				rewardItem.transform.localScale = Vector3.one;
+				rewardItem.transform.localPosition = Vector3.zero;
 
 				list_Rewards [list_Rewards.Count - 1].Setup (DRController.instance.rewardList [i], i + 1);
 			}
@@ -88,14 +88,14 @@ public class UI_DR : MonoBehaviour
 	void CheckTimer()
 	{
 		txt_Timer.text = DRController.instance.GetTimerAsString ();
-		bool isReword = DRController.instance.IsAvailable ();
+		bool isAvailable = DRController.instance.IsAvailable ();
 
 		// Relies on Setup having built one item per entry of rewardList, in the same order.
-		list_Rewards [DRController.instance.rewardCurr].go_Available.SetActive (isReword);
+		list_Rewards [DRController.instance.rewardCurr].go_Available.SetActive (isAvailable);
 
-		go_Timer.SetActive (!isReword);
-		go_getRewardBtn.SetActive (isReword);
-		go_getRewardText.SetActive (isReword);
+		go_Timer.SetActive (!isAvailable);
+		go_getRewardBtn.SetActive (isAvailable);
+		go_getRewardText.SetActive (isAvailable);
 
 	}
 

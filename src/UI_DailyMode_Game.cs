@@ -71,8 +71,8 @@ public class UI_DailyMode_Game : MonoBehaviour {
 
             // Needle angle runs from -70 at empty to -190 at full; half a tank gives -130.
             // LerpAngle eases it toward the target at a rate of 5 per second.
-            float fuelAngel = Mathf.LerpAngle(ArrowFuel.eulerAngles.z, -70.0f - (120.0f * (fuel / CarSettings.instance.fuelMax)), Time.deltaTime * 5.0f);
-            ArrowFuel.eulerAngles = new Vector3(0, 0, fuelAngel);
+            float fuelAngle = Mathf.LerpAngle(ArrowFuel.eulerAngles.z, -70.0f - (120.0f * (fuel / CarSettings.instance.fuelMax)), Time.deltaTime * 5.0f);
+            ArrowFuel.eulerAngles = new Vector3(0, 0, fuelAngle);
 
             // Speed maps linearly onto 260 degrees at 180; speed 90 targets -490, which is the
             // same as -130. Speeds above 180 keep turning past the scale.
