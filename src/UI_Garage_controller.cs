@@ -125,24 +125,24 @@ public class UI_Garage_controller : MonoBehaviour
         AchievementSet.instance.ShowLeaderboard();
     }
     /// <summary>
-    /// Unsubscribing before subscribing keeps Get4k attached once, so repeated taps cannot pay the
+    /// Unsubscribing before subscribing keeps PayFreeUpgradeMoney attached once, so repeated taps cannot pay the
     /// reward several times for one ad.
     /// </summary>
     public void GetFreeMoneyUpg()
     {
         AudioController.instance.Play("click");
 
-        AdsManager.instance.AdsFinished -= Get4k;
-        AdsManager.instance.AdsFinished += Get4k;
+        AdsManager.instance.AdsFinished -= PayFreeUpgradeMoney;
+        AdsManager.instance.AdsFinished += PayFreeUpgradeMoney;
         AdsManager.instance.RewardedAds();
     }
     /// <summary>
-    /// Unhooks itself first so later ads do not pay again. Pays 2000 although the name says 4k,
+    /// Unhooks itself first so later ads do not pay again. Pays 2000,
     /// e.g. 1500 becomes 3500.
     /// </summary>
-    void Get4k()
+    void PayFreeUpgradeMoney()
     {
-        AdsManager.instance.AdsFinished -= Get4k;
+        AdsManager.instance.AdsFinished -= PayFreeUpgradeMoney;
 
         ObscuredPrefs.SetInt("money", money + 2000);
         ObscuredPrefs.Save();

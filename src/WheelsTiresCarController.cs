@@ -19,11 +19,11 @@ public class WheelsTiresCarController : MonoBehaviour {
         instance = this;
         // Saved indices are used unchecked; they must be within the prefab's disks and tires
         // arrays.
-        int d = ObscuredPrefs.GetInt(gameObject.name + "disk", 0);
-        int t = ObscuredPrefs.GetInt(gameObject.name + "tire", 0);
+        int diskIndex = ObscuredPrefs.GetInt(gameObject.name + "disk", 0);
+        int tireIndex = ObscuredPrefs.GetInt(gameObject.name + "tire", 0);
         foreach (Transform w in wheels)
         {
-            var _wheel = (GameObject)Instantiate(wheel, w.position, w.rotation);
+            var _wheel = Instantiate(wheel, w.position, w.rotation);
             _wheel.transform.parent = w;
             // Right and left anchors get opposite Y rotations (-90 and 90) so both wheel faces
             // point outward.
@@ -33,19 +33,19 @@ public class WheelsTiresCarController : MonoBehaviour {
             // A prefab with no rims shows only a tyre; tires is indexed without such a check, so
             // it needs at least one entry.
             if (diskTire.disks.Length > 0)
-                diskTire.disks[d].SetActive(true);
-            diskTire.tires[t].SetActive(true);
+                diskTire.disks[diskIndex].SetActive(true);
+            diskTire.tires[tireIndex].SetActive(true);
         }
         foreach (Transform wl in wheelsLeft)
         {
-            var _wheel = (GameObject)Instantiate(wheel, wl.position, wl.rotation);
+            var _wheel = Instantiate(wheel, wl.position, wl.rotation);
             _wheel.transform.parent = wl;
             _wheel.transform.localEulerAngles = new Vector3(0, 90, 0);
             _wheel.transform.localScale = new Vector3(s, s, s);
             var diskTire = _wheel.GetComponent<DiskTire>();
             if (diskTire.disks.Length > 0)
-                diskTire.disks[d].SetActive(true);
-            diskTire.tires[t].SetActive(true);
+                diskTire.disks[diskIndex].SetActive(true);
+            diskTire.tires[tireIndex].SetActive(true);
         }
     }
 

@@ -269,8 +269,8 @@ public class WinUpgradeController : MonoBehaviour
     /// </summary>
     private void PlusUpgradeTask()
     {
-        int a = CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.GetInt("upgradeTaskprogress", 0);
-        CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.SetInt ("upgradeTaskprogress", a + 1);
+        int upgradeProgress = CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.GetInt("upgradeTaskprogress", 0);
+        CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.SetInt ("upgradeTaskprogress", upgradeProgress + 1);
         CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.Save ();
     }
 

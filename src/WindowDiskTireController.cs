@@ -18,16 +18,16 @@ public class WindowDiskTireController : MonoBehaviour
             // effect at frame end, after the new rows are added.
             var items = listDisk.GetComponentsInChildren<ItemListWheelsTires>();
 
-            foreach (ItemListWheelsTires i in items)
+            foreach (ItemListWheelsTires row in items)
             {
-                Destroy(i.gameObject);
+                Destroy(row.gameObject);
             }
 
             items = listTires.GetComponentsInChildren<ItemListWheelsTires>();
 
-            foreach (ItemListWheelsTires t in items)
+            foreach (ItemListWheelsTires row in items)
             {
-                Destroy(t.gameObject);
+                Destroy(row.gameObject);
             }
 
             // Reads the prefab rather than a spawned wheel, so the list matches the option arrays
@@ -89,16 +89,16 @@ public class WindowDiskTireController : MonoBehaviour
         } else {
             var items = listDisk.GetComponentsInChildren<ItemListWheelsTires>();
 
-            foreach (ItemListWheelsTires i in items)
+            foreach (ItemListWheelsTires row in items)
             {
-                Destroy(i.gameObject);
+                Destroy(row.gameObject);
             }
 
             items = listTires.GetComponentsInChildren<ItemListWheelsTires>();
 
-            foreach (ItemListWheelsTires t in items)
+            foreach (ItemListWheelsTires row in items)
             {
-                Destroy(t.gameObject);
+                Destroy(row.gameObject);
             }
         }
     }
