@@ -17,24 +17,24 @@
         public int num_max;
 
         public string GetCarNames() {
-            string str = string.Empty;
+            string names = string.Empty;
 
             // Names are joined with commas; the fallback order is listed cars, then the drawn
             // random car, then "Random".
             if (cars != null && cars.Count > 0) {
                 for (int i = 0; i < cars.Count; i++) {
                     if (i > 0) {
-                        str += ",";
+                        names += ",";
                     }
-                    str += "" + cars[i].displayName;
+                    names += "" + cars[i].displayName;
                 }
             } else if (carRandom != null) {
-                str = "" + carRandom.carName;
+                names = "" + carRandom.carName;
             } else {
-                str = "Random";
+                names = "Random";
             }
 
-            return str;
+            return names;
         }
 
         /// <summary>
@@ -155,22 +155,22 @@
                 itemList.Add(rewardList[i]);
             }
 
-            int num = Random.Range(0, itemList.Count);
+            int index = Random.Range(0, itemList.Count);
             // Random.Range already excludes Count, so this clamp does not trigger; an empty list
             // still throws on the next access.
-            if (num == itemList.Count) {
-                num = itemList.Count - 1;
+            if (index == itemList.Count) {
+                index = itemList.Count - 1;
             }
 
             // The drawn random car is stored on the shared entry, so a later SaveReward of the
             // same entry uses it.
-            if (itemList[num].cars == null || itemList[num].cars.Count == 0) {
-                itemList[num].carRandom = PlayerInfo.GetRandomAvailableCarInfo();
+            if (itemList[index].cars == null || itemList[index].cars.Count == 0) {
+                itemList[index].carRandom = PlayerInfo.GetRandomAvailableCarInfo();
             } else {
-                itemList[num].carRandom = null;
+                itemList[index].carRandom = null;
             }
 
-            return itemList[num];
+            return itemList[index];
         }
 
         /// <summary>

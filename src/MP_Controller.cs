@@ -358,10 +358,10 @@ public class MP_Controller : MonoBehaviour
             carInfo = PlayerInfo.GetCarProgress(carData.displayName, true);
 
 
-        GameObject tmpCar = Resources.Load(carData.displayName) as GameObject;
-        if (tmpCar != null)
+        GameObject carPrefab = Resources.Load(carData.displayName) as GameObject;
+        if (carPrefab != null)
         {
-            car_my_Wait = Instantiate(tmpCar, MP_Scene.instance.respawn_my.position, MP_Scene.instance.respawn_my.rotation);
+            car_my_Wait = Instantiate(carPrefab, MP_Scene.instance.respawn_my.position, MP_Scene.instance.respawn_my.rotation);
         }
         
         
@@ -440,15 +440,15 @@ public class MP_Controller : MonoBehaviour
     {
         Debug.Log("SpawnBot");
 
-        string setupCar = AllData.Instance.GetCarRandom().displayName;
+        string botCar = AllData.Instance.GetCarRandom().displayName;
 
-        car_enemy = PhotonNetwork.Instantiate(setupCar, MP_Scene.instance.respawn_enemy.position, MP_Scene.instance.respawn_enemy.rotation, 0);
+        car_enemy = PhotonNetwork.Instantiate(botCar, MP_Scene.instance.respawn_enemy.position, MP_Scene.instance.respawn_enemy.rotation, 0);
 
         car_enemy.GetComponent<RCC_CarControllerV3>().enabled = false;
 
 
         car_enemy_mp = car_enemy.GetComponent<MP_Car>();
-        car_enemy_mp.SetupAsBot(setupCar);
+        car_enemy_mp.SetupAsBot(botCar);
         car_enemy_mp.checkPoint = MP_Scene.instance.respawn_enemy;
 
         SpawnMyCar();

@@ -69,7 +69,7 @@ public class UIMP_Crates : MonoBehaviour {
     /// The single reward card currently on screen while opening; it is destroyed before the next
     /// one is spawned.
     /// </summary>
-    GameObject r;
+    GameObject rewardCard;
     private void Awake() {
         instance = this;
     }
@@ -361,27 +361,27 @@ public class UIMP_Crates : MonoBehaviour {
             counterRewardText.gameObject.SetActive(true);
         } else {
             countReward--;
-            if (r) {
-                Destroy(r);
+            if (rewardCard) {
+                Destroy(rewardCard);
             }
             if (countReward > -1) {
                 // Content is regenerated on every tap. The reward list's length has to stay the
                 // same as it was in SetupRewardView, or the countReward index can go out of range.
                 crateInfo.GenerateContent();
 
-                r = Instantiate(prefab_OneReward, rewardPanel.transform);
-                r.GetComponent<UIMP_CrateRewardOne>().Setup(crateInfo.rewardList[countReward]);
+                rewardCard = Instantiate(prefab_OneReward, rewardPanel.transform);
+                rewardCard.GetComponent<UIMP_CrateRewardOne>().Setup(crateInfo.rewardList[countReward]);
                 // Only a field-by-field copy is kept, because carRandom on the shared entry is
                 // cleared right after. Without the copy, the collected reward would lose its
                 // rolled car.
-                CrateData_Item cdi = new CrateData_Item();
-                cdi.carRandom = crateInfo.rewardList[countReward].carRandom;
-                cdi.cars = crateInfo.rewardList[countReward].cars;
-                cdi.craft = crateInfo.rewardList[countReward].craft;
-                cdi.num = crateInfo.rewardList[countReward].num;
-                cdi.num_max = crateInfo.rewardList[countReward].num_max;
-                cdi.num_min = crateInfo.rewardList[countReward].num_min;
-                crateInfo.rewardListGet.Add(cdi);
+                CrateData_Item collected = new CrateData_Item();
+                collected.carRandom = crateInfo.rewardList[countReward].carRandom;
+                collected.cars = crateInfo.rewardList[countReward].cars;
+                collected.craft = crateInfo.rewardList[countReward].craft;
+                collected.num = crateInfo.rewardList[countReward].num;
+                collected.num_max = crateInfo.rewardList[countReward].num_max;
+                collected.num_min = crateInfo.rewardList[countReward].num_min;
+                crateInfo.rewardListGet.Add(collected);
                 crateInfo.rewardList[countReward].carRandom = null;
                 if (countReward > 0) {
                     cc.GetReward(false);
@@ -391,8 +391,8 @@ public class UIMP_Crates : MonoBehaviour {
                     tapToContinue.SetActive(true);
                 }
             } else {
-                if (r)
-                    Destroy(r);
+                if (rewardCard)
+                    Destroy(rewardCard);
                 window_CrateReward.SetActive(false);
                 window_CreateListRewards.SetActive(true);
                 AddRewardToList();
@@ -407,8 +407,8 @@ public class UIMP_Crates : MonoBehaviour {
     /// </summary>
     void AddRewardToList() {
         for (int i = crateInfo.rewardListGet.Count-1; i >= 0; i--) {
-            GameObject r_ = Instantiate(prefab_OneRewardList, listRewardPanel.transform);
-            r_.GetComponent<UIMP_CrateRewardList>().Setup(crateInfo.rewardListGet[i]);
+            GameObject rewardRow = Instantiate(prefab_OneRewardList, listRewardPanel.transform);
+            rewardRow.GetComponent<UIMP_CrateRewardList>().Setup(crateInfo.rewardListGet[i]);
             crateInfo.rewardListGet[i].SaveReward();
         }
         // The crate is removed and saved only after every reward has been saved.
@@ -442,8 +442,8 @@ public class UIMP_Crates : MonoBehaviour {
             Destroy(list_ChanceRewards[i].gameObject);
         }
         list_ChanceRewards = new List<UIMP_ChanceReward>();
-        if (r)
-            Destroy(r);
+        if (rewardCard)
+            Destroy(rewardCard);
         if (cc)
             Destroy(cc.gameObject);
     }
