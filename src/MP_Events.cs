@@ -2,8 +2,8 @@ using System;
 using UnityEngine;
 
 /// <summary>
-/// Sends and receives the race's Photon events. The byte codes below and the numeric cases in
-/// OnEventHandler must stay in step. A change to one needs the same change to the other.
+/// Sends and receives the race's Photon events. OnEventHandler's cases are the byte codes below,
+/// so a change to one is a change to the other.
 /// </summary>
 public class MP_Events : MonoBehaviour {
 
@@ -15,16 +15,16 @@ public class MP_Events : MonoBehaviour {
     /// <summary>
     /// Code 4 has no case in OnEventHandler, so a received 4 is ignored.
     /// </summary>
-    private byte eventCode_startTimer = 1;
-    private byte eventCode_bomb = 2;
-    private byte eventCode_checkpoint = 3;
-    private byte eventCode_finishPlayer = 4;
-    private byte eventCode_nitro = 5;
-    private byte eventCode_bang = 6;
-    private byte eventCode_smile = 7;
-    private byte eventCode_ready = 8;
-    private byte eventCode_setupCar = 9;
-    private byte eventCode_setupDriver = 10;
+    private const byte eventCode_startTimer = 1;
+    private const byte eventCode_bomb = 2;
+    private const byte eventCode_checkpoint = 3;
+    private const byte eventCode_finishPlayer = 4;
+    private const byte eventCode_nitro = 5;
+    private const byte eventCode_bang = 6;
+    private const byte eventCode_smile = 7;
+    private const byte eventCode_ready = 8;
+    private const byte eventCode_setupCar = 9;
+    private const byte eventCode_setupDriver = 10;
 
     // Use this for initialization
     void Start () {
@@ -61,12 +61,12 @@ public class MP_Events : MonoBehaviour {
         if (!this || !this.gameObject) { return; }
 
         switch (eventCode) {
-            case 1: //Начало гонки
+            case eventCode_startTimer: //Начало гонки
                     Debug.Log("Старт таймера гонки");
                     mp_Controller.SetState(MP_State.StartTimer);
             break;
 
-            case 2: //Взрыв на бомбе
+            case eventCode_bomb: //Взрыв на бомбе
                 // Payload is [carID, objID]. A short array or a non-numeric car ID drops the event
                 // silently.
                 string[] bombEvent = content as string[];
@@ -76,7 +76,7 @@ public class MP_Events : MonoBehaviour {
                 mp_Controller.BangPlayer(bombPlayer, bombEvent[1]);
             break;
 
-            case 3:  //Проход через чекпоинт
+            case eventCode_checkpoint:  //Проход через чекпоинт
                 string[] checkpointEvent = content as string[];
                 int checkpointPlayer;
                 if (checkpointEvent == null || checkpointEvent.Length < 2 || !int.TryParse(checkpointEvent[0], out checkpointPlayer)) { break; }
@@ -84,7 +84,7 @@ public class MP_Events : MonoBehaviour {
                 mp_Controller.PassCheckpoint(checkpointPlayer, checkpointEvent[1]);
             break;
 
-            case 5: //Нитро
+            case eventCode_nitro: //Нитро
                 string[] nitroEvent = content as string[];
                 int nitroPlayer;
                 bool nitroState;
@@ -94,7 +94,7 @@ public class MP_Events : MonoBehaviour {
                 mp_Controller.NitroPlayer(nitroPlayer, nitroState);
             break;
 
-            case 6:
+            case eventCode_bang:
                 string bangEvent = content as string;
                 int bangPlayer;
                 // Carries a bare car ID string. It reuses BangPlayer with an empty object ID,
@@ -104,7 +104,7 @@ public class MP_Events : MonoBehaviour {
                 mp_Controller.BangPlayer(bangPlayer,string.Empty);
             break;
 
-            case 7: //Смайл
+            case eventCode_smile: //Смайл
                 string[] smileEvent = content as string[];
                 int smilePlayer;
                 if (smileEvent == null || smileEvent.Length < 2 || !int.TryParse(smileEvent[0], out smilePlayer)) { break; }
@@ -112,7 +112,7 @@ public class MP_Events : MonoBehaviour {
                 mp_Controller.SmilePlayer(smilePlayer, smileEvent[1]);
             break;
 
-            case 8: //Второй готов к гонке!
+            case eventCode_ready: //Второй готов к гонке!
                 Debug.Log("Второй готов к гонке");
                 // Only the master reacts. It spawns its own car, then starts the countdown one
                 // second later. Invoke looks the method up by name, so renaming Send_StartTimer
@@ -124,14 +124,14 @@ public class MP_Events : MonoBehaviour {
                 }
             break;
 
-            case 9: //получили данные о машине
+            case eventCode_setupCar: //получили данные о машине
                 string carSetup = content as string;
                 if (carSetup == null) { break; }
                 Debug.Log("Устанавливаем настройки авто "+carSetup);
                 mp_Controller.enemy_setupCar = carSetup;
             break;
 
-            case 10: //получили данные о водителе
+            case eventCode_setupDriver: //получили данные о водителе
                 string[] setup = content as string[];
                 // The six fields follow the order packed in Send_SetupDriver.
                 if (setup == null || setup.Length < 6) { break; }
