@@ -185,11 +185,11 @@ public class MP_UI : MonoBehaviour {
     }
 
     /// <summary>
-    /// t is a digit index. A value outside the array hides every digit.
+    /// digit is an index into go_TimerNum. A value outside the array hides every digit.
     /// </summary>
-    public void ViewTimer (int t) {
+    public void ViewTimer (int digit) {
         for (int i = 0; i < go_TimerNum.Length; i++) {
-            go_TimerNum[i].SetActive(i == t);
+            go_TimerNum[i].SetActive(i == digit);
         }
     }
 

@@ -246,17 +246,17 @@ public class UIMP_Driver : MonoBehaviour {
     /// Positive values are green with a "+" prefix, negative values are red and already carry their
     /// minus sign, and zero is gray.
     /// </summary>
-    void SetupChangeText(Text txt, float val, string str) {
+    void SetupChangeText(Text txt, float percent, string suffix) {
         txt.text = "";
-        if (val > 0) {
+        if (percent > 0) {
             txt.color = Color.green;
             txt.text = "+";
-        } else if (val < 0) {
+        } else if (percent < 0) {
             txt.color = Color.red;
         } else {
             txt.color = Color.gray;
         }
-        txt.text += ""+val + str;
+        txt.text += ""+percent + suffix;
     }
     /// <summary>
     /// The selection frame is matched by displayName, so items with the same name are highlighted

@@ -195,13 +195,13 @@ public class UIMP_MainMenu : MonoBehaviour
 		img_Menu_Engine.sprite = AllData.Instance.upgradeEngine.upgradeIcon;
 		txt_MenuName_Engine.text = "" + AllData.Instance.upgradeEngine.upgradeName;
 		// Fill is level over max level, e.g. level 3 of 10 gives 0.3.
-		progress_Engine.fillAmount = ((float)carInfo.engine/(float)AllData.Instance.upgradeEngine.maxLevel);
+		progress_Engine.fillAmount = ((float)carInfo.engine/AllData.Instance.upgradeEngine.maxLevel);
 		img_Menu_Speed.sprite = AllData.Instance.upgradeSpeed.upgradeIcon;
 		txt_MenuName_Speed.text = "" + AllData.Instance.upgradeSpeed.upgradeName;
-		progress_Speed.fillAmount = ((float)carInfo.speed/(float)AllData.Instance.upgradeSpeed.maxLevel);
+		progress_Speed.fillAmount = ((float)carInfo.speed/AllData.Instance.upgradeSpeed.maxLevel);
 		img_Menu_Nitro.sprite = AllData.Instance.upgradeNitro.upgradeIcon;
 		txt_MenuName_Nitro.text = "" + AllData.Instance.upgradeNitro.upgradeName;
-		progress_Nitro.fillAmount = ((float)carInfo.nitro/(float)AllData.Instance.upgradeNitro.maxLevel);
+		progress_Nitro.fillAmount = ((float)carInfo.nitro/AllData.Instance.upgradeNitro.maxLevel);
 		UI_Garage_controller.instance.UpdateMPText();
 		go_CrateReady.SetActive(PlayerInfo.CheckAvailableCrates());
 		SetupAvatar();
@@ -376,7 +376,7 @@ public class UIMP_MainMenu : MonoBehaviour
 		flags = new List<GameObject>();
 		for(int i = 0; i < AllData.Instance.Flags.Length; i++)
 		{
-			GameObject item = Instantiate(flagBtnPrefab) as GameObject;
+			GameObject item = Instantiate(flagBtnPrefab);
 			flags.Add(item);
 			item.transform.SetParent(tr_FlagBtnParent);
 			item.transform.localScale = Vector3.one;
@@ -477,7 +477,7 @@ public class UIMP_MainMenu : MonoBehaviour
 		colors = new List<GameObject>();
 		for(int i = 0; i < AllData.Instance.Colors.Length; i++)
 		{
-			GameObject item = Instantiate(colorBtnPrefab) as GameObject;
+			GameObject item = Instantiate(colorBtnPrefab);
 			colors.Add(item);
 			item.transform.SetParent(tr_ColorBtnParent);
 			item.transform.localScale = Vector3.one;
