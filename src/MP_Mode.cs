@@ -25,12 +25,12 @@ public class MP_Mode : MonoBehaviour
     public GameState gameState;
 
     // евенты
-    private byte eventCode_playerState = 1;
-    private byte eventCode_gameState = 2;
-    private byte eventCode_timer = 3;
-    private byte eventCode_playerAction = 4;
-    private byte eventCode_restart = 5;
-    private byte eventCode_finish = 6;
+    private const byte eventCode_playerState = 1;
+    private const byte eventCode_gameState = 2;
+    private const byte eventCode_timer = 3;
+    private const byte eventCode_playerAction = 4;
+    private const byte eventCode_restart = 5;
+    private const byte eventCode_finish = 6;
     private RaiseEventOptions eventOptions;
     private RaiseEventOptions eventOptions_other;
 
@@ -275,7 +275,7 @@ public class MP_Mode : MonoBehaviour
 
         switch (eventCode)
         {
-            case 1:
+            case eventCode_playerState:
                 {                    
                     switch (content as string)
                     {
@@ -301,15 +301,15 @@ public class MP_Mode : MonoBehaviour
                     break;
                 }
 
-            case 2:
+            case eventCode_gameState:
                 {
                     if (!(content is int))
                     {
                         break;
                     }
-                    int isReady = (int)content;
+                    int stateCode = (int)content;
                     // Only state 2 is acted on. It starts the race after 0.1 s.
-                    switch (isReady)
+                    switch (stateCode)
                     {
                         case 2:
                             Invoke("toRace", 0.1f);                            
@@ -319,7 +319,7 @@ public class MP_Mode : MonoBehaviour
                     break;
                 }
 
-            case 3:
+            case eventCode_timer:
                 {
                     if (content is int)
                     {
@@ -328,7 +328,7 @@ public class MP_Mode : MonoBehaviour
                     break;
                 }
 
-            case 5:
+            case eventCode_restart:
                 {
                     string data = content as string;
                     // Sent to the other player when only one side has asked for a restart. It lets
@@ -375,7 +375,7 @@ public class MP_Mode : MonoBehaviour
                     break;
                 }
 
-            case 6:
+            case eventCode_finish:
                 {
                     string[] data = content as string[];
 
@@ -631,7 +631,7 @@ public class MP_Mode : MonoBehaviour
         // removes it after 2 s.
         if (action != 1)
         {
-            GameObject go = Instantiate(UI_Controller.instance.exp, pos, default(Quaternion)) as GameObject;
+            GameObject go = Instantiate(UI_Controller.instance.exp, pos, default(Quaternion));
             Destroy(go, 2.0f);
         }
     }
