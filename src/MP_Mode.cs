@@ -727,7 +727,7 @@ public class MP_Mode : MonoBehaviour
 
         // Holds the minutes within the current hour (min % 60), which the strings below pad to two
         // digits.
-        long secMin = min % 60;
+        long minInHour = min % 60;
 
         if (isDay)
         {
@@ -739,15 +739,15 @@ public class MP_Mode : MonoBehaviour
                 {
                     if (sec % 60 < 10)
                     {
-                        if (secMin % 60 < 10)
+                        if (minInHour % 60 < 10)
                         {
                             if (hour < 10)
                             {
-                                result = "0" + hour + ":0" + secMin + ":0" + sec % 60;
+                                result = "0" + hour + ":0" + minInHour + ":0" + sec % 60;
                             }
                             else
                             {
-                                result = hour + ":0" + secMin + ":0" + sec % 60;
+                                result = hour + ":0" + minInHour + ":0" + sec % 60;
                             }
 
                         }
@@ -755,42 +755,42 @@ public class MP_Mode : MonoBehaviour
                         {
                             if (hour < 10)
                             {
-                                result = "0" + hour + ":" + secMin + ":0" + sec % 60;
+                                result = "0" + hour + ":" + minInHour + ":0" + sec % 60;
                             }
                             else
                             {
-                                result = hour + ":" + secMin + ":0" + sec % 60;
+                                result = hour + ":" + minInHour + ":0" + sec % 60;
                             }
 
                         }
                     }
                     else
                     {
-                        result = hour + ":" + secMin + ":" + sec % 60;
+                        result = hour + ":" + minInHour + ":" + sec % 60;
                     }
                 }
                 else if (sec >= 60)
                 {
                     if (sec % 60 < 10)
                     {
-                        if (secMin % 60 < 10)
+                        if (minInHour % 60 < 10)
                         {
-                            result = "00:0" + secMin + ":0" + sec % 60;
+                            result = "00:0" + minInHour + ":0" + sec % 60;
                         }
                         else
                         {
-                            result = "00:" + secMin + ":0" + sec % 60;
+                            result = "00:" + minInHour + ":0" + sec % 60;
                         }
                     }
                     else
                     {
-                        if (secMin % 60 < 10)
+                        if (minInHour % 60 < 10)
                         {
-                            result = "00:0" + secMin + ":" + sec % 60;
+                            result = "00:0" + minInHour + ":" + sec % 60;
                         }
                         else
                         {
-                            result = "00:" + secMin + ":" + sec % 60;
+                            result = "00:" + minInHour + ":" + sec % 60;
                         }
                     }
                 }
@@ -813,15 +813,15 @@ public class MP_Mode : MonoBehaviour
                 {
                     if (sec % 60 < 10)
                     {
-                        if (secMin % 60 < 10)
+                        if (minInHour % 60 < 10)
                         {
                             if (hour < 10)
                             {
-                                result = day + ":0" + hour + ":0" + secMin + ":0" + sec % 60;
+                                result = day + ":0" + hour + ":0" + minInHour + ":0" + sec % 60;
                             }
                             else
                             {
-                                result = day + ":" + hour + ":0" + secMin + ":0" + sec % 60;
+                                result = day + ":" + hour + ":0" + minInHour + ":0" + sec % 60;
                             }
 
                         }
@@ -829,41 +829,41 @@ public class MP_Mode : MonoBehaviour
                         {
                             if (hour < 10)
                             {
-                                result = day + ":0" + hour + ":" + secMin + ":0" + sec % 60;
+                                result = day + ":0" + hour + ":" + minInHour + ":0" + sec % 60;
                             }
                             else
                             {
-                                result = day + ":" + hour + ":" + secMin + ":0" + sec % 60;
+                                result = day + ":" + hour + ":" + minInHour + ":0" + sec % 60;
                             }
                         }
                     }
                     else
                     {
-                        result = day + ":" + hour + ":" + secMin + ":" + sec % 60;
+                        result = day + ":" + hour + ":" + minInHour + ":" + sec % 60;
                     }
                 }
                 else if (sec >= 60)
                 {
                     if (sec % 60 < 10)
                     {
-                        if (secMin % 60 < 10)
+                        if (minInHour % 60 < 10)
                         {
-                            result = day + ":00:0" + secMin + ":0" + sec % 60;
+                            result = day + ":00:0" + minInHour + ":0" + sec % 60;
                         }
                         else
                         {
-                            result = day + ":00:" + secMin + ":0" + sec % 60;
+                            result = day + ":00:" + minInHour + ":0" + sec % 60;
                         }
                     }
                     else
                     {
-                        if (secMin % 60 < 10)
+                        if (minInHour % 60 < 10)
                         {
-                            result = day + ":00:0" + secMin + ":" + sec % 60;
+                            result = day + ":00:0" + minInHour + ":" + sec % 60;
                         }
                         else
                         {
-                            result = day + ":00:" + secMin + ":" + sec % 60;
+                            result = day + ":00:" + minInHour + ":" + sec % 60;
                         }
                     }
                 }
@@ -886,57 +886,57 @@ public class MP_Mode : MonoBehaviour
             {
                 if (sec % 60 < 10)
                 {
-                    if (secMin % 60 < 10)
+                    if (minInHour % 60 < 10)
                     {
                         if (hour < 10)
                         {
-                            result = "0" + hour + ":0" + secMin + ":0" + sec % 60;
+                            result = "0" + hour + ":0" + minInHour + ":0" + sec % 60;
                         }
                         else
                         {
-                            result = hour + ":0" + secMin + ":0" + sec % 60;
+                            result = hour + ":0" + minInHour + ":0" + sec % 60;
                         }
                     }
                     else
                     {
                         if (hour < 10)
                         {
-                            result = "0" + hour + ":" + secMin + ":0" + sec % 60;
+                            result = "0" + hour + ":" + minInHour + ":0" + sec % 60;
                         }
                         else
                         {
-                            result = hour + ":" + secMin + ":0" + sec % 60;
+                            result = hour + ":" + minInHour + ":0" + sec % 60;
                         }
 
                     }
                 }
                 else
                 {
-                    result = hour + ":" + secMin + ":" + sec % 60;
+                    result = hour + ":" + minInHour + ":" + sec % 60;
                 }
             }
             else if (sec >= 60)
             {
                 if (sec % 60 < 10)
                 {
-                    if (secMin % 60 < 10)
+                    if (minInHour % 60 < 10)
                     {
-                        result = "00:0" + secMin + ":0" + sec % 60;
+                        result = "00:0" + minInHour + ":0" + sec % 60;
                     }
                     else
                     {
-                        result = "00:" + secMin + ":0" + sec % 60;
+                        result = "00:" + minInHour + ":0" + sec % 60;
                     }
                 }
                 else
                 {
-                    if (secMin % 60 < 10)
+                    if (minInHour % 60 < 10)
                     {
-                        result = "00:0" + secMin + ":" + sec % 60;
+                        result = "00:0" + minInHour + ":" + sec % 60;
                     }
                     else
                     {
-                        result = "00:" + secMin + ":" + sec % 60;
+                        result = "00:" + minInHour + ":" + sec % 60;
                     }
                 }
             }
