@@ -25,12 +25,12 @@ public class MP_Mode : MonoBehaviour
     public GameState gameState;
 
     // евенты
-    private byte eventCode_playerState = 1;
-    private byte eventCode_gameState = 2;
-    private byte eventCode_timer = 3;
-    private byte eventCode_playerAction = 4;
-    private byte eventCode_restart = 5;
-    private byte eventCode_finish = 6;
+    private const byte eventCode_playerState = 1;
+    private const byte eventCode_gameState = 2;
+    private const byte eventCode_timer = 3;
+    private const byte eventCode_playerAction = 4;
+    private const byte eventCode_restart = 5;
+    private const byte eventCode_finish = 6;
     private RaiseEventOptions eventOptions;
     private RaiseEventOptions eventOptions_other;
 
@@ -275,7 +275,7 @@ public class MP_Mode : MonoBehaviour
 
         switch (eventCode)
         {
-            case 1:
+            case eventCode_playerState:
                 {                    
                     switch (content as string)
                     {
@@ -301,15 +301,15 @@ public class MP_Mode : MonoBehaviour
                     break;
                 }
 
-            case 2:
+            case eventCode_gameState:
                 {
                     if (!(content is int))
                     {
                         break;
                     }
-                    int isReady = (int)content;
+                    int stateCode = (int)content;
                     // Only state 2 is acted on. It starts the race after 0.1 s.
-                    switch (isReady)
+                    switch (stateCode)
                     {
                         case 2:
                             Invoke("toRace", 0.1f);                            
@@ -319,7 +319,7 @@ public class MP_Mode : MonoBehaviour
                     break;
                 }
 
-            case 3:
+            case eventCode_timer:
                 {
                     if (content is int)
                     {
@@ -328,7 +328,7 @@ public class MP_Mode : MonoBehaviour
                     break;
                 }
 
-            case 5:
+            case eventCode_restart:
                 {
                     string data = content as string;
                     // Sent to the other player when only one side has asked for a restart. It lets
@@ -375,7 +375,7 @@ public class MP_Mode : MonoBehaviour
                     break;
                 }
 
-            case 6:
+            case eventCode_finish:
                 {
                     string[] data = content as string[];
 
@@ -631,7 +631,7 @@ public class MP_Mode : MonoBehaviour
         // removes it after 2 s.
         if (action != 1)
         {
-            GameObject go = Instantiate(UI_Controller.instance.exp, pos, default(Quaternion)) as GameObject;
+            GameObject go = Instantiate(UI_Controller.instance.exp, pos, default(Quaternion));
             Destroy(go, 2.0f);
         }
     }
@@ -727,7 +727,7 @@ public class MP_Mode : MonoBehaviour
 
         // Holds the minutes within the current hour (min % 60), which the strings below pad to two
         // digits.
-        long secMin = min % 60;
+        long minInHour = min % 60;
 
         if (isDay)
         {
@@ -739,15 +739,15 @@ public class MP_Mode : MonoBehaviour
                 {
                     if (sec % 60 < 10)
                     {
-                        if (secMin % 60 < 10)
+                        if (minInHour % 60 < 10)
                         {
                             if (hour < 10)
                             {
-                                result = "0" + hour + ":0" + secMin + ":0" + sec % 60;
+                                result = "0" + hour + ":0" + minInHour + ":0" + sec % 60;
                             }
                             else
                             {
-                                result = hour + ":0" + secMin + ":0" + sec % 60;
+                                result = hour + ":0" + minInHour + ":0" + sec % 60;
                             }
 
                         }
@@ -755,42 +755,42 @@ public class MP_Mode : MonoBehaviour
                         {
                             if (hour < 10)
                             {
-                                result = "0" + hour + ":" + secMin + ":0" + sec % 60;
+                                result = "0" + hour + ":" + minInHour + ":0" + sec % 60;
                             }
                             else
                             {
-                                result = hour + ":" + secMin + ":0" + sec % 60;
+                                result = hour + ":" + minInHour + ":0" + sec % 60;
                             }
 
                         }
                     }
                     else
                     {
-                        result = hour + ":" + secMin + ":" + sec % 60;
+                        result = hour + ":" + minInHour + ":" + sec % 60;
                     }
                 }
                 else if (sec >= 60)
                 {
                     if (sec % 60 < 10)
                     {
-                        if (secMin % 60 < 10)
+                        if (minInHour % 60 < 10)
                         {
-                            result = "00:0" + secMin + ":0" + sec % 60;
+                            result = "00:0" + minInHour + ":0" + sec % 60;
                         }
                         else
                         {
-                            result = "00:" + secMin + ":0" + sec % 60;
+                            result = "00:" + minInHour + ":0" + sec % 60;
                         }
                     }
                     else
                     {
-                        if (secMin % 60 < 10)
+                        if (minInHour % 60 < 10)
                         {
-                            result = "00:0" + secMin + ":" + sec % 60;
+                            result = "00:0" + minInHour + ":" + sec % 60;
                         }
                         else
                         {
-                            result = "00:" + secMin + ":" + sec % 60;
+                            result = "00:" + minInHour + ":" + sec % 60;
                         }
                     }
                 }
@@ -813,15 +813,15 @@ public class MP_Mode : MonoBehaviour
                 {
                     if (sec % 60 < 10)
                     {
-                        if (secMin % 60 < 10)
+                        if (minInHour % 60 < 10)
                         {
                             if (hour < 10)
                             {
-                                result = day + ":0" + hour + ":0" + secMin + ":0" + sec % 60;
+                                result = day + ":0" + hour + ":0" + minInHour + ":0" + sec % 60;
                             }
                             else
                             {
-                                result = day + ":" + hour + ":0" + secMin + ":0" + sec % 60;
+                                result = day + ":" + hour + ":0" + minInHour + ":0" + sec % 60;
                             }
 
                         }
@@ -829,41 +829,41 @@ public class MP_Mode : MonoBehaviour
                         {
                             if (hour < 10)
                             {
-                                result = day + ":0" + hour + ":" + secMin + ":0" + sec % 60;
+                                result = day + ":0" + hour + ":" + minInHour + ":0" + sec % 60;
                             }
                             else
                             {
-                                result = day + ":" + hour + ":" + secMin + ":0" + sec % 60;
+                                result = day + ":" + hour + ":" + minInHour + ":0" + sec % 60;
                             }
                         }
                     }
                     else
                     {
-                        result = day + ":" + hour + ":" + secMin + ":" + sec % 60;
+                        result = day + ":" + hour + ":" + minInHour + ":" + sec % 60;
                     }
                 }
                 else if (sec >= 60)
                 {
                     if (sec % 60 < 10)
                     {
-                        if (secMin % 60 < 10)
+                        if (minInHour % 60 < 10)
                         {
-                            result = day + ":00:0" + secMin + ":0" + sec % 60;
+                            result = day + ":00:0" + minInHour + ":0" + sec % 60;
                         }
                         else
                         {
-                            result = day + ":00:" + secMin + ":0" + sec % 60;
+                            result = day + ":00:" + minInHour + ":0" + sec % 60;
                         }
                     }
                     else
                     {
-                        if (secMin % 60 < 10)
+                        if (minInHour % 60 < 10)
                         {
-                            result = day + ":00:0" + secMin + ":" + sec % 60;
+                            result = day + ":00:0" + minInHour + ":" + sec % 60;
                         }
                         else
                         {
-                            result = day + ":00:" + secMin + ":" + sec % 60;
+                            result = day + ":00:" + minInHour + ":" + sec % 60;
                         }
                     }
                 }
@@ -886,57 +886,57 @@ public class MP_Mode : MonoBehaviour
             {
                 if (sec % 60 < 10)
                 {
-                    if (secMin % 60 < 10)
+                    if (minInHour % 60 < 10)
                     {
                         if (hour < 10)
                         {
-                            result = "0" + hour + ":0" + secMin + ":0" + sec % 60;
+                            result = "0" + hour + ":0" + minInHour + ":0" + sec % 60;
                         }
                         else
                         {
-                            result = hour + ":0" + secMin + ":0" + sec % 60;
+                            result = hour + ":0" + minInHour + ":0" + sec % 60;
                         }
                     }
                     else
                     {
                         if (hour < 10)
                         {
-                            result = "0" + hour + ":" + secMin + ":0" + sec % 60;
+                            result = "0" + hour + ":" + minInHour + ":0" + sec % 60;
                         }
                         else
                         {
-                            result = hour + ":" + secMin + ":0" + sec % 60;
+                            result = hour + ":" + minInHour + ":0" + sec % 60;
                         }
 
                     }
                 }
                 else
                 {
-                    result = hour + ":" + secMin + ":" + sec % 60;
+                    result = hour + ":" + minInHour + ":" + sec % 60;
                 }
             }
             else if (sec >= 60)
             {
                 if (sec % 60 < 10)
                 {
-                    if (secMin % 60 < 10)
+                    if (minInHour % 60 < 10)
                     {
-                        result = "00:0" + secMin + ":0" + sec % 60;
+                        result = "00:0" + minInHour + ":0" + sec % 60;
                     }
                     else
                     {
-                        result = "00:" + secMin + ":0" + sec % 60;
+                        result = "00:" + minInHour + ":0" + sec % 60;
                     }
                 }
                 else
                 {
-                    if (secMin % 60 < 10)
+                    if (minInHour % 60 < 10)
                     {
-                        result = "00:0" + secMin + ":" + sec % 60;
+                        result = "00:0" + minInHour + ":" + sec % 60;
                     }
                     else
                     {
-                        result = "00:" + secMin + ":" + sec % 60;
+                        result = "00:" + minInHour + ":" + sec % 60;
                     }
                 }
             }
