@@ -625,8 +625,7 @@ public static class PlayerInfo
         ObscuredPrefs.Save();
 
         // The fields are name, four ints, then four strings, in the order CarInfo takes them.
-        CarInfo info = new CarInfo(split[0], int.Parse(split[1]), int.Parse(split[2]), int.Parse(split[3]), int.Parse(split[4]), split[5], split[6], split[7], split[8]);
-        return info;
+        return new CarInfo(split[0], int.Parse(split[1]), int.Parse(split[2]), int.Parse(split[3]), int.Parse(split[4]), split[5], split[6], split[7], split[8]);
     }
 
     public static void SetCarProgress(CarInfo carInfo)
@@ -708,18 +707,18 @@ public static class PlayerInfo
         Debug.Log("Загрузили ящики: " + str);
 
         char[] charSeparators = new char[] { ' ' };
-        string[] split = str.Split(charSeparators);
+        string[] entries = str.Split(charSeparators);
 
-        for (int i = 0; i < split.Length; i++)
+        for (int i = 0; i < entries.Length; i++)
         {
-            string creatInfo = split[i];
+            string entry = entries[i];
 
-            char[] charSeparators1 = new char[] { ',' };
-            string[] split1 = creatInfo.Split(charSeparators1);
+            char[] fieldSeparators = new char[] { ',' };
+            string[] fields = entry.Split(fieldSeparators);
 
-            CrateInfo ci = new CrateInfo(AllData.Instance.GetCrate(split1[0]), long.Parse(split1[1]), int.Parse(split1[2]), long.Parse(split1[3]), int.Parse(split1[4]));
+            CrateInfo crate = new CrateInfo(AllData.Instance.GetCrate(fields[0]), long.Parse(fields[1]), int.Parse(fields[2]), long.Parse(fields[3]), int.Parse(fields[4]));
 
-            crates.Add(ci);
+            crates.Add(crate);
         }
     }
 
@@ -800,23 +799,23 @@ public static class PlayerInfo
         // When cloud text is given, it is compared with the local prefs by entry count. The longer
         // list wins, and a tie keeps the cloud one. For example, 4 local drivers and 3 in the
         // cloud gives the local 4. With no argument both sides are the same prefs string.
-        string[] split = ObscuredPrefs.GetString("Drivers", regularStr).Split(charSeparators);
-        string[] split3 = str.Split(charSeparators);
-        if (split.Length > split3.Length)
+        string[] localEntries = ObscuredPrefs.GetString("Drivers", regularStr).Split(charSeparators);
+        string[] entries = str.Split(charSeparators);
+        if (localEntries.Length > entries.Length)
         {
-            split3 = split;
+            entries = localEntries;
             Debug.Log("Используем локальный прогресс по водителям, т.к. он больше, чем прогресс в облаке");
         }
-        for (int i = 0; i < split3.Length; i++)
+        for (int i = 0; i < entries.Length; i++)
         {
-            string driverInfo = split3[i];
+            string entry = entries[i];
 
-            char[] charSeparators1 = new char[] { ',' };
-            string[] split1 = driverInfo.Split(charSeparators1);
+            char[] fieldSeparators = new char[] { ',' };
+            string[] fields = entry.Split(fieldSeparators);
 
-            DriverInfo ci = new DriverInfo(AllData.Instance.GetDriver(split1[0]), int.Parse(split1[1]));
+            DriverInfo driver = new DriverInfo(AllData.Instance.GetDriver(fields[0]), int.Parse(fields[1]));
 
-            drivers.Add(ci);
+            drivers.Add(driver);
         }
     }
 
@@ -919,23 +918,23 @@ public static class PlayerInfo
         Debug.Log("Загрузили анимации: " + str);
 
         char[] charSeparators = new char[] { ' ' };
-        string[] split = ObscuredPrefs.GetString("Animations", regularAnimationStr).Split(charSeparators);
-        string[] split3 = str.Split(charSeparators);
-        if (split.Length > split3.Length)
+        string[] localEntries = ObscuredPrefs.GetString("Animations", regularAnimationStr).Split(charSeparators);
+        string[] entries = str.Split(charSeparators);
+        if (localEntries.Length > entries.Length)
         {
-            split3 = split;
+            entries = localEntries;
             Debug.Log("Используем локальный прогресс по анимациям, т.к. он больше, чем прогресс в облаке");
         }
-        for (int i = 0; i < split3.Length; i++)
+        for (int i = 0; i < entries.Length; i++)
         {
-            string animationInfo = split3[i];
+            string entry = entries[i];
 
-            char[] charSeparators1 = new char[] { ',' };
-            string[] split1 = animationInfo.Split(charSeparators1);
+            char[] fieldSeparators = new char[] { ',' };
+            string[] fields = entry.Split(fieldSeparators);
 
-            AnimationInfo ci = new AnimationInfo(AllData.Instance.GetAnimation(split1[0]), int.Parse(split1[1]));
+            AnimationInfo animation = new AnimationInfo(AllData.Instance.GetAnimation(fields[0]), int.Parse(fields[1]));
 
-            animations.Add(ci);
+            animations.Add(animation);
         }
     }
 
@@ -1033,23 +1032,23 @@ public static class PlayerInfo
         Debug.Log("Загрузили аватарки: " + str);
 
         char[] charSeparators = new char[] { ' ' };
-        string[] split = ObscuredPrefs.GetString("Avatars", regularAvatarStr).Split(charSeparators);
-        string[] split3 = str.Split(charSeparators);
-        if (split.Length > split3.Length)
+        string[] localEntries = ObscuredPrefs.GetString("Avatars", regularAvatarStr).Split(charSeparators);
+        string[] entries = str.Split(charSeparators);
+        if (localEntries.Length > entries.Length)
         {
-            split3 = split;
+            entries = localEntries;
             Debug.Log("Используем локальный прогресс по аватарам, т.к. он больше, чем прогресс в облаке");
         }
-        for (int i = 0; i < split3.Length; i++)
+        for (int i = 0; i < entries.Length; i++)
         {
-            string avatarInfo = split3[i];
+            string entry = entries[i];
 
-            char[] charSeparators1 = new char[] { ',' };
-            string[] split1 = avatarInfo.Split(charSeparators1);
+            char[] fieldSeparators = new char[] { ',' };
+            string[] fields = entry.Split(fieldSeparators);
 
-            AvatarInfo ci = new AvatarInfo(AllData.Instance.GetAvatar(split1[0]), int.Parse(split1[1]));
+            AvatarInfo avatar = new AvatarInfo(AllData.Instance.GetAvatar(fields[0]), int.Parse(fields[1]));
 
-            avatars.Add(ci);
+            avatars.Add(avatar);
         }
     }
 
@@ -1147,23 +1146,23 @@ public static class PlayerInfo
         Debug.Log("Загрузили эмоции: " + str);
 
         char[] charSeparators = new char[] { ' ' };
-        string[] split = ObscuredPrefs.GetString("Emojis", regularEmojiStr).Split(charSeparators);
-        string[] split3 = str.Split(charSeparators);
-        if (split.Length > split3.Length)
+        string[] localEntries = ObscuredPrefs.GetString("Emojis", regularEmojiStr).Split(charSeparators);
+        string[] entries = str.Split(charSeparators);
+        if (localEntries.Length > entries.Length)
         {
-            split3 = split;
+            entries = localEntries;
             Debug.Log("Используем локальный прогресс по эмоциям, т.к. он больше, чем прогресс в облаке");
         }
-        for (int i = 0; i < split3.Length; i++)
+        for (int i = 0; i < entries.Length; i++)
         {
-            string emojiInfo = split3[i];
+            string entry = entries[i];
 
-            char[] charSeparators1 = new char[] { ',' };
-            string[] split1 = emojiInfo.Split(charSeparators1);
+            char[] fieldSeparators = new char[] { ',' };
+            string[] fields = entry.Split(fieldSeparators);
 
-            EmojiInfo ci = new EmojiInfo(AllData.Instance.GetEmoji(split1[0]), int.Parse(split1[1]));
+            EmojiInfo emoji = new EmojiInfo(AllData.Instance.GetEmoji(fields[0]), int.Parse(fields[1]));
 
-            emojis.Add(ci);
+            emojis.Add(emoji);
         }
     }
 
