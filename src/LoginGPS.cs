@@ -219,10 +219,10 @@ public class LoginGPS : MonoBehaviour
             {
                 PlayfabController.instance.userNameGPS = Social.localUser.userName;
 
-                if ((UI_Garage_controller.instance))
+                if (UI_Garage_controller.instance)
                     UI_Garage_controller.instance.btnSignIn.SetActive(false);
 
-                if ((UI_Garage_controller.instance))
+                if (UI_Garage_controller.instance)
                     UI_Garage_controller.instance.winLoginError.SetActive(false);
 
                 string code = PlayGamesPlatform.Instance.GetServerAuthCode();
@@ -249,29 +249,29 @@ public class LoginGPS : MonoBehaviour
                     ServerAuthCode = code,
                     CreateAccount = true
                 }, 
-                (result2) =>
+                (result) =>
                 {
-                    Debug.Log("Пытаемся..." + result2);
+                    Debug.Log("Пытаемся..." + result);
                     sucLogin = 1;
 
                     if (accountManager != null)
                     {
                         Debug.LogError("Успешный логин LoginGPS в плейфабе");
                         isLogin = true;
-                        accountManager.loginResult(result2);
+                        accountManager.loginResult(result);
                     }
                     else if (repeat < 5)
                     {
                         repeat = repeat + 1;
                         Debug.Log("ждем инициализации");
-                        loginResultMy = result2;
+                        loginResultMy = result;
                         Invoke("loginInvoke", 1f);
                     }
 
                     else
                     {
                         isLogin = true;
-                        PlayfabController.instance.loginResult(result2);
+                        PlayfabController.instance.loginResult(result);
                         Debug.LogError("Успешный логин LoginGPS в плейфабе после " + repeat + " попыток");
                     }
                 }
@@ -282,9 +282,9 @@ public class LoginGPS : MonoBehaviour
                 sucLogin = 1;
                 isOnline = true;
 
-                if ((UI_Garage_controller.instance))
+                if (UI_Garage_controller.instance)
                     UI_Garage_controller.instance.btnSignIn.SetActive(false);
-                if ((UI_Garage_controller.instance))
+                if (UI_Garage_controller.instance)
                     UI_Garage_controller.instance.btnSignOut.SetActive(true);
 
                 Debug.LogError("Успешный логин LoginGPS в гугл плее");
@@ -416,9 +416,9 @@ public class LoginGPS : MonoBehaviour
     /// <summary>
     /// Any PlayFab call error loads local progress and swaps the login window for the error window.
     /// </summary>
-    private void OnPlayFabError(PlayFabError obj)
+    private void OnPlayFabError(PlayFabError error)
     {
-        Debug.LogError("ОШИБКА" + obj.GenerateErrorReport());
+        Debug.LogError("ОШИБКА" + error.GenerateErrorReport());
 
         PlayfabController.instance.LoadLocalData();
 
@@ -464,14 +464,12 @@ public class LoginGPS : MonoBehaviour
 
     private byte[] ToBytes()
     {
-        byte[] bytes = System.Text.Encoding.UTF8.GetBytes(saveData);
-        return bytes;
+        return System.Text.Encoding.UTF8.GetBytes(saveData);
     }
 
     private string FromBytes(byte[] bytes)
     {
-        string str = System.Text.Encoding.UTF8.GetString(bytes);
-        return str;
+        return System.Text.Encoding.UTF8.GetString(bytes);
     }
 
     public string saveData = string.Empty;
