@@ -23,8 +23,7 @@ public static class DataForCloudSaveController
 
 	public static ObscuredString AddMultiPlayerData()
 	{
-		ObscuredString allInfo = PlayerInfo.GetAllInfoAsString();
-		return allInfo;
+		return PlayerInfo.GetAllInfoAsString();
 	}
 
 	public static ObscuredString AddSingleData()

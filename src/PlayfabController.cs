@@ -267,7 +267,7 @@ public class PlayfabController : MonoBehaviour {
         {
             DataForCloudSaveController.SaveVersion = ObscuredPrefs.GetInt("SaveVersion", 0);
 
-            int cloudSaveVersion = int.Parse(((string)res.InfoResultPayload.UserData["version"].Value).ToString());
+            int cloudSaveVersion = int.Parse(res.InfoResultPayload.UserData["version"].Value);
 
             // A higher local version holds saves made while signed out: the local profile is
             // loaded and uploaded once the check ends. Otherwise the cloud version and data are
@@ -297,7 +297,7 @@ public class PlayfabController : MonoBehaviour {
             }
             else
             {
-                DataForCloudSaveController.MultiPlayerDataController(((string)res.InfoResultPayload.UserData["mp"].Value).ToString());
+                DataForCloudSaveController.MultiPlayerDataController(res.InfoResultPayload.UserData["mp"].Value);
             }
 
             if (!userData.ContainsKey("single"))
@@ -306,7 +306,7 @@ public class PlayfabController : MonoBehaviour {
             }
             else
             {
-                DataForCloudSaveController.SingleDataController(((string)res.InfoResultPayload.UserData["single"].Value).ToString());
+                DataForCloudSaveController.SingleDataController(res.InfoResultPayload.UserData["single"].Value);
             }
         }
 
