@@ -38,7 +38,7 @@ public class ResolutionController : MonoBehaviour
             Screen.SetResolution((int)(w * 0.7f), (int)(h * 0.7f), true);
         }
         else
-            Screen.SetResolution((int)(w * 1), (int)(h * 1), true);
+            Screen.SetResolution(w, h, true);
     }
 
     // Update is called once per frame

@@ -14,11 +14,8 @@ public class SovetController : MonoBehaviour {
 
     string GetSovet()
     {
-        string sovet = string.Empty;
         // Integer Random.Range excludes its maximum, so the keys run from "sovet1" to "sovet6".
-        sovet = SmartLocalization.Localisation.instance.GetText("sovet" + UnityEngine.Random.Range(1, 7));
-
-        return sovet;
+        return SmartLocalization.Localisation.instance.GetText("sovet" + UnityEngine.Random.Range(1, 7));
     }
 	
     

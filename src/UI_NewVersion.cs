@@ -59,12 +59,11 @@ public class UI_NewVersion : MonoBehaviour
         // download has been yielded.
         WWW www = new WWW(PlayfabController.instance.newVersion_ImageURL);
         yield return www;
-        Texture2D t = new Texture2D(www.texture.width, www.texture.height, TextureFormat.RGB24, false);
-        www.LoadImageIntoTexture(t);
+        Texture2D texture = new Texture2D(www.texture.width, www.texture.height, TextureFormat.RGB24, false);
+        www.LoadImageIntoTexture(texture);
 
         // The pivot at (0,0) puts the sprite's origin at its bottom-left corner.
-        Sprite spr = Sprite.Create(t, new Rect(0f, 0f, (float)www.texture.width, (float)www.texture.height), new Vector2(0f, 0f));
-        img.sprite = spr;
+        img.sprite = Sprite.Create(texture, new Rect(0f, 0f, www.texture.width, www.texture.height), new Vector2(0f, 0f));
 
         Setup();
     }
