@@ -135,7 +135,7 @@ public class AreaInfo
 		for (int i = 0; i < areaData.locations.Length; i++)
 		{
 			LocationInfo locationInfo = LocationsController.instance.GetLocationProgress (areaData.locations [i].Id);
-			progress += (float)locationInfo.stars;
+			progress += locationInfo.stars;
 		}
 		return Mathf.RoundToInt (progress / maxProgress * 100);
 	}

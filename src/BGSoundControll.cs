@@ -12,7 +12,7 @@ public class BGSoundControll : MonoBehaviour {
 		{
 			// The Music flag (0 or 1) is used directly as the volume, then replaced by SetupVolume
 			// with MusicVal.
-			bg_music.volume = (float)PlayerPrefs.GetInt("Music", 1);
+			bg_music.volume = PlayerPrefs.GetInt("Music", 1);
 		}
 		SetupVolume();
 	}

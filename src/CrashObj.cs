@@ -37,13 +37,13 @@ public class CrashObj : MonoBehaviour
             isCollide = true;
             DailyModeController.instance.Finish(FinishType.Crash);
             RCC_CarControllerV3.instance.fuel = 0;
-            GameObject bang = Instantiate(DailyMode_LevelController.instance.bangPrefab, other.contacts[0].point, transform.rotation);
+            Instantiate(DailyMode_LevelController.instance.bangPrefab, other.contacts[0].point, transform.rotation);
         }
         // A destroy-on-collide obstacle explodes on any contact, so after a player hit it spawns a
         // second bang.
         if (isDestroyOnCollide)
         {
-            GameObject bang = Instantiate(DailyMode_LevelController.instance.bangPrefab, other.contacts[0].point, transform.rotation);
+            Instantiate(DailyMode_LevelController.instance.bangPrefab, other.contacts[0].point, transform.rotation);
             Destroy(gameObject);
         }
     }

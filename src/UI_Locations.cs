@@ -87,7 +87,7 @@ public class UI_Locations : MonoBehaviour {
 
         for(int i = 0; i < LocationsController.instance.areasProgress.Count; i++) {
             if(LocationsController.instance.areasProgress[i] != null) {
-                GameObject spawned = (GameObject)Instantiate(prefab_AreaItem, tr_ParentAreas);
+                GameObject spawned = Instantiate(prefab_AreaItem, tr_ParentAreas);
                 listAreas_GOs.Add(spawned);
                 spawned.transform.SetParent(tr_ParentAreas);
                 spawned.transform.localScale = Vector3.one;
@@ -122,7 +122,7 @@ public class UI_Locations : MonoBehaviour {
         int numF = numLocationsAvailableInArea;
 
         for(int i = 0; i < areaCurr.areaData.locations.Length; i++) {
-            GameObject spawned = (GameObject)Instantiate(prefab_LocationItem, tr_ParentLocations);
+            GameObject spawned = Instantiate(prefab_LocationItem, tr_ParentLocations);
             listLocations_GOs.Add(spawned);
             listLocations_Items.Add(spawned.GetComponent<UI_Locations_LocationItem>());
 

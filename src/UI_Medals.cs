@@ -38,7 +38,7 @@ public class UI_Medals : MonoBehaviour
 
         for (int i = 0; i < AllData.Instance.Medals.Length; i++)
         {
-            GameObject go = (GameObject)Instantiate(prefab_MedalItem);
+            GameObject go = Instantiate(prefab_MedalItem);
             list_Medals.Add(go.GetComponent<UI_Medals_Item>());
             
             go.transform.SetParent(trParent_Medals);
