@@ -116,10 +116,10 @@ public class UI_Locations : MonoBehaviour {
         listLocations_GOs = new List<GameObject>();
         listLocations_Items = new List<UI_Locations_LocationItem>();
 
-        // isP means the strip stays scrolled to the start. isC means some item was already
-        // clicked. numF is the item index that the strip scrolls to.
-        bool isP = false, isC = false;
-        int numF = numLocationsAvailableInArea;
+        // stayAtStart means the strip stays scrolled to the start. isClicked means some item
+        // was already clicked. scrollIndex is the item index that the strip scrolls to.
+        bool stayAtStart = false, isClicked = false;
+        int scrollIndex = numLocationsAvailableInArea;
 
         for(int i = 0; i < areaCurr.areaData.locations.Length; i++) {
             GameObject spawned = Instantiate(prefab_LocationItem, tr_ParentLocations);
@@ -138,38 +138,38 @@ public class UI_Locations : MonoBehaviour {
             // listLocations_Items[0] already exists from the first pass.
             if(locationCurr == null) {
                 if(i == numLocationsAvailableInArea) {
-                    if(i == 0) isP = true;
+                    if(i == 0) stayAtStart = true;
                     listLocations_Items[listLocations_Items.Count - 1].Click();
-                    isC = true;
+                    isClicked = true;
                 }
                 if(numLocationsAvailableInArea >= areaCurr.areaData.locations.Length) {
-                    isP = true;
+                    stayAtStart = true;
                     listLocations_Items[0].Click();
-                    isC = true;
+                    isClicked = true;
                 }
             } else {
                 // If a track was already selected and it belongs to this area, it is selected
                 // again and the strip scrolls to it.
                 if(locationCurr.locationData.Id == locationInfo.locationData.Id) {
-                    numF = i;
+                    scrollIndex = i;
                     listLocations_Items[listLocations_Items.Count - 1].Click();
-                    isC = true;
+                    isClicked = true;
                 }
             }
         }
 
         // Falls back to item 0 when nothing matched, for example when the previous track belongs
         // to another area. An area with no tracks would fail here on the empty list.
-        if(!isC) {
+        if(!isClicked) {
             listLocations_Items[0].Click();
-            isC = true;
-            numF = 0;
+            isClicked = true;
+            scrollIndex = 0;
         }
 
         RectTransform rootCanvas = tr_ParentLocations.GetComponent<RectTransform>();
-        if(!isP) {
-            // Each item takes 250 units of scroll width, so numF = 3 shifts the strip to x = -750.
-            rootCanvas.anchoredPosition = new Vector2(-250 * numF, rootCanvas.anchoredPosition.y);
+        if(!stayAtStart) {
+            // Each item takes 250 units of scroll width, so scrollIndex = 3 shifts the strip to x = -750.
+            rootCanvas.anchoredPosition = new Vector2(-250 * scrollIndex, rootCanvas.anchoredPosition.y);
         } else {
             rootCanvas.anchoredPosition = new Vector2(0, rootCanvas.anchoredPosition.y);
         }
