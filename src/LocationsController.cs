@@ -102,8 +102,8 @@ public class LocationsController : MonoBehaviour
 		{
 			string areaInfo = areaInfoArr[i];
 			char[] separator2 = { ',' };
-			string[] areaInfoArr2 = areaInfo.Split(separator2);
-			AreaData areaData = GetAreaData(areaInfoArr2[0]);
+			string[] areaParts = areaInfo.Split(separator2);
+			AreaData areaData = GetAreaData(areaParts[0]);
 
 			if (i < localProgress.Length)
             {
@@ -118,14 +118,14 @@ public class LocationsController : MonoBehaviour
 					}
 					else
                     {
-						areasProgress.Add(new AreaInfo(areaData, bool.Parse(areaInfoArr2[1])));
+						areasProgress.Add(new AreaInfo(areaData, bool.Parse(areaParts[1])));
 					}
 				}
             }
 			else if (areaData != null)
             {
 				// An unknown Id is skipped here too, so every entry has its areaData.
-				areasProgress.Add(new AreaInfo(areaData, bool.Parse(areaInfoArr2[1])));
+				areasProgress.Add(new AreaInfo(areaData, bool.Parse(areaParts[1])));
 			}
 		}
 		
@@ -187,15 +187,15 @@ public class LocationsController : MonoBehaviour
 		{
 			string locationInfo = locationInfoArr [i];
 			char[] separator2 = { ',' };
-			string[] locationInfoArr2 = locationInfo.Split (separator2);
+			string[] locationParts = locationInfo.Split (separator2);
 
-			List<string> strowaneCars = new List<string>();
+			List<string> carNames = new List<string>();
 
-			List<string> testList = new List<string>();
+			List<string> fields = new List<string>();
 
-			for (int j = 0; j < locationInfoArr2.Length; j++)
+			for (int j = 0; j < locationParts.Length; j++)
             {
-				testList.Add(locationInfoArr2[j]);
+				fields.Add(locationParts[j]);
             }
 
 			bool isConverted = false;
@@ -203,38 +203,38 @@ public class LocationsController : MonoBehaviour
 			// If field 2 is not a bool, the entry is treated as an older format without the bought
 			// flag, and field 1 is copied in as bought; e.g. "id,true,40" becomes
 			// "id,true,true,40".
-			if (!bool.TryParse(locationInfoArr2[2], out isConverted))
+			if (!bool.TryParse(locationParts[2], out isConverted))
             {
-                if (bool.Parse(locationInfoArr2[1]))
+                if (bool.Parse(locationParts[1]))
                 {
-					testList.Insert(1, "true");
+					fields.Insert(1, "true");
 
 				}
                 else
                 {
-					testList.Insert(1, "false");
+					fields.Insert(1, "false");
 				}
 
 
 			}
 
 			// Every field from index 4 on is a car name.
-			if (testList.Count > 4)
+			if (fields.Count > 4)
             {
-				for (int s = 4; s < testList.Count; s++)
+				for (int s = 4; s < fields.Count; s++)
                 {
-					strowaneCars.Add(testList[s]);
+					carNames.Add(fields[s]);
 				}
 			}
 
-			LocationData locationData = GetLocationData (testList [0]);
+			LocationData locationData = GetLocationData (fields [0]);
 
 			// Entries with fewer than four fields, or with an unknown Id, are skipped.
-			if (testList.Count >= 4)
+			if (fields.Count >= 4)
             {
 				if (locationData != null)
 				{
-					locationsProgress.Add(new LocationInfo(locationData, bool.Parse(testList[1]), bool.Parse(testList[2]), float.Parse(testList[3]), strowaneCars));
+					locationsProgress.Add(new LocationInfo(locationData, bool.Parse(fields[1]), bool.Parse(fields[2]), float.Parse(fields[3]), carNames));
 				}
 			}
 		}
@@ -378,7 +378,7 @@ public class LocationsController : MonoBehaviour
 	/// </summary>
 	public int GetNumLocationsAvailableInArea(string areaID)
     {
-		int num = 0;
+		int count = 0;
 
 		for (int i = 0; i < areasData.Length; i++)
         {
@@ -390,7 +390,7 @@ public class LocationsController : MonoBehaviour
 					// LoadData.
 					if (GetLocationProgress(areasData[i].locations[j].Id).isFinished)
                     {
-						num++;
+						count++;
                     }
                     else
                     {
@@ -400,7 +400,7 @@ public class LocationsController : MonoBehaviour
             }
         }
 
-		return num;
+		return count;
     }
 
 	public void SetAreaProgress (string Id, bool isBuyed)
