@@ -58,35 +58,35 @@ public class GenarationLevel : MonoBehaviour
             rand = 11;
         }
 
-        GameObject b;
+        GameObject block;
 
         // The 50th block index gets the finish block in place of a random one.
         if (countBlock != 50)
         {
-            b = GameObject.Instantiate(blocks[rand].gameObject);
+            block = GameObject.Instantiate(blocks[rand].gameObject);
         }
         else
         {
-            b = GameObject.Instantiate(finish.gameObject);
+            block = GameObject.Instantiate(finish.gameObject);
         }
 
-        currBlocks.Add(b);
+        currBlocks.Add(block);
         // This local offset lifts the block so its left point sits at the previous right point's
         // height.
-        float baseY = -b.GetComponent<Block>().pointLeft.position.y + b.transform.position.y; ;
+        float liftY = -block.GetComponent<Block>().pointLeft.position.y + block.transform.position.y;
 
         if (i == 0)
         {
             // Blocks are 100 units apart along x, with block i at 100 + 100·i.
-            b.transform.position = new Vector3(100 + (100 * i), this.baseY + baseY, 0);
+            block.transform.position = new Vector3(100 + (100 * i), this.baseY + liftY, 0);
         }
         else
         {
-            b.transform.position = new Vector3(100 + (100 * i), pointRight.position.y + baseY, 0);
+            block.transform.position = new Vector3(100 + (100 * i), pointRight.position.y + liftY, 0);
         }
 
-        pointLeft = b.GetComponent<Block>().pointLeft;
-        pointRight = b.GetComponent<Block>().pointRight;
+        pointLeft = block.GetComponent<Block>().pointLeft;
+        pointRight = block.GetComponent<Block>().pointRight;
     }
 
     public new void FixedUpdate()
