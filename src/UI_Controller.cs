@@ -113,11 +113,11 @@ public class UI_Controller : MonoBehaviour
     public void OpenMedalsWindow()
     {
         win_Medals.SetActive(true);
-        int[] _medalReward = AllData.Instance.GetMedalRewardAll();
+        int[] medalReward = AllData.Instance.GetMedalRewardAll();
         // Index 1 holds the money and index 0 the experience. The rewards are added each time this
         // window opens.
-        LevelController.instance.reward += _medalReward[1];
-        LevelController.instance.exp += _medalReward[0];
+        LevelController.instance.reward += medalReward[1];
+        LevelController.instance.exp += medalReward[0];
         instance.reward.text = LevelController.instance.reward.ToString();
         instance.rewardExp.text = LevelController.instance.exp.ToString();
     }
@@ -166,10 +166,10 @@ public class UI_Controller : MonoBehaviour
             LevelController.instance.x2Reward();
         }
     }
-    public void Pause(bool i)
+    public void Pause(bool pause)
     {
-        isPause = i;
-        if (i)
+        isPause = pause;
+        if (pause)
         {
             // The highlighted button marks the current control type. Type 1 leaves btnGas white
             // and greys btnRot; any other value does the reverse. SetType repeats this mapping, so
@@ -194,9 +194,9 @@ public class UI_Controller : MonoBehaviour
             Time.timeScale = 1f;
         }
     }
-    public void SetType(int i)
+    public void SetType(int type)
     {
-        MobileInputController.instance.type = i;
+        MobileInputController.instance.type = type;
         MobileInputController.instance.SetType();
         if (MobileInputController.instance.type == 1)
         {
@@ -209,25 +209,25 @@ public class UI_Controller : MonoBehaviour
             btnGas.color = Color.gray;
         }
     }
-    public void OpenAnimResult(bool i)
+    public void OpenAnimResult(bool isOpen)
     {
         foreach (EMOpenCloseMotion item in winAnim)
         {
-            if (i)
+            if (isOpen)
             {
                 item.Open(item.motionName);
             }
             else
             {
-                item.Close(!i);
+                item.Close(!isOpen);
             }
         }
     }
     public void MenuWithTryNextLevel()
     {
         MenuStart();
-        // _locData is null without a current area and track, and is not used afterwards.
-        LocationData _locData = LocationsController.instance && LocationsController.instance.areaCurr != null && LocationsController.instance.locationCurr != null ? LocationsController.instance.areaCurr.areaData.GetNextLocation(LocationsController.instance.areaCurr.areaData, LocationsController.instance.locationCurr.locationData) : null;
+        // nextLocation is null without a current area and track, and is not used afterwards.
+        LocationData nextLocation = LocationsController.instance && LocationsController.instance.areaCurr != null && LocationsController.instance.locationCurr != null ? LocationsController.instance.areaCurr.areaData.GetNextLocation(LocationsController.instance.areaCurr.areaData, LocationsController.instance.locationCurr.locationData) : null;
         if (LocationsController.instance)
         {
             LocationsController.instance.ResetCurrInfo();
@@ -322,23 +322,23 @@ public class UI_Controller : MonoBehaviour
     }
 
     //Ивент после финиша
-    public void EndGame(bool _finish)
+    public void EndGame(bool finish)
     {
         if (AchievementSet.instance)
         {
             AchievementSet.instance.FistBlood();
         }
         RCC_CarControllerV3.instance.handbrakeInput = 1;
-        if (!_finish)
+        if (!finish)
         {
-            var _exp = Instantiate(exp, RCC_CarControllerV3.instance.gameObject.transform.position, new Quaternion());
-            Destroy(_exp, 2f);
+            var explosion = Instantiate(exp, RCC_CarControllerV3.instance.gameObject.transform.position, new Quaternion());
+            Destroy(explosion, 2f);
         }
-            // Wrecks (_finish false) spawn the explosion effect above. Only those, and only when
+            // Wrecks (finish false) spawn the explosion effect above. Only those, and only when
             // an ad is ready, get the checkpoint window.
             HUD.SetActive(false);
             result.SetActive(true);
-        if (!_finish && AdsManager.instance && AdsManager.instance.GetReadyAds())
+        if (!finish && AdsManager.instance && AdsManager.instance.GetReadyAds())
         {
             btnX2.SetActive(true);
             textDoubled.SetActive(false);
@@ -365,11 +365,11 @@ public class UI_Controller : MonoBehaviour
 
         // Touch controls are released and car inputs zeroed, so a finger still held on the screen
         // cannot keep driving after the run ends.
-        RCC_UIController[] _UIs = FindObjectsOfType<RCC_UIController>();
-        for (int i = 0; i < _UIs.Length; i++)
+        RCC_UIController[] touchControls = FindObjectsOfType<RCC_UIController>();
+        for (int i = 0; i < touchControls.Length; i++)
         {
-            _UIs[i].pressing = false;
-            _UIs[i].input = 0f;
+            touchControls[i].pressing = false;
+            touchControls[i].input = 0f;
         }
         RCC_CarControllerV3.instance.gasInput = 0f;
         RCC_CarControllerV3.instance.brakeInput = 0f;
@@ -469,8 +469,8 @@ public class UI_Controller : MonoBehaviour
 
         // Adds the car's whole fuelMax to the stored task progress on every fuel-out, not the fuel
         // actually burned. The int cast drops any fraction.
-        int _fuelTaskInt = ObscuredPrefs.GetInt("fuelTaskprogress", 0) + (int)RCC_CarControllerV3.instance.fuelMax;
-        ObscuredPrefs.SetInt("fuelTaskprogress", _fuelTaskInt);
+        int fuelTaskProgress = ObscuredPrefs.GetInt("fuelTaskprogress", 0) + (int)RCC_CarControllerV3.instance.fuelMax;
+        ObscuredPrefs.SetInt("fuelTaskprogress", fuelTaskProgress);
         ObscuredPrefs.Save();
 
         if(AnalyticEvents.instance)
@@ -482,11 +482,11 @@ public class UI_Controller : MonoBehaviour
         // treats the run as live during this call.
         EndGame(finish);
         endGame = true;
-        RCC_UIController[] _UIs = FindObjectsOfType<RCC_UIController>();
-        for (int i = 0; i < _UIs.Length; i++)
+        RCC_UIController[] touchControls = FindObjectsOfType<RCC_UIController>();
+        for (int i = 0; i < touchControls.Length; i++)
         {
-            _UIs[i].pressing = false;
-            _UIs[i].input = 0f;
+            touchControls[i].pressing = false;
+            touchControls[i].input = 0f;
         }
         RCC_CarControllerV3.instance.gasInput = 0f;
         RCC_CarControllerV3.instance.brakeInput = 0f;
@@ -561,19 +561,19 @@ public class UI_Controller : MonoBehaviour
                 EndFuel(false);
             }
 
-            float z = 0;
+            float fuelShown = 0;
 
-            z = RCC_CarControllerV3.instance.fuel;
+            fuelShown = RCC_CarControllerV3.instance.fuel;
             if (RCC_CarControllerV3.instance.fuel < 0)
             {
-                z = 0;
+                fuelShown = 0;
             }
 
             // Needle angle maps fuel linearly: a full tank gives -70 - 120 = -190 degrees and an
-            // empty one -70, so the needle sweeps 120 degrees. z is clamped at 0 first so a
+            // empty one -70, so the needle sweeps 120 degrees. fuelShown is clamped at 0 first so a
             // negative fuel value cannot push it past the empty mark.
-            float _a1 = Mathf.LerpAngle(ArrowFuel.eulerAngles.z, -70 - 120 * (z / CarSettings.instance.fuelMax), (Time.deltaTime) * 5);
-            ArrowFuel.eulerAngles = new Vector3(0f, 0f, _a1);
+            float fuelAngle = Mathf.LerpAngle(ArrowFuel.eulerAngles.z, -70 - 120 * (fuelShown / CarSettings.instance.fuelMax), (Time.deltaTime) * 5);
+            ArrowFuel.eulerAngles = new Vector3(0f, 0f, fuelAngle);
             // Unlike the needle, this uses the raw fuel value. Negative fuel gives a negative fill
             // amount, which Image clamps to an empty bar.
             HUD_fuel.fillAmount = RCC_CarControllerV3.instance.fuel / CarSettings.instance.fuelMax;
@@ -581,13 +581,13 @@ public class UI_Controller : MonoBehaviour
             // Speed needle uses 140 as full scale: 0 speed gives -360, 140 gives -620, a 260
             // degree sweep. Speeds above 140 keep turning it past that mark. LerpAngle with
             // deltaTime*5 eases the needle instead of snapping it.
-            float _a = Mathf.LerpAngle(ArrowSpeed.eulerAngles.z, -360 - 260 * (RCC_CarControllerV3.instance.speed / 140), (Time.deltaTime) * 5);
-            ArrowSpeed.eulerAngles = new Vector3(0f, 0f, _a);
+            float speedAngle = Mathf.LerpAngle(ArrowSpeed.eulerAngles.z, -360 - 260 * (RCC_CarControllerV3.instance.speed / 140), (Time.deltaTime) * 5);
+            ArrowSpeed.eulerAngles = new Vector3(0f, 0f, speedAngle);
 
-            // curS trails the real speed at a rate of deltaTime per frame, so the readout smooths
+            // speedShown trails the real speed at a rate of deltaTime per frame, so the readout smooths
             // out jitter. CeilToInt makes any small positive speed show as at least 1.
-            curS = Mathf.Lerp(curS, RCC_CarControllerV3.instance.speed, Time.deltaTime);
-            HUD_speed.text = (Mathf.CeilToInt(curS)).ToString() + " km/h";
+            speedShown = Mathf.Lerp(speedShown, RCC_CarControllerV3.instance.speed, Time.deltaTime);
+            HUD_speed.text = (Mathf.CeilToInt(speedShown)).ToString() + " km/h";
         }
         // The finish window closes itself timerFinishWindow seconds after showFinishWin is set.
         // The timer is not reset here, so a later finish in the same scene closes it at once.
@@ -601,7 +601,7 @@ public class UI_Controller : MonoBehaviour
             CloseFinishWindow();
         }
     }
-    float curS;
+    float speedShown;
     public Slider sliderMusic, sliderSound;
     public void SetupSliders()
     {
