@@ -117,9 +117,9 @@ public class CameraController : MonoBehaviour {
 		{
 			if(car!=null)
 			{
-				// While a car is set, this keeps the offset recorded by Set plus the ground lift
-				// t, and returns before the MP and lookAt logic.
-				this.transform.position = new Vector3(car.position.x + myX, car.position.y + myY + t, this.transform.position.z);
+				// While a car is set, this keeps the offset recorded by Set plus groundLift, and
+				// returns before the MP and lookAt logic.
+				this.transform.position = new Vector3(car.position.x + myX, car.position.y + myY + groundLift, this.transform.position.z);
 				return;
 			}
 			else
@@ -172,7 +172,7 @@ public class CameraController : MonoBehaviour {
 	}
 	private float rightCollision;
 	private float groundCollision;
-	private float t;
+	private float groundLift;
 	private void Ray()
 	{
 		if(!dynamicH)return;
@@ -191,10 +191,10 @@ public class CameraController : MonoBehaviour {
 			}
 		}
 		Debug.Log(groundCollision);
-		// t eases toward groundCollision and is added to the height in LateUpdate, lifting the
-		// camera near obstacles.
-		t = Mathf.Lerp(t, groundCollision, Time.deltaTime);
-		Debug.Log(t);
+		// groundLift eases toward groundCollision and is added to the height in LateUpdate,
+		// lifting the camera near obstacles.
+		groundLift = Mathf.Lerp(groundLift, groundCollision, Time.deltaTime);
+		Debug.Log(groundLift);
 	}
 
 	private float myX;
