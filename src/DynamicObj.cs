@@ -2,16 +2,16 @@ using UnityEngine;
 
 public class DynamicObj : MonoBehaviour
 {
-    private Vector3 p;
-    private Vector3 rot;
-    private Rigidbody r;
+    private Vector3 restartPos;
+    private Vector3 restartRot;
+    private Rigidbody rigid;
     private DestController dc;
 
     public void SetPosition()
     {
-        r = GetComponent<Rigidbody>();
-        p = transform.position;
-        rot = transform.eulerAngles;
+        rigid = GetComponent<Rigidbody>();
+        restartPos = transform.position;
+        restartRot = transform.eulerAngles;
         dc = GetComponent<DestController>();
     }
 
@@ -21,22 +21,22 @@ public class DynamicObj : MonoBehaviour
             return;
 
         // If SetPosition was never called, the current pose becomes the restart pose.
-        if (!r)
+        if (!rigid)
         {
-            r = GetComponent<Rigidbody>();
-            p = transform.position;
-            rot = transform.eulerAngles;
+            rigid = GetComponent<Rigidbody>();
+            restartPos = transform.position;
+            restartRot = transform.eulerAngles;
             dc = GetComponent<DestController>();
         }
 
-        if (!r)
+        if (!rigid)
             return;
 
         // Kinematic while moving, so physics does not fight the teleport.
-        r.isKinematic = true;
-        transform.position = p;
-        transform.eulerAngles = rot;
-        r.isKinematic = false;
+        rigid.isKinematic = true;
+        transform.position = restartPos;
+        transform.eulerAngles = restartRot;
+        rigid.isKinematic = false;
 
         // Re-enables the collider and renderer that DestController holds.
         if (dc)
