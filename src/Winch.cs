@@ -13,7 +13,7 @@ public class Winch : MonoBehaviour
 	public LineRenderer winch;
 	public bool can;
 
-	 Rigidbody rg;
+	 Rigidbody carBody;
 
 	 public static Winch instance;
 
@@ -32,13 +32,13 @@ public class Winch : MonoBehaviour
 		if (goWingh) {
 			winch.SetPosition (0,beginWinch.position);
 			winch.SetPosition (1,position);
-			if (RCC_CarControllerV3.instance && rg == null) {
-				rg = RCC_CarControllerV3.instance.gameObject.GetComponent<Rigidbody> ();
+			if (RCC_CarControllerV3.instance && carBody == null) {
+				carBody = RCC_CarControllerV3.instance.gameObject.GetComponent<Rigidbody> ();
 			}
 			// Pulls the car toward the anchor, with the force applied at the anchor point rather
 			// than at the centre of mass.
-			Vector3 direction = -rg.transform.position+position;
-			rg.AddForceAtPosition (direction.normalized * power, position);
+			Vector3 direction = -carBody.transform.position+position;
+			carBody.AddForceAtPosition (direction.normalized * power, position);
 		
 
 			// The line lets go when its start is over 30 units from the anchor, or has passed the
@@ -72,19 +72,19 @@ public class Winch : MonoBehaviour
 			// no ground is found.
 			can = false;
 			// Casts almost level toward +x from 1 unit above the car, and only 25 units far.
-			Ray rays = new Ray (transform.position+new Vector3(0,1,0),((transform.position+new Vector3(1000,-1,0))-transform.position));
+			Ray forwardRay = new Ray (transform.position+new Vector3(0,1,0),((transform.position+new Vector3(1000,-1,0))-transform.position));
 			RaycastHit hit;
-			if (Physics.Raycast (rays, out hit, 25f, layerMask)) {
+			if (Physics.Raycast (forwardRay, out hit, 25f, layerMask)) {
 				Debug.Log (hit.collider.tag);
 				Debug.Log ("поднимаемся выше точки пересечения и выпускаем луч вниз");
 				// On a hit, start 30 units above it and cast down to find the top surface to hook.
-				Vector3 point1 = new Vector3 (hit.point.x, hit.point.y + 30, hit.point.z);
-				Ray ray1 = new Ray (point1, (hit.point - point1));
-				RaycastHit hit1 = new RaycastHit ();
-				if (Physics.Raycast (ray1, out hit1, Mathf.Infinity, layerMask)) {
+				Vector3 abovePoint = new Vector3 (hit.point.x, hit.point.y + 30, hit.point.z);
+				Ray downRay = new Ray (abovePoint, (hit.point - abovePoint));
+				RaycastHit downHit = new RaycastHit ();
+				if (Physics.Raycast (downRay, out downHit, Mathf.Infinity, layerMask)) {
 					Debug.Log ("записываем точку и разрешаем цепляться");
 					// Z comes from the car so the line stays in the car's plane.
-					position = new Vector3 (hit1.point.x, hit1.point.y, transform.position.z);
+					position = new Vector3 (downHit.point.x, downHit.point.y, transform.position.z);
 					goWingh = true;
 					UI_Controller.instance.buttonWinch.SetActive (false);
 					UI_Controller.instance.buttonWinchClose.SetActive (true);
