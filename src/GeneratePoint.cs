@@ -6,7 +6,7 @@ public class GeneratePoint : MonoBehaviour
     GenerateBlock genBlock;
 
     public PointType pointType;
-    GameObject go;
+    GameObject prefab;
     [HideInInspector]
     public GameObject obj;
     [HideInInspector]
@@ -29,7 +29,7 @@ public class GeneratePoint : MonoBehaviour
 		// Acts only while the point is 7 to 20 units ahead of the car.
 		if(distToCar>7 && distToCar<20 )
         {
-            go = GenerateController.instance.GetGenerateObj(pointType);
+            prefab = GenerateController.instance.GetGenerateObj(pointType);
             switch (pointType)
             {
                 case PointType.Fuel:
@@ -42,7 +42,7 @@ public class GeneratePoint : MonoBehaviour
                             {
                                 if (!isSpawned)
                                 {
-                                    obj = Instantiate(go, transform.position, go.transform.rotation);
+                                    obj = Instantiate(prefab, transform.position, prefab.transform.rotation);
                                 }
                             }
                             else

@@ -100,20 +100,20 @@ public class LocationInfo
 	{
 		get
 		{
-			int a = 0;
+			int count = 0;
 			if (isFinished)
-				a++;
+				count++;
 
 			if (isFinished && time < locationData.time)
-				a++;
+				count++;
 
 			if (isFinished && cars.Count >= 5)
-				a++;
+				count++;
 
 			if (isFinished && cars.Contains(locationData.carForStar))
-				a++;
+				count++;
 
-			return a;
+			return count;
 		}
 	}
 

@@ -62,9 +62,9 @@ public class Trick
     /// Every addition restarts the watch in Update but leaves the timer as it is, so the one-second
     /// window counts from the first addition.
     /// </summary>
-    public void AddStat(float num)
+    public void AddStat(float amount)
     {
-        statTemp += num;
+        statTemp += amount;
 
         isTimerMin = true;        
 
@@ -89,12 +89,12 @@ public class Trick
     {
         // Example: reward 2 and statTemp 15 on TwoWheels (factor 0.1) give 2*15/0.1 = 300 coins.
         // Other types use factor 1, giving 30.
-        int reward_ = Mathf.RoundToInt((reward * statTemp) / GetRewardKoef());
+        int coins = Mathf.RoundToInt((reward * statTemp) / GetRewardKoef());
 
-        TrickDetect.instance.AllReward += reward_;
+        TrickDetect.instance.AllReward += coins;
 
         int money = CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.GetInt("money");
-        money += reward_;
+        money += coins;
         CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.SetInt("money", money);
 
         // Only the amount is kept here. The coins above are already written to prefs.

@@ -28,14 +28,14 @@ public class UI_Quest : MonoBehaviour {
 
         // A localized text with exactly one '%' gets quest_ValMax put in its place. For example
         // "Do % flips" with a value of 5 becomes "Do 5 flips".
-        char[] split = new char[] { '%' };
+        char[] separator = new char[] { '%' };
 
         string desc = Localisation.instance.GetText(location.quest_Desc);
-        string[] arr = Localisation.instance.GetText(location.quest_Desc).Split(split);
+        string[] parts = Localisation.instance.GetText(location.quest_Desc).Split(separator);
 
-        if (arr.Length == 2)
+        if (parts.Length == 2)
         {
-            desc = arr[0] + location.quest_ValMax.ToString() + arr[1];
+            desc = parts[0] + location.quest_ValMax.ToString() + parts[1];
         }
 
         img.sprite = location.quest_Img;

@@ -11,7 +11,7 @@ public class UI_WinGoCheckPointController : MonoBehaviour
     public GameObject btnNot;
 
     public Text timerText;
-    private bool go;
+    private bool isCounting;
     private float timer = 10f;
 
     private void OnEnable()
@@ -19,7 +19,7 @@ public class UI_WinGoCheckPointController : MonoBehaviour
         // On "level_4" the countdown never runs: the panel hides itself as soon as it is enabled.
         if (SceneManager.GetActiveScene().name == "level_4")
         {
-            go = false;
+            isCounting = false;
             gameObject.SetActive(false);
             return;
         }
@@ -27,24 +27,24 @@ public class UI_WinGoCheckPointController : MonoBehaviour
         // Reset on each enable, so the countdown restarts from 7 every time the panel reappears,
         // whatever the field initializer says.
         timer = 7f;
-        go = true;
+        isCounting = true;
     }
 
     private void Update()
     {
-        if (go && timer > 0)
+        if (isCounting && timer > 0)
         {
             timer -= Time.deltaTime;
             // Rounds up, so the label reads 7 down to 1 and never shows 0 while time remains.
             timerText.text = string.Empty + Mathf.CeilToInt(timer);
         }
-        if (go && timer < 4)
+        if (isCounting && timer < 4)
         {
             btnNot.SetActive(true);
         }
-        if (go && timer < 0)
+        if (isCounting && timer < 0)
         {
-            go = false;
+            isCounting = false;
             gameObject.SetActive(false);
         }
     }
