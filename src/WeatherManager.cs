@@ -62,13 +62,13 @@ public class WeatherManager : MonoBehaviour {
     /// True picks weathers[0] as the base weather; false picks any entry at random, the base
     /// included.
     /// </summary>
-    public void SetWeather(bool i) {
-        if (i)
+    public void SetWeather(bool isBase) {
+        if (isBase)
         {
-            _setWeater(0);
+            ApplyWeather(0);
         }
         else {
-            _setWeater(Random.Range(0, weathers.Length));
+            ApplyWeather(Random.Range(0, weathers.Length));
         }
     }
 
@@ -93,12 +93,12 @@ public class WeatherManager : MonoBehaviour {
             if (weathers[i].weather == weather)
             {
                 isSetWeatherAlready = true;
-                _setWeater(i);
+                ApplyWeather(i);
             }
         }
     }
 
-    void _setWeater(int i) {
+    void ApplyWeather(int i) {
         weatherNext = weathers[i];
         weatherCurr = weathers[i];
         // Current and next point at the same entry, so no blend runs until the random timer picks

@@ -48,22 +48,22 @@ public class WeatherManagerOld : MonoBehaviour
 		
 	}
 
-	public void SetWeather(bool i )
+	public void SetWeather(bool isBase )
 	{
 			
-		if (i) {
+		if (isBase) {
 						
 		
-			_setWeater (0);
+			ApplyWeather (0);
 		} else
 		{
 			// Integer Random.Range excludes the upper bound, so any index from 0 to Length-1 can
 			// be picked, including the base profile.
-			_setWeater (Random.Range (0, weathers.Length));
+			ApplyWeather (Random.Range (0, weathers.Length));
 		}
 	}
 
-	void _setWeater(int i)
+	void ApplyWeather(int i)
 	{
 
 		RenderSettings.skybox=weathers[i].sky;
