@@ -119,7 +119,7 @@ public class CameraController : MonoBehaviour {
 			{
 				// While a car is set, this keeps the offset recorded by Set plus groundLift, and
 				// returns before the MP and lookAt logic.
-				this.transform.position = new Vector3(car.position.x + myX, car.position.y + myY + groundLift, this.transform.position.z);
+				this.transform.position = new Vector3(car.position.x + offsetX, car.position.y + offsetY + groundLift, this.transform.position.z);
 				return;
 			}
 			else
@@ -197,20 +197,20 @@ public class CameraController : MonoBehaviour {
 		Debug.Log(groundLift);
 	}
 
-	private float myX;
-	private float myY;
-	private bool set;
+	private float offsetX;
+	private float offsetY;
+	private bool isOffsetSet;
 	public void Set()
 	{
 		Debug.Log("Set");
 		if(!RCC_CarControllerV3.instance)return;
 		car = RCC_CarControllerV3.instance.gameObject.transform;
          // The offset is captured only on the first call; later calls only re-point car.
-         if (!set)
+         if (!isOffsetSet)
         {
-            myX = this.transform.position.x - car.position.x;
-            myY = this.transform.position.y - car.position.y;
-            set = true;
+            offsetX = this.transform.position.x - car.position.x;
+            offsetY = this.transform.position.y - car.position.y;
+            isOffsetSet = true;
         }
     }
 }

@@ -97,7 +97,7 @@ public class CameraControllerNew : MonoBehaviour
         // Set and skips the smoothing below.
         if (car && !isMP)
         {
-            transform.position = new Vector3(car.position.x + myX, car.position.y + myY , transform.position.z);
+            transform.position = new Vector3(car.position.x + offsetX, car.position.y + offsetY , transform.position.z);
             return;
         }
         if (car == null)
@@ -146,13 +146,13 @@ public class CameraControllerNew : MonoBehaviour
         {
             // Height and horizontal position are smoothed with separate rates; depth is never
             // changed here.
-            transform.position = Vector3.Lerp(transform.position, new Vector3(transform.position.x, car.position.y + myY, transform.position.z), Time.fixedDeltaTime * LerpSpeedPosY);
-            transform.position = Vector3.Lerp(transform.position, new Vector3(car.position.x + myX + RCC_CameraConfig.instance.forward + GetPosModification(), transform.position.y, transform.position.z), Time.fixedDeltaTime * LerpSpeedPos);
+            transform.position = Vector3.Lerp(transform.position, new Vector3(transform.position.x, car.position.y + offsetY, transform.position.z), Time.fixedDeltaTime * LerpSpeedPosY);
+            transform.position = Vector3.Lerp(transform.position, new Vector3(car.position.x + offsetX + RCC_CameraConfig.instance.forward + GetPosModification(), transform.position.y, transform.position.z), Time.fixedDeltaTime * LerpSpeedPos);
         }
     }
-    float myX;
-    float myY;
-    bool set;
+    float offsetX;
+    float offsetY;
+    bool isOffsetSet;
     public void Set()
     {
         Debug.Log("Set");
@@ -161,11 +161,11 @@ public class CameraControllerNew : MonoBehaviour
         car = RCC_CarControllerV3.instance.gameObject.transform;
         // The offset is captured only on the first call, so later calls re-target the car without
         // changing the framing.
-        if (!set)
+        if (!isOffsetSet)
         {
-            myX = transform.position.x - car.position.x;
-            myY = transform.position.y - car.position.y;
-            set = true;
+            offsetX = transform.position.x - car.position.x;
+            offsetY = transform.position.y - car.position.y;
+            isOffsetSet = true;
         }
     }
     void UpdateMod()
