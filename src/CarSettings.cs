@@ -125,22 +125,22 @@ public class CarSettings : MonoBehaviour
         }
 
 
-        // k is a track width percentage; wheels smaller than 100 keep the default width.
-        float k = CarSettings.instance.defDistWheel;
+        // A track width percentage; wheels smaller than 100 keep the default width.
+        float widthPercent = CarSettings.instance.defDistWheel;
         if (currSize > 100)
         {
-            // With maxDistWheel 150 and size 200, k is about 133, so the track widens by a third.
-            k = currSize / (CarSettings.instance.maxDistWheel / 100);
+            // With maxDistWheel 150 and size 200, this is about 133, so the track widens by a third.
+            widthPercent = currSize / (CarSettings.instance.maxDistWheel / 100);
         }
         // Track width is never narrowed below the default.
-        if (k < 100)
-            k = 100;
+        if (widthPercent < 100)
+            widthPercent = 100;
         if (!isTractor)
         {
-            RCC_CarControllerV3.instance.FrontRightWheelCollider.transform.localPosition = new Vector3(defDistWheel * (k / 100), RCC_CarControllerV3.instance.FrontRightWheelCollider.transform.localPosition.y, RCC_CarControllerV3.instance.FrontRightWheelCollider.transform.localPosition.z);
-            RCC_CarControllerV3.instance.FrontLeftWheelCollider.transform.localPosition = new Vector3(-defDistWheel * (k / 100), RCC_CarControllerV3.instance.FrontLeftWheelCollider.transform.localPosition.y, RCC_CarControllerV3.instance.FrontLeftWheelCollider.transform.localPosition.z);
-            RCC_CarControllerV3.instance.RearRightWheelCollider.transform.localPosition = new Vector3(defDistWheel * (k / 100), RCC_CarControllerV3.instance.RearRightWheelCollider.transform.localPosition.y, RCC_CarControllerV3.instance.RearRightWheelCollider.transform.localPosition.z);
-            RCC_CarControllerV3.instance.RearLeftWheelCollider.transform.localPosition = new Vector3(-defDistWheel * (k / 100), RCC_CarControllerV3.instance.RearLeftWheelCollider.transform.localPosition.y, RCC_CarControllerV3.instance.RearLeftWheelCollider.transform.localPosition.z);
+            RCC_CarControllerV3.instance.FrontRightWheelCollider.transform.localPosition = new Vector3(defDistWheel * (widthPercent / 100), RCC_CarControllerV3.instance.FrontRightWheelCollider.transform.localPosition.y, RCC_CarControllerV3.instance.FrontRightWheelCollider.transform.localPosition.z);
+            RCC_CarControllerV3.instance.FrontLeftWheelCollider.transform.localPosition = new Vector3(-defDistWheel * (widthPercent / 100), RCC_CarControllerV3.instance.FrontLeftWheelCollider.transform.localPosition.y, RCC_CarControllerV3.instance.FrontLeftWheelCollider.transform.localPosition.z);
+            RCC_CarControllerV3.instance.RearRightWheelCollider.transform.localPosition = new Vector3(defDistWheel * (widthPercent / 100), RCC_CarControllerV3.instance.RearRightWheelCollider.transform.localPosition.y, RCC_CarControllerV3.instance.RearRightWheelCollider.transform.localPosition.z);
+            RCC_CarControllerV3.instance.RearLeftWheelCollider.transform.localPosition = new Vector3(-defDistWheel * (widthPercent / 100), RCC_CarControllerV3.instance.RearLeftWheelCollider.transform.localPosition.y, RCC_CarControllerV3.instance.RearLeftWheelCollider.transform.localPosition.z);
         }
 
         // In the menu scene the body is locked in place and allowed only to pitch, so it stays on
