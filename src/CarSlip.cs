@@ -56,7 +56,7 @@ public class CarSlip : MonoBehaviour
     public float LimitReturnAngle = 0.75f;
 
     private MP_Car mpCar;
-    private bool isInterpoaltionControl;
+    private bool isInterpolationControl;
     private bool isFly;
 
     private bool isInterpolationProcess;
@@ -94,7 +94,7 @@ public class CarSlip : MonoBehaviour
         // keep whatever their network sync sets.
         if (mpCar && mpCar.photonView && mpCar.photonView.isMine || !PhotonNetwork.inRoom)
         {
-            isInterpoaltionControl = true;
+            isInterpolationControl = true;
             SetInterpolation(true);
         }
     }
@@ -103,7 +103,7 @@ public class CarSlip : MonoBehaviour
     /// </summary>
     void SetInterpolation(bool isSet)
     {
-        if (!isInterpoaltionControl)
+        if (!isInterpolationControl)
         {
             return;
         }
